@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it adds no behaviour when attached.
+/// </summary>
+public class Notifications : MonoBehaviour 
+{
+}
