@@ -125,9 +125,9 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
       }
       if (value.ScoreChanged != 0)
       {
-         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), AaruHighScoresInterface.enum_LeaderBoardRequest.Global);
-         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), AaruHighScoresInterface.enum_LeaderBoardRequest.GlobalAroundUser);
-         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), AaruHighScoresInterface.enum_LeaderBoardRequest.Friends);
+         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), enum_LeaderBoardRequest.Global);
+         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), enum_LeaderBoardRequest.GlobalAroundUser);
+         this.ForceUpdateLeaderBoard(this.stats.GetLeaderboardName(value.Leaderboard), enum_LeaderBoardRequest.Friends);
       }
       this.uploading = false;
 }
@@ -266,7 +266,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 {
       // The request type is taken from the last queue item, so the caller must have put this board
       // last before starting the coroutine.
-      AaruHighScoresInterface.enum_LeaderBoardRequest tempRequest = downloadQue [downloadQue.Count - 1].routineRequestType;
+      enum_LeaderBoardRequest tempRequest = downloadQue [downloadQue.Count - 1].routineRequestType;
        // The first wait gains exclusive ownership of forcedDownloading. The second waits for any
        // handle lookup, download or upload still in flight.
        while ( this.forcedDownloading || this.uploading )
@@ -324,7 +324,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
     /// <summary>
     /// An unmatched request type falls back to Global.
     /// </summary>
-    private LeaderboardDataRequest evaluateDataRequest (AaruHighScoresInterface.enum_LeaderBoardRequest requestType)
+    private LeaderboardDataRequest evaluateDataRequest (enum_LeaderBoardRequest requestType)
    {
       LeaderboardDataRequest result = LeaderboardDataRequest.Global;
       if (requestType == enum_LeaderBoardRequest.Friends)
@@ -374,9 +374,9 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 		  uploadQue.Enqueue(DoUploadScore(score, levelName));
 		  }
          // The local boards are updated at once, so the new time shows before Steam confirms it.
-         RecordTempScore(mLeaderboardsGlobal[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBAL, AaruHighScoresInterface.enum_LeaderBoardRequest.Global, GameInfo.Instance.UserName);
-         RecordTempScore(mLeaderboardsGlobalAroundUser[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND, AaruHighScoresInterface.enum_LeaderBoardRequest.GlobalAroundUser, GameInfo.Instance.UserName);
-         RecordTempScore(mLeaderboardsFriends[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_FRIENDS, AaruHighScoresInterface.enum_LeaderBoardRequest.Friends, GameInfo.Instance.UserName);     
+         RecordTempScore(mLeaderboardsGlobal[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBAL, enum_LeaderBoardRequest.Global, GameInfo.Instance.UserName);
+         RecordTempScore(mLeaderboardsGlobalAroundUser[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND, enum_LeaderBoardRequest.GlobalAroundUser, GameInfo.Instance.UserName);
+         RecordTempScore(mLeaderboardsFriends[levelName], score, levelName, AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_FRIENDS, enum_LeaderBoardRequest.Friends, GameInfo.Instance.UserName);     
       }
       else
       {
