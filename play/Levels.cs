@@ -7,6 +7,11 @@ public static partial class Levels
 	public static void Fill()
 	{
 		Engine.AddLevel(0, "Startup", Startup);
+		Engine.AddLevel(1, "Intro", Intro);
+		Engine.AddLevel(2, "Menu", Menu);
+		Engine.AddLevel(3, "Loading", Loading);
+		Engine.AddLevel(4, "Tutorial1", PlayerLevel);
+		FillExtras();
 	}
 
 	static void Startup()
