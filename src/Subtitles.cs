@@ -41,7 +41,7 @@ public class Subtitles : MonoBehaviour {
     	}
 
         // Example: cutscene 2 in English loads "CutsceneText/subtitles_2_english".
-        fileName = "CutsceneText/subtitles_"+cutsceneNumber.ToString()+"_"+GameInfo.Instance.GameLanguageEnglishString().ToLower();
+        fileName = "CutsceneText/subtitles_"+cutsceneNumber.ToString()+"_"+GameInfo.Instance.GameLanguageEnglishString(-1).ToLower();
         textAsset = (TextAsset) Resources.Load(fileName, typeof(TextAsset));
 
         // Line n sits between the markers "+n" and "-n"; parsing stops at the first number without
