@@ -104,7 +104,7 @@ public class AaruStatisticsOffline
     {
         List<KeyValuePair<string, int>> highscoreL = new List<KeyValuePair<string, int>>();
         highscoreL = DictionaryToList(highScoreData);
-        EncryptAndSerialize(fileLocation, cipher, highscoreL);
+        EncryptAndSerialize(fileLocation, cipher, highscoreL.ConvertAll(kvp => new System.Collections.DictionaryEntry(kvp.Key, kvp.Value)));
     }
 
     List<KeyValuePair<string, int>> DictionaryToList(Dictionary<string, int> dictionaryPar)
@@ -154,8 +154,8 @@ public class AaruStatisticsOffline
         using (FileStream fs = File.Open(filename, FileMode.Open))
         using (CryptoStream cs = new CryptoStream(fs, encryptor, CryptoStreamMode.Read))
         {
-            XmlSerializer xmlserializer = new XmlSerializer(typeof(List<KeyValuePair<string, int>>));
-            return (List<KeyValuePair<string, int>>)xmlserializer.Deserialize(cs);
+            XmlSerializer xmlserializer = new XmlSerializer(typeof(List<System.Collections.DictionaryEntry>));
+            return ((List<System.Collections.DictionaryEntry>)xmlserializer.Deserialize(cs)).ConvertAll(e => new KeyValuePair<string, int>((string)e.Key, (int)e.Value));
         }
     }
     public void OfflineUsernameCheck()

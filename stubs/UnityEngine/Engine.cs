@@ -201,12 +201,13 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
-		// Sends an engine event (OnTriggerEnter, OnLevelWasLoaded...) to the enabled scripts of an object.
-		internal static void Event(GameObject go, string name, object arg)
+		// Sends an engine event (OnLevelWasLoaded...) to the enabled scripts of an object; trigger and
+		// collision events reach disabled scripts too, as in the engine.
+		internal static void Event(GameObject go, string name, object arg, bool evenDisabled = false)
 		{
 			if (go.destroyed || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToList())
-				if (c is MonoBehaviour mb && mb.enabled && mb.awoken && !mb.destroyed) Call(mb, name, arg, arg != null, false);
+				if (c is MonoBehaviour mb && (mb.enabled || evenDisabled) && mb.awoken && !mb.destroyed) Call(mb, name, arg, arg != null, false);
 		}
 
 		// ---- coroutines and Invoke ----
@@ -373,7 +374,8 @@ namespace UnityEngine
 			foreach (Transform child in src.transform.children) CloneTree(child.gameObject, go.transform, map);
 			return go;
 		}
-		static void Remap(object target, Dictionary<Object, Object> map)
+		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+		static void Remap(object target, Dictionary<Object, Object> map, int depth = 0)
 		{
 			for (Type t = target.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -391,6 +393,13 @@ namespace UnityEngine
 						IList nl = (IList)Activator.CreateInstance(v.GetType());
 						foreach (object e in list) nl.Add(e is Object eo && map.TryGetValue(eo, out var ne) ? ne : e);
 						f.SetValue(target, nl);
+					}
+					// A serializable plain class (e.g. a motor's movement settings) is copied with its owner, as the engine's serialization does.
+					else if (v != null && depth < 7 && v.GetType().IsClass && v.GetType().IsSerializable && !(v is string) && !(v is Delegate) && !(v is IEnumerable))
+					{
+						object copy = memberwiseClone.Invoke(v, null);
+						Remap(copy, map, depth + 1);
+						f.SetValue(target, copy);
 					}
 				}
 		}

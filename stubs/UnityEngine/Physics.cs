@@ -113,7 +113,24 @@ namespace UnityEngine
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Mathf.Clamp01(1f - drag * dt);
-			transform.position += velocity * dt;
+			Collider own = GetComponent<Collider>();
+			if (own == null || own.isTrigger || !own.Live) { transform.position += velocity * dt; return; }
+			// A body with a solid collider moves axis by axis and stops at solid colliders: the blocked part of its velocity is dropped.
+			Vector3 motion = velocity * dt;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				if (motion[axis] == 0f) continue;
+				Vector3 step = Vector3.zero; step[axis] = motion[axis];
+				transform.position += step;
+				foreach (Collider other in Physics.Solids(own))
+				{
+					Bounds me = own.bounds, ob = other.bounds;
+					if (!Physics.Overlap(me, ob)) continue;
+					Vector3 back = Vector3.zero; back[axis] = motion[axis] > 0f ? ob.min[axis] - me.max[axis] : ob.max[axis] - me.min[axis];
+					transform.position += back;
+					Vector3 v = velocity; v[axis] = 0f; velocity = v;
+				}
+			}
 		}
 	}
 
@@ -182,7 +199,9 @@ namespace UnityEngine
 		internal static void Reset() { touching.Clear(); colliding.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
 
 		static List<Collider> All() { return Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToList(); }
-		internal static IEnumerable<Collider> Solids(Collider self) { return All().Where(c => c != self && !c.isTrigger && !c.transform.IsChildOf(self.transform)); }
+		internal static IEnumerable<Collider> Solids(Collider self) { return All().Where(c => c != self && !c.isTrigger && !c.transform.IsChildOf(self.transform) && !IgnoredLayers(self.gameObject.layer, c.gameObject.layer)); }
+		// The project's layer collision matrix: the player (8) and its orb (12) pass through each other.
+		static bool IgnoredLayers(int a, int b) { return a == 8 && b == 12 || a == 12 && b == 8; }
 		internal static bool Overlap(Bounds a, Bounds b)
 		{
 			const float e = 1e-4f;
@@ -213,8 +232,8 @@ namespace UnityEngine
 			foreach (var p in touching.ToList()) if (!nowTouching.Contains(p) && !p.Item1.destroyed && !p.Item2.destroyed) Pair(p, "OnTriggerExit");
 			foreach (var p in nowColliding) if (!colliding.Contains(p))
 				{
-					Engine.Event(p.Item1.gameObject, "OnCollisionEnter", new Collision { collider = p.Item2 });
-					Engine.Event(p.Item2.gameObject, "OnCollisionEnter", new Collision { collider = p.Item1 });
+					Engine.Event(p.Item1.gameObject, "OnCollisionEnter", new Collision { collider = p.Item2 }, true);
+					Engine.Event(p.Item2.gameObject, "OnCollisionEnter", new Collision { collider = p.Item1 }, true);
 				}
 			touching = nowTouching; colliding = nowColliding;
 		}
@@ -227,9 +246,9 @@ namespace UnityEngine
 		static void SendTrigger(Collider self, Collider other, string message)
 		{
 			if (self.destroyed || other.destroyed) return;
-			Engine.Event(self.gameObject, message, other);
+			Engine.Event(self.gameObject, message, other, true);
 			Rigidbody rb = self.attachedRigidbody;
-			if (rb != null && rb.gameObject != self.gameObject) Engine.Event(rb.gameObject, message, other);
+			if (rb != null && rb.gameObject != self.gameObject) Engine.Event(rb.gameObject, message, other, true);
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
