@@ -302,7 +302,8 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 }
     /// <summary>
     /// Names starting with "hardcore" end in a one-digit page number. "hardcore3" maps to start
-    /// rank 30 on the single "hardcore" board. A non-digit last character makes int.Parse throw.
+    /// rank 30 on the single "hardcore" board. The plain name "hardcore" (the run's upload and its
+    /// refresh) has no page digit and reads as page 1.
     /// </summary>
     private void FindLeaderBoard (string name, LeaderboardDataRequest requestType)
    {
@@ -310,7 +311,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 	  dataRequestType = requestType;
       if (name.StartsWith("hardcore"))
       {
-         int visualOrder = int.Parse(name[name.Length - 1].ToString());
+         int visualOrder = char.IsDigit(name[name.Length - 1]) ? int.Parse(name[name.Length - 1].ToString()) : 1;
          this.hardcoreStartRank = 0 + 15 * (visualOrder - 1);
          name = "hardcore";
          this.hardcoreLeaderboard = true;

@@ -3,17 +3,17 @@ using System.Collections;
 
 /// <summary>
 /// The one-life hardcore run. StartMenu.PlayHardcore adds it to the GameInfo object; it plays the
-/// levels of the four worlds in a row on difficulty 3 through the loading scene, adding up their
-/// times. FinishLevel reports each finished level and PlayerMod a death. Finishing the last level
-/// uploads the total to the "hardcore" board; finishing or dying returns to the menu with the
-/// previous difficulty, and the component goes.
+/// levels of the four worlds in a row on difficulty 3 through the loading scene. FinishLevel
+/// reports each finished level and PlayerMod a death. Finishing the last level puts the day of
+/// the run on the "hardcore" board, as a yyyymmdd number (HardcoreMenu shows its scores as
+/// dates); finishing or dying returns to the menu with the previous difficulty, and the
+/// component goes.
 /// </summary>
 public class HardcoreMode : MonoBehaviour
 {
 	private const int firstLevel = 7;
 	private const int lastLevel = 26;
 	private int previousDifficulty;
-	private int totalTime;
 
 	IEnumerator Start()
 	{
@@ -26,14 +26,13 @@ public class HardcoreMode : MonoBehaviour
 
 	public void FinishLevel()
 	{
-		totalTime += GameInfo.Instance.LastLevelTime;
 		if (GameInfo.Instance.LastLevel < lastLevel)
 		{
 			LoadLevel(GameInfo.Instance.LastLevel + 1);
 			return;
 		}
 		if (GameInfo.Instance.OnlineScores())
-			GameInfo.Instance.highScoreInterface.UploadScore(totalTime, "hardcore");
+			GameInfo.Instance.highScoreInterface.UploadScore(int.Parse(System.DateTime.Now.ToString("yyyyMMdd")), "hardcore");
 		EndRun();
 	}
 
@@ -56,6 +55,8 @@ public class HardcoreMode : MonoBehaviour
 	private void EndRun()
 	{
 		GameInfo.Instance.GameDifficulty = previousDifficulty;
+		// With the difficulty back, the loading scene would show the last level's results; a run has none.
+		GameInfo.Instance.JustFinishedLevel = false;
 		GameInfo.Instance.LevelToLoad = 2;
 		Application.LoadLevel(3);
 		Destroy(this);
