@@ -191,9 +191,26 @@ namespace UnityEngine
 					if ((at > from || (includeFrom && at == from)) && at <= to)
 					{
 						if (destroyed || !gameObject.activeInHierarchy || !s.enabled) return;
-						gameObject.SendMessage(e.functionName, e.Argument, SendMessageOptions.DontRequireReceiver);
+						gameObject.SendMessage(e.functionName, ArgumentFor(e), SendMessageOptions.DontRequireReceiver);
 					}
 				}
+		}
+		// The parameter that the receiving function takes (an int 0 too), as the engine picks it by signature.
+		object ArgumentFor(AnimationEvent e)
+		{
+			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+				for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (System.Reflection.MethodInfo m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					{
+						if (m.Name != e.functionName || m.GetParameters().Length != 1) continue;
+						Type p = m.GetParameters()[0].ParameterType;
+						if (p == typeof(int)) return e.intParameter;
+						if (p == typeof(float)) return e.floatParameter;
+						if (p == typeof(string)) return e.stringParameter;
+						if (p == typeof(AnimationEvent)) return e;
+						if (typeof(Object).IsAssignableFrom(p)) return e.objectReferenceParameter;
+					}
+			return e.Argument;
 		}
 		// Transform curves (localPosition / localScale / localEulerAngles .x .y .z) are set on the target.
 		void Apply(AnimationState s)

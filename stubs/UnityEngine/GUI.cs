@@ -22,6 +22,19 @@ namespace UnityEngine
 		public float characterSize = 1f, lineSpacing = 1f;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 		public Color color = Color.white;
+
+		// The local box the text covers: a character is half as wide as a line is high, a line is a tenth of
+		// the size (0 = the font's default 13) times characterSize; rich-text tags take no room; placed by anchor.
+		internal Bounds LocalBounds()
+		{
+			string[] lines = System.Text.RegularExpressions.Regex.Replace(text ?? "", "<[^>]*>", "").Split('\n');
+			int longest = 0;
+			foreach (string l in lines) longest = System.Math.Max(longest, l.Length);
+			float line = 0.1f * (fontSize == 0 ? 13 : System.Math.Max(fontSize, 0)) * characterSize;
+			float w = longest * line * 0.5f, h = lines.Length * line * lineSpacing;
+			int a = (int)anchor;
+			return new Bounds(new Vector3((1 - a % 3) * w / 2f, (a / 3 - 1) * h / 2f, 0f), new Vector3(w, h, 0f));
+		}
 	}
 
 	public class GUIText : Behaviour

@@ -44,15 +44,16 @@ namespace UnityEngine
 			instanced = true;
 		}
 
-		// World-space box of the mesh shown (a point at the object when there is none).
+		// World-space box of the mesh or text shown (a point at the object when there is none).
 		public Bounds bounds
 		{
 			get
 			{
 				MeshFilter mf = GetComponent<MeshFilter>();
 				Mesh mesh = mf == null ? null : mf.sharedMesh;
-				if (mesh == null) return new Bounds(transform.position, Vector3.zero);
-				Bounds lb = mesh.bounds;
+				TextMesh tm = mesh == null ? GetComponent<TextMesh>() : null;
+				if (mesh == null && tm == null) return new Bounds(transform.position, Vector3.zero);
+				Bounds lb = mesh != null ? mesh.bounds : tm.LocalBounds();
 				Bounds b = new Bounds(transform.TransformPoint(lb.center), Vector3.zero);
 				Vector3 h = lb.extents;
 				for (int i = 0; i < 8; i++)
