@@ -60,8 +60,7 @@ public class NightBossRepeatElectricBall : ElectricityBall
     /// </summary>
     /// <returns></returns>
     protected override IEnumerator StartStop() {
-        // The base coroutine is only created here and never iterated, so none of its body runs.
-        base.StartStop();
+        StartCoroutine(base.StartStop());
         if(!fireOnce) {
             // Counts down with wrap-around: with 9 holes, 0 becomes -1 and then 8.
             targetIndex--;

@@ -17,6 +17,15 @@ public class SendMessageOnTrigger : MonoBehaviour
 			StartCoroutine(Send(sendTimeOnEnter));
 	}
 
+	/// <summary>
+	/// CheckPointStopAnimation sends this when the player leaves a trigger whose collider it turned
+	/// off, in place of the entry.
+	/// </summary>
+	void CheckPointTrigger()
+	{
+		StartCoroutine(Send(sendTimeOnEnter));
+	}
+
 	IEnumerator Send(float delay)
 	{
 		yield return new WaitForSeconds(delay);

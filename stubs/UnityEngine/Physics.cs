@@ -213,6 +213,9 @@ namespace UnityEngine
 		}
 
 		static bool Moves(Collider c) { return c.attachedRigidbody != null || c is CharacterController; }
+		// A rigidbody that Integrate stopped at a solid collider rests against it: the two are in contact.
+		static bool Blocks(Collider a, Collider b) { return !a.isTrigger && !b.isTrigger && (Pushed(a) || Pushed(b)); }
+		static bool Pushed(Collider c) { Rigidbody r = c.attachedRigidbody; return r != null && !r.isKinematic; }
 
 		// One fixed step: bodies move, then trigger and collision messages follow the overlaps.
 		internal static void Step(float dt)
@@ -225,7 +228,7 @@ namespace UnityEngine
 				{
 					Collider a = cols[i], b = cols[j];
 					if (!(Moves(a) || Moves(b)) || a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-					if (!Overlap(a.bounds, b.bounds)) continue;
+					if (!Overlap(a.bounds, b.bounds) && !(Blocks(a, b) && Overlap(new Bounds(a.bounds.center, a.bounds.size + Vector3.one * 0.002f), b.bounds))) continue;
 					if (a.isTrigger || b.isTrigger) nowTouching.Add((a, b)); else nowColliding.Add((a, b));
 				}
 			foreach (var p in nowTouching) Pair(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
