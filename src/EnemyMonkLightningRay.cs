@@ -140,7 +140,7 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 	IEnumerator ExtraOn(bool onOff)
 	{
 		yield return new WaitForSeconds(extraWaitTime);
-		extraLightning.SendMessage("TurnOnOff", onOff);
+		extraLightning.SendMessage("TurnOnOff", onOff ? 1 : 0);
 	}
 	
 	void OnDisable()

@@ -33,7 +33,7 @@ public class EnemyTenticleDayBullet : MonoBehaviour
 		if(hit.gameObject.tag == "Player")
 		{
 			// The player is stunned for 2, then the bullet is removed without an explosion.
-			hit.gameObject.SendMessage("ParalyzePlayer", 2);
+			hit.gameObject.SendMessage("ParalyzePlayer", 2f);
 			Destroy(gameObject);
 		}
 

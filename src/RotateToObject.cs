@@ -8,7 +8,9 @@ public class RotateToObject : MonoBehaviour
 {
 	public Transform otherThanPlayer;
 
-	void Update()
+	// Turns before the physics step, so a script that removes it on a trigger and resets the angle
+	// (EnemyBunny.Explode) keeps that angle.
+	void FixedUpdate()
 	{
 		Transform target = otherThanPlayer;
 		if (target == null)
