@@ -122,8 +122,8 @@ public class LevelSelection : MonoBehaviour
 		List<int> parTimes = GameInfo.Instance.achievementChecker.GetParTimesbyLevel(world, level - 1);
 
 		levelStatsYou.levelName.text = GameInfo.Instance.LevelRealName(world, level - 1);
-		levelStatsYou.parTimeGold.text = TimeToString(parTimes[0], 1);
-		levelStatsYou.parTimeSilver.text = TimeToString(parTimes[1], 1);
+		levelStatsYou.parTimeGold.text = LoadingScene.TimeToString(parTimes[0], 1);
+		levelStatsYou.parTimeSilver.text = LoadingScene.TimeToString(parTimes[1], 1);
 		levelStatsYou.totalDeaths.text = GameInfo.Instance.offlineHighScores.GetDeathCountForMap(map).ToString();
 
 		// A level never finished has no best time (int.MaxValue) and shows no trophy.
@@ -132,7 +132,7 @@ public class LevelSelection : MonoBehaviour
 			levelStatsYou.bestTime.text = "-";
 			levelStatsYou.currentTrophy.Play("Trophy_Transparant");
 		} else {
-			levelStatsYou.bestTime.text = TimeToString(yourTime, 0);
+			levelStatsYou.bestTime.text = LoadingScene.TimeToString(yourTime, 0);
 			levelStatsYou.currentTrophy.Play(TrophyForTime(yourTime, parTimes));
 		}
 		levelStatsYou.progressSilver.SetActive(yourTime <= parTimes[1]);
@@ -166,7 +166,7 @@ public class LevelSelection : MonoBehaviour
 			if (i < entries.Count) {
 				levelStatsOnline.playerRanks.text += entries[i].rank + "\n";
 				levelStatsOnline.playerNames.text += GameInfo.Instance.highScoreInterface.ParseUserId(entries[i].userId) + "\n";
-				levelStatsOnline.playerTimes.text += TimeToString(entries[i].score, 0) + "\n";
+				levelStatsOnline.playerTimes.text += LoadingScene.TimeToString(entries[i].score, 0) + "\n";
 				levelStatsOnline.trophySprites[i].Play(TrophyForTime(entries[i].score, parTimes));
 				levelStatsOnline.bgSprites[i].Play("PlayerStatsBG");
 			} else {
@@ -197,20 +197,6 @@ public class LevelSelection : MonoBehaviour
 			return "Trophy_2";
 		}
 		return "Trophy_1";
-	}
-
-	/// <summary>
-	/// Times are in milliseconds: 83400 gives "1m 23.4s" for type 0 and "1:23" for type 1.
-	/// </summary>
-	private string TimeToString(int theTime, int displayType)
-	{
-		int minutes = Mathf.FloorToInt(theTime * 0.001f / 60f);
-		float secs = Mathf.CeilToInt(theTime * 0.01f) * 0.1f - minutes * 60;
-
-		if (displayType == 0) {
-			return minutes.ToString("0") + "m " + secs.ToString("0.0") + "s";
-		}
-		return minutes.ToString() + ":" + secs.ToString("00");
 	}
 
 	void OnDisable()

@@ -290,7 +290,7 @@ public class LoadingScene : MonoBehaviour
     }
 
     //format the time
-	string TimeToString(int theTime, int displayType){
+	public static string TimeToString(int theTime, int displayType){
 		// Times are in milliseconds. 83400 gives "1m 23.4s" for type 0 and "1:23" for type 1.
 		int minutes = Mathf.FloorToInt(theTime * 0.001f / 60f);
 		float secs = Mathf.CeilToInt(theTime * 0.01f) * 0.1f - minutes * 60;
