@@ -14,6 +14,28 @@ public static partial class Levels
 		FillExtras();
 	}
 
+	// An object at a position local to parent (the world when none).
+	static GameObject Obj(string name, Transform parent, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		go.transform.localPosition = position;
+		return go;
+	}
+
+	// A clickable button: tagged Button with a collider, sending message(var) to the receiver.
+	static GameObject Button(string name, Transform parent, Vector3 position, GameObject receiver, string message, int var, Vector3 size)
+	{
+		GameObject go = Obj(name, parent, position);
+		go.tag = "Button";
+		go.AddComponent<BoxCollider>().size = size;
+		ButtonMessage b = go.AddComponent<ButtonMessage>();
+		b.receiverObject = receiver;
+		b.buttonMessage = message;
+		b.buttonVar = var;
+		return go;
+	}
+
 	static void Startup()
 	{
 		new GameObject("Startup").AddComponent<global::Startup>();

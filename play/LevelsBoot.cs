@@ -16,25 +16,9 @@ public static partial class Levels
 		gui.AddComponent<RaycastButton>();
 	}
 
-	static GameObject BootObject(string name, Transform parent, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
-		go.transform.position = position;
-		return go;
-	}
-
-	// A clickable menu button: tagged Button with a collider, sending message(var) to the receiver.
 	static GameObject BootButton(string name, Transform parent, Vector3 position, GameObject receiver, string message, int var)
 	{
-		GameObject go = BootObject(name, parent, position);
-		go.tag = "Button";
-		go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
-		ButtonMessage b = go.AddComponent<ButtonMessage>();
-		b.receiverObject = receiver;
-		b.buttonMessage = message;
-		b.buttonVar = var;
-		return go;
+		return Button(name, parent, position, receiver, message, var, new Vector3(2f, 1f, 1f));
 	}
 
 	// The mouse pointer drawn in the system cursor's place, shown when the buttons take clicks.
@@ -56,18 +40,18 @@ public static partial class Levels
 		introObject.AddComponent<AudioSource>();
 		global::Intro intro = introObject.AddComponent<global::Intro>();
 
-		GameObject unityLogo = BootObject("UnityLogo", null, Vector3.zero);
+		GameObject unityLogo = Obj("UnityLogo", null, Vector3.zero);
 		unityLogo.AddComponent<tk2dSprite>();
 		intro.unityLogo = unityLogo.AddComponent<AlphaFade>();
-		GameObject logo = BootObject("SelnoviaLogo", null, new Vector3(0f, 1f, 0f));
+		GameObject logo = Obj("SelnoviaLogo", null, new Vector3(0f, 1f, 0f));
 		intro.selnoviaLogo = logo.AddComponent<tk2dAnimatedSprite>();
 		logo.AddComponent<AlphaFade>();
-		GameObject gamesLogo = BootObject("SelnoviaGamesLogo", null, new Vector3(0f, -1f, 0f));
+		GameObject gamesLogo = Obj("SelnoviaGamesLogo", null, new Vector3(0f, -1f, 0f));
 		intro.selnoviaGamesLogo = gamesLogo.AddComponent<tk2dAnimatedSprite>();
 		gamesLogo.AddComponent<AlphaFade>();
 
-		GameObject selection = BootObject("LanguageSelection", null, Vector3.zero);
-		TextMesh langText = BootObject("LangText", selection.transform, new Vector3(0f, -2f, 0f)).AddComponent<TextMesh>();
+		GameObject selection = Obj("LanguageSelection", null, Vector3.zero);
+		TextMesh langText = Obj("LangText", selection.transform, new Vector3(0f, -2f, 0f)).AddComponent<TextMesh>();
 		langText.font = (Font)Resources.Load("SelnoviaFont", typeof(Font));
 		langText.fontSize = 70;
 		intro.langText = langText;
@@ -90,22 +74,22 @@ public static partial class Levels
 		BootGuiCamera();
 		GameObject sceneObject = new GameObject("LoadingScene");
 		LoadingScene scene = sceneObject.AddComponent<LoadingScene>();
-		scene.loadingGraphics = BootObject("LoadingGraphics", null, Vector3.zero).AddComponent<tk2dAnimatedSprite>();
+		scene.loadingGraphics = Obj("LoadingGraphics", null, Vector3.zero).AddComponent<tk2dAnimatedSprite>();
 
 		LoadingScene.YourStats stats = new LoadingScene.YourStats();
-		GameObject parent = BootObject("YourStats", null, Vector3.zero);
+		GameObject parent = Obj("YourStats", null, Vector3.zero);
 		Transform p = parent.transform;
 		stats.levelStatsParent = parent;
-		stats.newHighscore = BootObject("NewHighscore", p, new Vector3(0f, 3f, 0f));
-		stats.lastTime = BootObject("LastTime", p, new Vector3(0f, 3f, 0f));
-		stats.lastTimeValue = BootObject("LastTimeValue", stats.lastTime.transform, new Vector3(2f, 3f, 0f)).AddComponent<TextMesh>();
-		stats.levelName = BootObject("LevelName", p, new Vector3(0f, 4f, 0f)).AddComponent<TextMesh>();
-		stats.currentTrophy = BootObject("Trophy", p, new Vector3(-4f, 1f, 0f)).AddComponent<tk2dAnimatedSprite>();
-		stats.bestTime = BootObject("BestTime", p, new Vector3(0f, 2f, 0f)).AddComponent<TextMesh>();
-		stats.parTimeSilver = BootObject("ParTimeSilver", p, new Vector3(0f, 1f, 0f)).AddComponent<TextMesh>();
-		stats.parTimeGold = BootObject("ParTimeGold", p, new Vector3(0f, 0f, 0f)).AddComponent<TextMesh>();
-		stats.progressSilver = BootObject("ProgressSilver", p, new Vector3(-2f, 1f, 0f));
-		stats.progressGold = BootObject("ProgressGold", p, new Vector3(-2f, 0f, 0f));
+		stats.newHighscore = Obj("NewHighscore", p, new Vector3(0f, 3f, 0f));
+		stats.lastTime = Obj("LastTime", p, new Vector3(0f, 3f, 0f));
+		stats.lastTimeValue = Obj("LastTimeValue", stats.lastTime.transform, new Vector3(2f, 3f, 0f)).AddComponent<TextMesh>();
+		stats.levelName = Obj("LevelName", p, new Vector3(0f, 4f, 0f)).AddComponent<TextMesh>();
+		stats.currentTrophy = Obj("Trophy", p, new Vector3(-4f, 1f, 0f)).AddComponent<tk2dAnimatedSprite>();
+		stats.bestTime = Obj("BestTime", p, new Vector3(0f, 2f, 0f)).AddComponent<TextMesh>();
+		stats.parTimeSilver = Obj("ParTimeSilver", p, new Vector3(0f, 1f, 0f)).AddComponent<TextMesh>();
+		stats.parTimeGold = Obj("ParTimeGold", p, new Vector3(0f, 0f, 0f)).AddComponent<TextMesh>();
+		stats.progressSilver = Obj("ProgressSilver", p, new Vector3(-2f, 1f, 0f));
+		stats.progressGold = Obj("ProgressGold", p, new Vector3(-2f, 0f, 0f));
 		stats.newHighscore.SetActive(false);
 		stats.lastTime.SetActive(false);
 		stats.progressSilver.SetActive(false);

@@ -9,25 +9,9 @@ using UnityEngine;
 
 public static partial class Levels
 {
-	static GameObject MenuObject(string name, Transform parent, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
-		go.transform.position = position;
-		return go;
-	}
-
-	// A clickable button: tagged Button with a collider, sending message(var) to the receiver.
 	static GameObject MenuButton(string name, Transform parent, Vector3 position, GameObject receiver, string message, int var)
 	{
-		GameObject go = MenuObject(name, parent, position);
-		go.tag = "Button";
-		go.AddComponent<BoxCollider>().size = new Vector3(5f, 3f, 1f);
-		ButtonMessage b = go.AddComponent<ButtonMessage>();
-		b.receiverObject = receiver;
-		b.buttonMessage = message;
-		b.buttonVar = var;
-		return go;
+		return Button(name, parent, position, receiver, message, var, new Vector3(5f, 3f, 1f));
 	}
 
 	// A start menu button: its sprite fades in when shown, a hover sprite and a label, and it
@@ -38,17 +22,17 @@ public static partial class Levels
 		go.AddComponent<tk2dSprite>();
 		go.AddComponent<AlphaFade>().startFade = true;
 		go.AddComponent<MenuFade>();
-		GameObject hover = MenuObject(name + "Hover", go.transform, position);
+		GameObject hover = Obj(name + "Hover", go.transform, position);
 		hover.AddComponent<tk2dSprite>();
 		go.GetComponent<ButtonMessage>().hoverSpriteFade = hover.AddComponent<AlphaFade>();
-		MenuObject(name + "Text", go.transform, position).AddComponent<TextMesh>().text = name;
+		Obj(name + "Text", go.transform, position).AddComponent<TextMesh>().text = name;
 		go.transform.Find(name + "Text").gameObject.AddComponent<TextFade>();
 		return go;
 	}
 
 	static TextMesh MenuText(string name, Transform parent, Vector3 position)
 	{
-		TextMesh text = MenuObject(name, parent, position).AddComponent<TextMesh>();
+		TextMesh text = Obj(name, parent, position).AddComponent<TextMesh>();
 		text.font = (Font)Resources.Load("SelnoviaFont", typeof(Font));
 		return text;
 	}
@@ -69,18 +53,18 @@ public static partial class Levels
 		// Cameras: the main camera (fades, its animation, the click raycast) and the GUI camera
 		// that the mouse pointer follows.
 		GameObject cameras = new GameObject("Cameras");
-		GameObject main = MenuObject("Main Camera", cameras.transform, new Vector3(0f, 0f, -5f));
+		GameObject main = Obj("Main Camera", cameras.transform, new Vector3(0f, 0f, -5f));
 		main.tag = "MainCamera";
 		Camera cam = main.AddComponent<Camera>();
 		cam.orthographic = true;
 		cam.orthographicSize = 28f;
 		main.AddComponent<Animation>();
 		main.AddComponent<RaycastButton>();
-		GameObject black = MenuObject("BlackFade", main.transform, new Vector3(0f, 0f, -4f));
+		GameObject black = Obj("BlackFade", main.transform, new Vector3(0f, 0f, -4f));
 		black.AddComponent<tk2dSprite>();
 		CameraFullscreenEffects effects = main.AddComponent<CameraFullscreenEffects>();
 		effects.blackFade = black.AddComponent<AlphaFade>();
-		GameObject gui = MenuObject("GUI", cameras.transform, new Vector3(0f, 0f, -10f));
+		GameObject gui = Obj("GUI", cameras.transform, new Vector3(0f, 0f, -10f));
 		gui.AddComponent<Camera>().orthographic = true;
 		GameObject pointer = new GameObject("Cursor");
 		pointer.AddComponent<MeshRenderer>();
@@ -106,7 +90,7 @@ public static partial class Levels
 		startMenu.hardcoreButton = MenuFadingButton("Hardcore", s, new Vector3(0f, -7f, 0f), start, "PlayHardcore");
 		startMenu.exitButton = MenuFadingButton("Exit", s, new Vector3(0f, -14f, 0f), start, "Exit");
 
-		GameObject settings = MenuObject("SettingsPanel", s, Vector3.zero);
+		GameObject settings = Obj("SettingsPanel", s, Vector3.zero);
 		settings.AddComponent<MenuFade>();
 		settings.SetActive(false);
 		SettingsMenu settingsMenu = settings.AddComponent<SettingsMenu>();
@@ -121,7 +105,7 @@ public static partial class Levels
 			// The "-" arrows react to a release over them (MouseOverM1), as the arrows do.
 			if (i == 0 || i == 3 || i == 4 || i == 8)
 			{
-				GameObject less = MenuObject(options[i] + "Less", settings.transform, new Vector3(21f, y, 0f));
+				GameObject less = Obj(options[i] + "Less", settings.transform, new Vector3(21f, y, 0f));
 				less.AddComponent<BoxCollider>().size = new Vector3(5f, 3f, 1f);
 				MouseOverM1 m = less.AddComponent<MouseOverM1>();
 				m.receiverObject = settings;
@@ -136,7 +120,7 @@ public static partial class Levels
 		settingsButtons[options.Length] = MenuButton("Apply", settings.transform, new Vector3(21f, -14f, 0f), settings, "ApplySettings", 0);
 		settingsButtons[options.Length + 1] = MenuButton("Cancel", settings.transform, new Vector3(28f, -14f, 0f), settings, "Cancel", 0);
 
-		GameObject extras = MenuObject("ExtrasPanel", s, Vector3.zero);
+		GameObject extras = Obj("ExtrasPanel", s, Vector3.zero);
 		extras.AddComponent<MenuFade>();
 		extras.SetActive(false);
 		ExtrasMenu extrasMenu = extras.AddComponent<ExtrasMenu>();
@@ -150,16 +134,16 @@ public static partial class Levels
 		GameObject credits = MenuButton("Credits", extras.transform, new Vector3(-28f, -14f, 0f), extras, "Credits", 0);
 		extrasMenu.hardcoreButton = MenuButton("HardcoreBoard", extras.transform, new Vector3(-28f, -7f, 0f), extras, "HardcoreLeaderboard", 0);
 
-		GameObject board = MenuObject("HardcorePanel", s, Vector3.zero);
+		GameObject board = Obj("HardcorePanel", s, Vector3.zero);
 		board.AddComponent<MenuFade>();
 		board.SetActive(false);
 		HardcoreMenu hardcoreMenu = board.AddComponent<HardcoreMenu>();
-		GameObject rows = MenuObject("HardcoreStats", board.transform, Vector3.zero);
+		GameObject rows = Obj("HardcoreStats", board.transform, Vector3.zero);
 		hardcoreMenu.playerNames = MenuText("PlayerNames", rows.transform, new Vector3(-14f, 14f, 0f));
 		hardcoreMenu.playerTimes = MenuText("PlayerTimes", rows.transform, new Vector3(14f, 14f, 0f));
 		hardcoreMenu.playerNameTextChecker = MenuText("NameChecker", board.transform, new Vector3(0f, 40f, 0f));
 		hardcoreMenu.bgSprites = new tk2dAnimatedSprite[15];
-		for (int i = 0; i < 15; i++) hardcoreMenu.bgSprites[i] = MenuObject("RowBG" + i, rows.transform, new Vector3(0f, 14f - 2f * i, 1f)).AddComponent<tk2dAnimatedSprite>();
+		for (int i = 0; i < 15; i++) hardcoreMenu.bgSprites[i] = Obj("RowBG" + i, rows.transform, new Vector3(0f, 14f - 2f * i, 1f)).AddComponent<tk2dAnimatedSprite>();
 		GameObject boardBack = MenuButton("HardcoreBack", board.transform, new Vector3(-35f, -21f, 0f), board, "GoBack", 0);
 
 		startMenu.settingsMenu = settings;
@@ -180,7 +164,7 @@ public static partial class Levels
 		MenuTest[] worldGrids = new MenuTest[5];
 		for (int w = 0; w < 5; w++)
 		{
-			GameObject world = MenuObject("World" + w, l, Vector3.zero);
+			GameObject world = Obj("World" + w, l, Vector3.zero);
 			world.SetActive(false);
 			levelSelection.worldButtons[w] = world;
 			GameObject[] grid = new GameObject[8];
@@ -190,8 +174,8 @@ public static partial class Levels
 				b.GetComponent<ButtonMessage>().cheatCodeButton = true;
 				LevelButton lb = b.AddComponent<LevelButton>();
 				lb.levelButton = n;
-				lb.unFinished = MenuObject("Unfinished", b.transform, b.transform.position);
-				lb.isFinished = MenuObject("Finished", b.transform, b.transform.position);
+				lb.unFinished = Obj("Unfinished", b.transform, b.transform.position);
+				lb.isFinished = Obj("Finished", b.transform, b.transform.position);
 				grid[n - 1] = b;
 			}
 			if (w > 0)
@@ -199,7 +183,7 @@ public static partial class Levels
 				GameObject boss = MenuButton("Level5", world.transform, new Vector3(21f, -14f, 0f), selection, "PlayLevel", 5);
 				boss.GetComponent<ButtonMessage>().cheatCodeButton = true;
 				boss.AddComponent<tk2dAnimatedSprite>();
-				MenuObject("Open", boss.transform, boss.transform.position).SetActive(false);
+				Obj("Open", boss.transform, boss.transform.position).SetActive(false);
 				boss.AddComponent<BossButton>();
 				grid[7] = boss;
 			}
@@ -209,21 +193,21 @@ public static partial class Levels
 		}
 
 		LevelStatsYou you = new LevelStatsYou();
-		you.levelStatsParent = MenuObject("StatsYou", l, new Vector3(-28f, 14f, 0f));
+		you.levelStatsParent = Obj("StatsYou", l, new Vector3(-28f, 14f, 0f));
 		Transform y0 = you.levelStatsParent.transform;
 		you.levelName = MenuText("LevelName", y0, new Vector3(-28f, 21f, 0f));
-		you.currentTrophy = MenuObject("Trophy", y0, new Vector3(-35f, 14f, 0f)).AddComponent<tk2dAnimatedSprite>();
+		you.currentTrophy = Obj("Trophy", y0, new Vector3(-35f, 14f, 0f)).AddComponent<tk2dAnimatedSprite>();
 		you.bestTime = MenuText("BestTime", y0, new Vector3(-28f, 17.5f, 0f));
 		you.totalDeaths = MenuText("TotalDeaths", y0, new Vector3(-28f, 14f, 0f));
 		you.parTimeSilver = MenuText("ParTimeSilver", y0, new Vector3(-28f, 10.5f, 0f));
 		you.parTimeGold = MenuText("ParTimeGold", y0, new Vector3(-28f, 7f, 0f));
-		you.progressSilver = MenuObject("ProgressSilver", y0, new Vector3(-35f, 10.5f, 0f));
-		you.progressGold = MenuObject("ProgressGold", y0, new Vector3(-35f, 7f, 0f));
+		you.progressSilver = Obj("ProgressSilver", y0, new Vector3(-35f, 10.5f, 0f));
+		you.progressGold = Obj("ProgressGold", y0, new Vector3(-35f, 7f, 0f));
 		you.levelStatsParent.SetActive(false);
 		levelSelection.levelStatsYou = you;
 
 		LevelStatsOnline online = new LevelStatsOnline();
-		online.levelStatsParent = MenuObject("StatsOnline", l, new Vector3(28f, 14f, 0f));
+		online.levelStatsParent = Obj("StatsOnline", l, new Vector3(28f, 14f, 0f));
 		Transform o = online.levelStatsParent.transform;
 		online.playerRanks = MenuText("Ranks", o, new Vector3(21f, 21f, 0f));
 		online.playerNames = MenuText("Names", o, new Vector3(28f, 21f, 0f));
@@ -232,8 +216,8 @@ public static partial class Levels
 		online.bgSprites = new tk2dAnimatedSprite[5];
 		for (int i = 0; i < 5; i++)
 		{
-			online.trophySprites[i] = MenuObject("RowTrophy" + i, o, new Vector3(45f, 21f - 2f * i, 0f)).AddComponent<tk2dAnimatedSprite>();
-			online.bgSprites[i] = MenuObject("RowBG" + i, o, new Vector3(28f, 21f - 2f * i, 1f)).AddComponent<tk2dAnimatedSprite>();
+			online.trophySprites[i] = Obj("RowTrophy" + i, o, new Vector3(45f, 21f - 2f * i, 0f)).AddComponent<tk2dAnimatedSprite>();
+			online.bgSprites[i] = Obj("RowBG" + i, o, new Vector3(28f, 21f - 2f * i, 1f)).AddComponent<tk2dAnimatedSprite>();
 		}
 		online.levelStatsParent.SetActive(false);
 		levelSelection.levelStatsOnline = online;

@@ -18,13 +18,6 @@ public static partial class Levels
 	{
 		const int PlayerLayer = 8, WallsLayer = 10, BulletLayer = 12;
 
-		static GameObject Obj(string name, Transform parent, Vector3 localPos)
-		{
-			GameObject go = new GameObject(name);
-			if (parent != null) go.transform.parent = parent;
-			go.transform.localPosition = localPos;
-			return go;
-		}
 		static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
 		{
 			BoxCollider b = go.AddComponent<BoxCollider>();
