@@ -596,3 +596,136 @@ public class ExtrasTests : EngineTest
 		Assert.Empty(Debug.Errors);
 	}
 }
+
+// J19: the third tutorial's two events on the playable level 4, with the player prefab they drive.
+public class Tutorial3LevelTests : PlayerLevelTest
+{
+	static GameObject Obj(string name, Transform parent, Vector3 at)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = at;
+		return go;
+	}
+
+	static AudioSource Sound(GameObject go, string clip)
+	{
+		AudioSource source = go.AddComponent<AudioSource>();
+		source.clip = Resources.Load<AudioClip>(clip);
+		source.playOnAwake = false;
+		return source;
+	}
+
+	// The collapse: a trigger the player runs into sends StartEvent; the event's clip breaks the level's wall at 0.5 s.
+	[Fact]
+	public void Tutorial3EventFromItsTriggerHoldsThePlayerThenPlaysItsCollapseThatBreaksTheWall()
+	{
+		StartLevel();
+		Tutorial3Event collapse = null;
+		Engine.Build(() =>
+		{
+			collapse = Obj("CollapseEvent", null, Vector3.zero).AddComponent<Tutorial3Event>();
+			collapse.brwScript = GameObject.Find("BreakableWall").GetComponent<BreakableWall>();
+			collapse.destroyIfCheckpoint = new[] { Obj("Rubble", null, Vector3.zero) };
+			collapse.bigPiece = Obj("BigPiece", null, new Vector3(80f, -50f, 0f)).transform;
+			AnimationClip clip = new AnimationClip { name = "collapse", length = 1f };
+			clip.events = new[] { new AnimationEvent { functionName = "BRWExp", time = 0.5f } };
+			collapse.gameObject.AddComponent<Animation>().clip = clip;
+			collapse.animation.playAutomatically = false;
+			Sound(collapse.gameObject, "Collapse");
+			GameObject trigger = Obj("CollapseTrigger", null, new Vector3(3f, 2f, 0f));
+			BoxCollider box = trigger.AddComponent<BoxCollider>();
+			box.size = new Vector3(1f, 4f, 2f);
+			box.isTrigger = true;
+			SendMessageOnTrigger send = trigger.AddComponent<SendMessageOnTrigger>();
+			send.message = "StartEvent";
+			send.receivers.Add(collapse.gameObject);
+		});
+		Engine.Step();
+		// No checkpoint yet: the scripted pieces stay where the scene put them.
+		Assert.True(GameObject.Find("Rubble") != null);
+		Assert.Equal(new Vector3(80f, -50f, 0f), collapse.bigPiece.position);
+
+		Input.SetAxis("MovementHorizontal", 1f);
+		Assert.True(RunUntil(() => !Aaru.Instance.CanMove, 2f));
+		Assert.False(Aaru.Instance.CanShoot || Aaru.Instance.CanTeleport || Aaru.Instance.CanCharge);
+		Assert.Equal("Land", BodyClip());
+		Engine.RunSeconds(0.35f);
+		Assert.True(collapse.animation.isPlaying);
+		Assert.False(collapse.audio.isPlaying);
+		Assert.True(GameObject.Find("BreakableWall") != null);
+		Engine.RunSeconds(0.1f);
+		Assert.True(collapse.audio.isPlaying);
+		Engine.RunSeconds(0.4f);
+		Assert.Null(GameObject.Find("BreakableWall"));
+		tk2dAnimatedSprite explosion = GameObject.Find("Explosion").GetComponent<tk2dAnimatedSprite>();
+		Assert.Equal(new Vector3(90f, -62.85f, -3.2f), explosion.transform.position);
+		Assert.Equal(new Vector3(1f, -1f, 1f), explosion.scale);
+		Assert.False(AudioController.IsPlaying("breakableWall"));
+		// The input stays off with the axis still held: the player does not walk on.
+		float x = Player.position.x;
+		Engine.RunSeconds(1f);
+		Input.SetAxis("MovementHorizontal", 0f);
+		Assert.False(Aaru.Instance.CanMove);
+		Assert.Equal(x, Player.position.x, 3);
+		Assert.Empty(Debug.Errors);
+	}
+
+	// The end: the player's orb sits in the end platform's creature and the teleport kills it; its EnemyDeath sends
+	// Death to the event, which carries the player down with the platform and fades to black.
+	[Fact]
+	public void Tutorial3EndEventOnTheTeleportKillTakesThePlayerAlongWithThePlatformAndFadesToBlack()
+	{
+		StartLevel();
+		Tutorial3EndEvent end = null;
+		tk2dAnimatedSprite creature = null;
+		Engine.Build(() =>
+		{
+			end = Obj("Tut3End", null, new Vector3(-6.5f, 1f, 0f)).AddComponent<Tutorial3EndEvent>();
+			Sound(end.gameObject, "PlatformDown");
+			end.platformObject = Obj("EndPlatform", null, new Vector3(-6.5f, 0f, 0f));
+			end.platformObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 2f }, "Endplatform2_Tut3_anim");
+			end.platformObject.animation.playAutomatically = false;
+			creature = Obj("EndCreature", end.transform, new Vector3(-6.5f, 1f, 0f)).AddComponent<tk2dAnimatedSprite>();
+			creature.tag = "Enemy";
+			BoxCollider box = creature.gameObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(3f, 4f, 2f);
+			box.isTrigger = true;
+			creature.gameObject.AddComponent<EnemyDeath>().enemyScriptReceiver = end.transform;
+			TeleportEffect kill = creature.gameObject.AddComponent<TeleportEffect>();
+			kill.AaruBody = creature.transform;
+			typeof(TeleportEffect).GetField("_renderer_AaruCurrent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(kill, creature.renderer);
+			Sound(Obj("Hum", creature.transform, new Vector3(-6.5f, 1f, 0f)), "Hum").loop = true;
+			end.animSprite = creature;
+		});
+		AudioSource hum = creature.transform.GetChild(0).audio;
+		hum.Play();
+		MouseAt(Player.position - Vector3.right * 5f);
+		Engine.Step();
+		Press("Shoot");
+		Engine.RunSeconds(1f);
+		Assert.True(hum.isPlaying);
+		Press("Teleport", 1f / 60f);
+		Assert.Same(end.transform, Player.parent);
+		Assert.Equal(new Vector3(-6.5f, 1f, 0f), Player.position);
+		Assert.True(creature.Paused);
+		Assert.False(hum.isPlaying);
+		Assert.False(Player.GetComponent<CharacterMotor>().enabled || Player.GetComponent<AaruShoot>().enabled);
+		Assert.Equal("Land", BodyClip());
+		Assert.True(end.platformObject.animation.IsPlaying("Endplatform2_Tut3_anim"));
+		Assert.True(AudioController.IsPlaying("playerTeleportIntoEnemy"));
+		Assert.True(end.audio.isPlaying);
+		Assert.True(GameObject.Find("WhiteFade").GetComponent<tk2dSprite>().color.a > 0f);
+
+		float y = Player.position.y;
+		Engine.RunSeconds(0.1f);
+		Assert.Equal(y - 0.5f, Player.position.y, 3);
+		float black = GameObject.Find("BlackFade").GetComponent<tk2dSprite>().color.a;
+		// The black fade starts 0.7 s after the kill.
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(black, GameObject.Find("BlackFade").GetComponent<tk2dSprite>().color.a, 3);
+		Engine.RunSeconds(1f);
+		Assert.True(GameObject.Find("BlackFade").GetComponent<tk2dSprite>().color.a > 0.9f);
+		Assert.Empty(Debug.Errors);
+	}
+}

@@ -191,6 +191,42 @@ public class OnlineTests : EngineTest, IDisposable
 		Assert.Empty(Debug.Errors);
 	}
 
+	// Steam answers only when the Steamworks component pumps Steam.Update each frame; switching it off
+	// holds the board request in flight, as a slow server would, across the indicator's 2 s checks.
+	[Fact]
+	public void DownloadingIndicatorLoopsItsDotsWhileADownloadRunsAndStopsAfterItEnds()
+	{
+		GameInfo info = Boot(me => Steam.StandInSetScore("day_1", me, 9000));
+		tk2dAnimatedSprite dots = null;
+		Engine.Build(() =>
+		{
+			dots = new GameObject("Downloading").AddComponent<tk2dAnimatedSprite>();
+			tk2dSpriteAnimationFrame[] frames = { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame() };
+			tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip { name = "LoadingDot", fps = 6f, wrapMode = tk2dSpriteAnimationClip.WrapMode.Once, frames = frames };
+			dots.anim = new tk2dSpriteAnimation { clips = new[] { clip } };
+			dots.gameObject.AddComponent<DownloadingIndicator>();
+		});
+		Steamworks pump = info.GetComponent<Steamworks>();
+		Assert.True(RunUntil(() => info.highScoreInterface.IsDownloading(), 1f));
+		pump.enabled = false;
+		Engine.RunSeconds(1.9f);
+		Assert.False(dots.IsPlaying("LoadingDot"));
+		// The first check starts the half-second clip; each run's end plays it again while the download lasts.
+		Engine.RunSeconds(0.2f);
+		for (int i = 0; i < 180; i++)
+		{
+			Assert.True(dots.IsPlaying("LoadingDot"), "frame " + i);
+			Engine.RunFrames(1);
+		}
+		pump.enabled = true;
+		Assert.True(RunUntil(() => Idle(info), 30f));
+		// The next check sees no download: the clip ends after its current run and is not played again.
+		Engine.RunSeconds(2.6f);
+		Assert.False(dots.IsPlaying("LoadingDot"));
+		Assert.True(info.highScoreInterface.mLeaderboardsGlobal["day_1"].Any());
+		Assert.Empty(Debug.Errors);
+	}
+
 	static string[] Names(HardcoreMenu menu) { return menu.playerNames.text.Split('\n').Where(n => n != "").ToArray(); }
 
 	// The menu with the hardcore button, the loading scene and the levels of the four worlds.
