@@ -5,7 +5,9 @@ using UnityEngine;
 public static partial class Levels
 {
 	// Left to right: wall, spawn (x 0), camera zoom zone, checkpoint, death zone, burning zone,
-	// breakable wall, finish, wall. Floor top at y 0; walls on the walls layer (10), tagged Wall.
+	// breakable wall, finish, a slope tilted 40 degrees (steeper than the player's 30 degree slope
+	// limit, so the player slides down it to the right; not in the CanSlideTrigger over its left
+	// end), wall. Floor top at y 0; walls on the walls layer (10), tagged Wall.
 	// Axes: MovementHorizontal, Jump, Shoot, Teleport, Charge; the mouse aims; the button Esc
 	// pauses. The pause menu's Resume, Restart and Exit sit at pixels (640,430), (640,360), (640,290).
 	static void PlayerLevel()
@@ -43,7 +45,8 @@ public static partial class Levels
 			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 
-		// The body's clip library: the names AaruAnimationState plays, three frames each at 30 fps (runs loop).
+		// The body's clip library: the names AaruAnimationState plays, three frames each at 30 fps (runs
+		// loop); Slide has 14, as PlaySlide starts it at frame 0 or 7 by the way the player faces.
 		static tk2dSpriteAnimation Clips(params string[] names)
 		{
 			tk2dSpriteAnimation library = new tk2dSpriteAnimation { clips = new tk2dSpriteAnimationClip[names.Length] };
@@ -52,8 +55,10 @@ public static partial class Levels
 				{
 					name = names[i], fps = 30f,
 					wrapMode = names[i].StartsWith("Run") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once,
-					frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame() }
+					frames = new tk2dSpriteAnimationFrame[names[i] == "Slide" ? 14 : 3]
 				};
+			foreach (tk2dSpriteAnimationClip clip in library.clips)
+				for (int f = 0; f < clip.frames.Length; f++) clip.frames[f] = new tk2dSpriteAnimationFrame();
 			return library;
 		}
 
@@ -70,7 +75,7 @@ public static partial class Levels
 			GameObject root = new GameObject("MainCharacter");
 			root.tag = "Player";
 			root.layer = PlayerLayer;
-			root.AddComponent<CharacterController>();
+			root.AddComponent<CharacterController>().slopeLimit = 30f;
 			root.AddComponent<CharacterMotor>();
 			root.AddComponent<Controller2D>().wallsLayer = 1 << WallsLayer;
 			root.AddComponent<Aaru>();
@@ -264,6 +269,13 @@ public static partial class Levels
 			GameObject finish = Obj("FinishLevel", null, new Vector3(44f, 2f, 0f));
 			Box(finish, new Vector3(2f, 6f, 2f), true);
 			finish.AddComponent<FinishLevel>().pauseMenu = pause;
+
+			// The slope: an 8 x 1 box turned 40 degrees, resting on the floor (top at y 5.91, x 46.6 to 53.4).
+			GameObject slope = Solid("Slope", new Vector3(50f, 2.954f, 0f), new Vector3(8f, 1f, 2f));
+			slope.transform.rotation = Quaternion.Euler(0f, 0f, -40f);
+			GameObject noSlide = Obj("NoSlideZone", null, new Vector3(47.5f, 7f, 0f));
+			Box(noSlide, new Vector3(2f, 2f, 2f), true);
+			noSlide.AddComponent<CanSlideTrigger>();
 		}
 	}
 }

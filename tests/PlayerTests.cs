@@ -305,30 +305,56 @@ public class PlayerTests : PlayerLevelTest
 		return top;
 	}
 
-	// J8: NoJumpTrigger and CanSlideTrigger switch jumping and sliding off while the player is
-	// inside; MaxYTriggerZone caps the upward speed of a jump inside it.
+	// J8: NoJumpTrigger switches jumping off while the player is inside; MaxYTriggerZone caps the
+	// upward speed of a jump inside it.
 	[Fact]
-	public void NoJumpCanSlideAndMaxYZonesLimitThePlayerInsideThem()
+	public void NoJumpAndMaxYZonesLimitThePlayerInsideThem()
 	{
 		StartLevel();
 		ZoneWith<NoJumpTrigger>(new Vector3(0f, 1f, 0f), new Vector3(2f, 4f, 2f));
-		ZoneWith<CanSlideTrigger>(new Vector3(0f, 1f, 0f), new Vector3(2f, 4f, 2f));
 		ZoneWith<MaxYTriggerZone>(new Vector3(-5f, 5f, 0f), new Vector3(2f, 10f, 2f));
 		Engine.Step();
 		Assert.False(Aaru.Instance.CanJump);
-		Assert.False(Aaru.Instance.CanSlide);
 		Assert.Equal(1f, JumpPeak(), 3);
 
 		Aaru.Instance.SetPosition(new Vector3(-5f, 1f, 0f));
 		Engine.Step();
 		Assert.True(Aaru.Instance.CanJump);
-		Assert.True(Aaru.Instance.CanSlide);
 		float capped = JumpPeak();
 		Aaru.Instance.SetPosition(new Vector3(-2.5f, 1f, 0f));
 		Engine.Step();
 		float free = JumpPeak();
 		Assert.InRange(capped, 2.5f, 3f);
 		Assert.True(free > 4f);
+	}
+
+	// J8 slide: on the level's slope (steeper than the controller's slope limit) the player stands
+	// while inside the CanSlideTrigger; walked out of it, the motor slides it down the slope faster
+	// than it runs, AaruAnimationState plays Slide with its sound, and it ends at the foot.
+	[Fact]
+	public void ThePlayerSlidesDownTheSteepSlopeOnlyOutsideTheCanSlideTrigger()
+	{
+		StartLevel();
+		Aaru.Instance.SetPosition(new Vector3(47.5f, 8f, 0f));
+		Engine.RunSeconds(1f);
+		Assert.True(Aaru.Instance.Grounded);
+		Assert.False(Aaru.Instance.CanSlide);
+		Assert.False(Aaru.Instance.IsSliding());
+		Assert.Equal(47.5f, Player.position.x, 3);
+		Assert.Equal(6.91f, Player.position.y, 2);
+
+		Input.SetAxis("MovementHorizontal", 1f);
+		Assert.True(RunUntil(() => Aaru.Instance.IsSliding(), 1f));
+		Input.SetAxis("MovementHorizontal", 0f);
+		Assert.True(Aaru.Instance.CanSlide);
+		Assert.True(Aaru.Instance.GroundNormalX() > 0f);
+		Assert.True(RunUntil(() => BodyClip() == "Slide", 0.4f));
+		Assert.True(AudioController.IsPlaying("playerSlide"));
+		Assert.True(Aaru.Instance.xVelocity > 10f);
+		Engine.RunSeconds(2f);
+		Assert.False(Aaru.Instance.IsSliding());
+		Assert.Equal(55.5f, Player.position.x, 3);
+		Assert.Equal(1f, Player.position.y, 3);
 	}
 
 	// J8: ParentPlayerTrigger carries the player while inside; GroundTrigger grounds a player in

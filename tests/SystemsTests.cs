@@ -307,6 +307,144 @@ public class SystemsTests : EngineTest
 		Assert.Empty(Debug.Errors);
 	}
 
+	// Who rendered an object: the camera drawing it and that camera's target, per OnWillRenderObject.
+	class Seen : MonoBehaviour
+	{
+		public List<(Camera cam, RenderTexture target)> by = new List<(Camera, RenderTexture)>();
+		void OnWillRenderObject() { by.Add((Camera.current, Camera.current.targetTexture)); }
+	}
+
+	// A value the script keeps to itself (it computes it for a material the stand-in cannot read back).
+	static T Kept<T>(object script, string field)
+	{
+		return (T)script.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(script);
+	}
+
+	// J27: the camera stand-in runs OnPreRender and OnRenderImage each frame. SC_DrawDepthMap renders
+	// everything into its depth texture through a hidden copy of the camera; SC_ShadowCutoutIE at
+	// quality 1 draws the foreground layer into its stencil map first; the full-screen heat
+	// distortion scales its maps with the zoom; the per-object ones give their renderer its own
+	// material, and the scrolling one runs only while its renderer is in view.
+	[Fact]
+	public void DepthMapStencilAndHeatDistortionFollowTheCameraEachFrame()
+	{
+		Camera cam = null;
+		SC_DrawDepthMap depth = null;
+		SC_ShadowCutoutIE cutout = null;
+		HD_FullScreen_EffectScript heat = null;
+		Seen front = null;
+		Renderer wobble = null, still = null;
+		Material wobbleShared = new Material(Shader.Find("Custom/HeatDistortion")), stillShared = new Material(Shader.Find("Custom/HeatDistortionII"));
+		Engine.Build(() =>
+		{
+			GameObject c = new GameObject("Main Camera");
+			c.tag = "MainCamera";
+			c.transform.position = new Vector3(0f, 0f, -10f);
+			cam = c.AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.cullingMask = 1;
+			depth = c.AddComponent<SC_DrawDepthMap>();
+			cutout = c.AddComponent<SC_ShadowCutoutIE>();
+			cutout.shader = Shader.Find("Custom/ShadowCutout");
+			cutout.qualityLevel = 1;
+			cutout.foregroundLayerName = "Foreground";
+			heat = c.AddComponent<HD_FullScreen_EffectScript>();
+			GameObject fg = new GameObject("ForegroundArt");
+			fg.layer = LayerMask.NameToLayer("Foreground");
+			fg.AddComponent<MeshRenderer>();
+			front = fg.AddComponent<Seen>();
+			wobble = Quad("Heat", null);
+			wobble.sharedMaterial = wobbleShared;
+			wobble.gameObject.AddComponent<HD_Object_EffectScript>();
+			still = Quad("HeatStill", null);
+			still.sharedMaterial = stillShared;
+			still.gameObject.AddComponent<HD_Object_EffectScriptII>();
+		});
+		Engine.RunFrames(1);
+		cam.orthographicSize = 10f;
+		Engine.RunFrames(1);
+
+		Camera depthCam = Object.FindObjectsOfType<Camera>().Single(k => k.targetTexture == depth.depthTex);
+		Assert.Equal(Screen.width, depth.depthTex.width);
+		Assert.Equal(10f, depthCam.orthographicSize);
+		Assert.Equal(-1, depthCam.cullingMask);
+		Assert.Equal(HideFlags.HideAndDontSave, depthCam.gameObject.hideFlags);
+		Camera cutoutCam = GameObject.Find("ShadowCutoutCamera").camera;
+		Assert.Contains((depthCam, depth.depthTex), front.by);
+		Assert.Contains((cutoutCam, cutout._foregroundStencilMap), front.by);
+		Assert.DoesNotContain(front.by, seen => seen.cam == cutoutCam && seen.target != cutout._foregroundStencilMap);
+
+		// Size 5 at Start, 10 now: the maps are scaled by 2 and scrolled by the origin's screen point.
+		Assert.Equal("Custom/HeatDistortionFullScreen", Kept<Material>(heat, "mat").shader.name);
+		Assert.Equal(2f, Kept<float>(heat, "camScale"));
+		Assert.Equal(-1f, Kept<Vector3>(heat, "offset").x, 4);
+
+		Material own = wobble.sharedMaterial;
+		Assert.NotSame(wobbleShared, own);
+		Assert.Equal(0.0125f, own.GetFloat("scale"));
+		Assert.Equal(0f, wobbleShared.GetFloat("scale"));
+		HD_Object_EffectScript wobbleScript = wobble.GetComponent<HD_Object_EffectScript>();
+		Assert.True(Kept<bool>(wobbleScript, "isRunning"));
+		wobble.transform.position = new Vector3(100f, 0f, 0f);
+		Engine.RunFrames(1);
+		Assert.False(Kept<bool>(wobbleScript, "isRunning"));
+
+		Material stillOwn = still.sharedMaterial;
+		Assert.NotSame(stillShared, stillOwn);
+		// Its own copy goes with the object; the shared material stays.
+		Object.Destroy(still.gameObject);
+		Engine.RunFrames(2);
+		Assert.True(stillOwn == null);
+		Assert.False(stillShared == null);
+		Assert.Empty(Debug.Errors);
+	}
+
+	// J27: the home tangle's end sequence (on FinishedLoadingTeleport) turns the camera's bloom on
+	// and sets its threshold from the tangle's curve for five seconds, then leaves the last value.
+	[Fact]
+	public void HomeTangleDrivesTheBloomThresholdAlongItsCurveForFiveSeconds()
+	{
+		BloomAndLensFlares bloom = null;
+		GameObject home = null;
+		Engine.Build(() =>
+		{
+			Aaru player = LevelPlayer(Vector3.zero, out _);
+			AaruAnimationState anim = player.gameObject.AddComponent<AaruAnimationState>();
+			anim.graphicsParent = new GameObject("Graphics").transform;
+			anim.graphicsParent.parent = player.transform;
+			Quad("Graphics_Body", anim.graphicsParent);
+			anim.enabled = false;
+			GameObject cam = GameObject.Find("Main Camera");
+			cam.transform.parent = new GameObject("Cameras").transform;
+			bloom = cam.AddComponent<BloomAndLensFlares>();
+			bloom.enabled = false;
+			new GameObject("Cursor");
+			home = new GameObject("HomeTangle");
+			home.AddComponent<AudioSource>();
+			HomeTangle tangle = home.AddComponent<HomeTangle>();
+			Set(tangle, "mainCamera", cam);
+			Set(tangle, "myCurve", AnimationCurve.Linear(0f, 0f, 10f, 2f));
+			Set(tangle, "teleportToLocationT", new GameObject("HomeSpot").transform);
+			Set(tangle, "killBossFrameRenderer", Quad("KillBossFrame", null));
+			Set(tangle, "timeUntilLevelExit", 20f);
+		});
+		Engine.RunFrames(1);
+		home.SendMessage("FinishedLoadingTeleport");
+		Engine.RunSeconds(1.2f);
+		Assert.False(bloom.enabled);
+		Engine.RunSeconds(0.2f);
+		Assert.True(bloom.enabled);
+		float first = bloom.bloomThreshhold;
+		Engine.RunSeconds(2f);
+		Assert.Equal(first + 0.4f, bloom.bloomThreshhold, 3);
+		Engine.RunSeconds(3f);
+		float last = bloom.bloomThreshhold;
+		Assert.InRange(last, 1f, 1.01f);
+		Engine.RunSeconds(1f);
+		Assert.Equal(last, bloom.bloomThreshhold);
+		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors));
+	}
+
 	// ---- J29: tile map build ----
 
 	[Fact]

@@ -312,7 +312,14 @@ namespace UnityEngine
 			if (obj is GameObject go)
 			{
 				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject, callbacks);
-				foreach (Component c in go.components.ToList()) DestroyComponent(c, callbacks);
+				// Every script gets OnDisable and OnDestroy while its object's other components still exist.
+				List<Component> comps = go.components.ToList();
+				if (callbacks)
+				{
+					foreach (Component c in comps) if (c is Behaviour b) Deactivate(b);
+					foreach (Component c in comps) if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy", null, false, false);
+				}
+				foreach (Component c in comps) DestroyComponent(c, false);
 				go.destroyed = true;
 				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 				all.Remove(go);
