@@ -92,6 +92,36 @@ public class SystemsTests : EngineTest
 	}
 
 	[Fact]
+	public void TextureParentFadesInAndGivesInputBackOnlyInTheWorldsLevels()
+	{
+		Aaru player = null;
+		tk2dSprite black = null;
+		Listener listener = null;
+		foreach (int level in new[] { 7, 5 })
+			Engine.AddLevel(level, "Level" + level, () =>
+			{
+				player = LevelPlayer(Vector3.zero, out black);
+				listener = new GameObject("Listener").AddComponent<Listener>();
+				Set(new GameObject("TextureParent").AddComponent<AndroidEminemTextureParent>(), "messageObjects", new[] { listener.gameObject });
+			});
+		Engine.LoadLevelNow(7);
+		Engine.RunFrames(1);
+		player.TurnOffAllInput();
+		Engine.RunSeconds(0.2f);
+		Assert.True(black.color.a < 1f);
+		Assert.Equal(new[] { "FinishedLoading" }, listener.heard);
+		Assert.True(player.CanMove);
+
+		// A tutorial level (below 7) is told it has loaded but keeps its input off.
+		Engine.LoadLevelNow(5);
+		Engine.RunFrames(1);
+		player.TurnOffAllInput();
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(new[] { "FinishedLoading" }, listener.heard);
+		Assert.False(player.CanMove);
+	}
+
+	[Fact]
 	public void SpawnOnCubePlacesThePlayerStartsTheWorldMusicAndPlaysTheDeathScreen()
 	{
 		Aaru player = null;
@@ -577,5 +607,19 @@ public class SystemsTests : EngineTest
 
 		// The frame counter shows the loop's 60 frames a second.
 		Assert.StartsWith("60.00 FPS", fps.text);
+
+		// Teleport saves a screenshot at twice the screen size into the working folder.
+		string folder = System.IO.Directory.GetCurrentDirectory();
+		System.IO.Directory.CreateDirectory(dataDir);
+		System.IO.Directory.SetCurrentDirectory(dataDir);
+		try
+		{
+			Engine.Build(() => new GameObject("Screenshots").AddComponent<PlayOnRightClick_Temp>());
+			Input.PressButton("Teleport");
+			Engine.RunFrames(1);
+			byte[] png = System.IO.File.ReadAllBytes("Screenshot.png");
+			Assert.Equal(Screen.width * 2, png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19]);
+		}
+		finally { System.IO.Directory.SetCurrentDirectory(folder); }
 	}
 }

@@ -15,6 +15,5 @@ namespace ManagedSteam.Exceptions
 
 	public class SteamInterfaceInitializeFailedException : Exception
 	{
-		public SteamInterfaceInitializeFailedException(string message) : base(message) { }
 	}
 }

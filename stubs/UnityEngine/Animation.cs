@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public sealed class AnimationEvent
@@ -60,7 +60,6 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 		public bool enabled
 		{
 			get { return on; }
@@ -255,13 +254,12 @@ namespace UnityEngine
 			public float size;
 		}
 		bool playing, paused;
-		public float time, duration = 5f, emissionRate = 10f, startSpeed = 5f;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
+		public float time, duration = 5f, startSpeed = 5f;
+		public bool loop = true, playOnAwake = true;
 
 		public bool isPlaying { get { return playing && !paused; } }
 		IEnumerable<ParticleSystem> With(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play(bool withChildren = true) { foreach (ParticleSystem p in With(withChildren)) { if (!p.paused) p.time = 0f; p.playing = true; p.paused = false; } }
-		public void Stop(bool withChildren = true) { foreach (ParticleSystem p in With(withChildren)) { p.playing = p.paused = false; p.time = 0f; } }
 		public void Pause(bool withChildren = true) { foreach (ParticleSystem p in With(withChildren)) { p.paused = true; } }
 		public void Clear(bool withChildren = true) { }
 		public int GetParticles(Particle[] particles) { return 0; }

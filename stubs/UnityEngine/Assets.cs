@@ -12,7 +12,6 @@ namespace UnityEngine
 		// Stand-in only: a text asset standing for a content file.
 		public TextAsset(string text) { content = text ?? ""; name = ""; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
 	}
 
 	public class AssetBundleRequest : AsyncOperation
@@ -33,7 +32,6 @@ namespace UnityEngine
 			RequestedPaths.Add(path);
 			return new AssetBundle { name = System.IO.Path.GetFileName(path) };
 		}
-		public static AssetBundle LoadFromFile(string path) { return CreateFromFile(path); }
 		public Object Load(string name, Type type) { return unloaded ? null : Resources.Placeholder(name, type); }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type) }; }
 		public void Unload(bool unloadAllLoadedObjects) { unloaded = true; }
@@ -45,9 +43,6 @@ namespace UnityEngine
 	{
 		public string url { get; private set; }
 		public bool isDone { get { return true; } }
-		public string error { get { return "no network"; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		// A failed image download gives a small blank texture, as the engine does.
 		public Texture2D texture { get { return new Texture2D(8, 8) { name = "" }; } }
 		public WWW(string url) { this.url = url; Debug.Log("WWW " + url + ": no network"); }

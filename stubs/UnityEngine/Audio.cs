@@ -36,12 +36,7 @@ namespace UnityEngine
 			if (!paused) position = 0f;
 			playing = true; paused = false;
 		}
-		public void PlayOneShot(AudioClip shot, float volumeScale = 1f)
-		{
-			if (shot != null && isActiveAndEnabled) oneShots.Add(shot.length);
-		}
 		public void Stop() { playing = paused = false; position = 0f; oneShots.Clear(); }
-		public void Pause() { if (playing) paused = true; }
 
 		internal override void EngineCloned(Component source) { oneShots = new List<float>(); playing = paused = false; position = 0f; }
 		internal override void EngineAwake() { if (playOnAwake && enabled && clip != null) Play(); }

@@ -26,8 +26,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Engine
@@ -163,7 +161,6 @@ namespace UnityEngine
 					if (m.Name == name && m.GetParameters().Length <= 1 && !list.Any(x => x.GetBaseDefinition() == m.GetBaseDefinition() && x.GetParameters().Length == m.GetParameters().Length)) list.Add(m);
 			return methodCache[(type, name)] = list.ToArray();
 		}
-		internal static bool HasMethod(Component c, string name) { return Methods(c.GetType(), name).Length > 0; }
 
 		// Calls a method by name as the engine does; returns the Coroutine when it was an IEnumerator, or true/false for found.
 		internal static object Call(Component target, string name, object arg, bool hasArg, bool asCoroutine)

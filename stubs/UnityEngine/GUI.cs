@@ -1,8 +1,8 @@
 // Stand-in for the engine's text and immediate-mode GUI (Font, TextMesh, GUIText, GUI): state only, nothing is drawn and no one clicks (a plain replacement, see README).
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum TextAnchor { UpperLeft }
+	public enum FontStyle { Normal, Italic }
 
 	public class Font : Object
 	{
@@ -48,7 +48,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool Button(Rect position, string text) { return false; }
-		public static string TextField(Rect position, string text, int maxLength = -1) { return text; }
+		public static string TextField(Rect position, string text, int maxLength) { return text; }
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int i) => Math.Abs(i);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
@@ -20,9 +19,7 @@ namespace UnityEngine
 		public static float Log(float f) => (float)Math.Log(f);
 
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
 
 		// 1 for zero and positive values, -1 for negative ones.
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -52,8 +49,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		// Restarts the sequence, so a run can be repeated.
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 
 		// In [0, 1], both ends included.
 		public static float value => rng.Next(0x1000001) / 16777216f;

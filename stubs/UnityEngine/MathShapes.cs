@@ -46,8 +46,6 @@ namespace UnityEngine
 				new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z)));
 		}
 
-		public static bool operator ==(Bounds a, Bounds b) => a.c == b.c && a.e == b.e;
-		public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 		public override bool Equals(object o) => o is Bounds b && c.Equals(b.c) && e.Equals(b.e);
 		public override int GetHashCode() => HashCode.Combine(c, e);
 		public override string ToString() => "Center: " + c + ", Extents: " + e;

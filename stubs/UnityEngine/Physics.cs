@@ -23,15 +23,12 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component
@@ -100,7 +97,6 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
 		{
 			Vector3 d = transform.position - position;
@@ -137,7 +133,7 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f;
+		public float radius = 0.5f, height = 2f, slopeLimit = 45f;
 		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
@@ -186,7 +182,6 @@ namespace UnityEngine
 		public CharacterController controller;
 		public Collider collider;
 		public Vector3 moveDirection;
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
 
@@ -273,7 +268,6 @@ namespace UnityEngine
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(origin, direction, out RaycastHit _, distance, layerMask); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out RaycastHit _, distance, layerMask); }
 
 		// Slab test; a ray that starts inside a box does not hit it, as in the engine.
 		static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float t, out Vector3 normal)

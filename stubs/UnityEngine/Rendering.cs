@@ -15,7 +15,6 @@ namespace UnityEngine
 		public bool castShadows = true, receiveShadows = true;
 
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
-		public bool isVisible { get { return visible && enabledFlag && gameObject.activeInHierarchy; } }
 
 		// A renderer made without a material has the engine's blank default one.
 		Material[] Shared { get { return mats ?? (mats = new[] { new Material("Default-Material") }); } }

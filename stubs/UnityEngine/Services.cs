@@ -24,15 +24,8 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
-		JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
+		None = 0, Escape = 27, Space = 32, Alpha2 = 50, B = 98, T = 116, U = 117, Y = 121,
+		Mouse0 = 323, JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton6 = 336
 	}
 
 	public static class Input
@@ -54,36 +47,19 @@ namespace UnityEngine
 		}
 
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
-		public static bool GetButton(string name) { return held.Contains("button:" + name); }
 		public static bool GetButtonDown(string name) { return down.Contains("button:" + name); }
-		public static bool GetButtonUp(string name) { return up.Contains("button:" + name); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key.ToString()); }
-		public static bool GetKey(string key) { return GetKey(Parse(key)); }
-		public static bool GetKeyDown(string key) { return GetKeyDown(Parse(key)); }
-		public static bool GetKeyUp(string key) { return GetKeyUp(Parse(key)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static string inputString { get { return typed; } }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		static KeyCode Parse(string key)
-		{
-			key = key.Trim();
-			if (key.Length == 1 && char.IsDigit(key[0])) return KeyCode.Alpha0 + (key[0] - '0');
-			if (key.StartsWith("joystick button ")) return KeyCode.JoystickButton0 + int.Parse(key.Substring(16));
-			if (key.StartsWith("mouse ")) return KeyCode.Mouse0 + int.Parse(key.Substring(6));
-			return Enum.TryParse(key.Replace(" ", ""), true, out KeyCode k) ? k : KeyCode.None;
-		}
 
 		// ---- stand-in only: the device side ----
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void SetKey(KeyCode key, bool pressed) { Set(key.ToString(), pressed); }
 		public static void SetButton(string name, bool pressed) { Set("button:" + name, pressed); }
-		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
 		// Presses for one frame: down this frame, up the next.
 		public static void PressKey(KeyCode key) { SetKey(key, true); releaseAfterFrame.Add(key.ToString()); }
 		public static void PressButton(string name) { SetButton(name, true); releaseAfterFrame.Add("button:" + name); }
@@ -105,15 +81,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SystemLanguage { Danish, English, French, German, Portuguese, Russian, Spanish, Unknown }
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
+	public enum SystemLanguage { Danish, English, French, German, Portuguese, Russian, Spanish }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; }
 
@@ -121,9 +95,10 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLevel(Engine.LevelIndex(name)); }
 		public static void Quit() { Engine.Quit(); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void CaptureScreenshot(string filename, int superSize = 0)
+		public static void CaptureScreenshot(string filename, int superSize)
 		{
-			Texture2D blank = new Texture2D(Screen.width, Screen.height);
+			int scale = Math.Max(1, superSize);
+			Texture2D blank = new Texture2D(Screen.width * scale, Screen.height * scale);
 			File.WriteAllBytes(filename, blank.EncodeToPNG());
 		}
 
@@ -145,10 +120,7 @@ namespace UnityEngine
 		// Stand-in only: the errors logged since the last Reset, for tests.
 		public static List<string> Errors = new List<string>();
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Errors.Add(message + ""); Console.WriteLine("Error: " + message); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Errors.Add(e.ToString()); Console.WriteLine("Exception: " + e); }
 	}

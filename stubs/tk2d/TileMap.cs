@@ -51,7 +51,6 @@ public class tk2dTileMap : MonoBehaviour
 	public ColorChannel ColorChannel { get { return colorChannel ?? (colorChannel = new ColorChannel(width, height, partitionSizeX, partitionSizeY)); } }
 
 	public void SetTile(int x, int y, int layer, int tile) { Layers[layer].SetTile(x, y, tile); }
-	public int GetTile(int x, int y, int layer) { return Layers[layer].GetTile(x, y); }
 
 	public Mesh GetOrCreateMesh() { return new Mesh { name = name + " chunk" }; }
 	// A chunk keeps its mesh from build to build, so there is nothing to record at run time.
@@ -141,7 +140,6 @@ namespace tk2dRuntime.TileMap
 			chunk.spriteIds[(y % divY) * divX + x % divX] = tile;
 			chunk.Dirty = true;
 		}
-		public int GetTile(int x, int y) { return GetChunk(x / divX, y / divY).spriteIds[(y % divY) * divX + x % divX]; }
 	}
 
 	public class ColorChunk
@@ -168,23 +166,6 @@ namespace tk2dRuntime.TileMap
 		}
 		public bool IsEmpty { get { foreach (ColorChunk c in chunks) if (c.colors.Length > 0) return false; return true; } }
 		public ColorChunk GetChunk(int x, int y) { return x < 0 || y < 0 || x >= numColumns || y >= numRows ? null : chunks[y * numColumns + x]; }
-		public void SetColor(int x, int y, Color color)
-		{
-			for (int cy = (y - 1) / divY; cy <= y / divY; cy++)
-				for (int cx = (x - 1) / divX; cx <= x / divX; cx++)
-				{
-					int lx = x - cx * divX, ly = y - cy * divY;
-					ColorChunk chunk = GetChunk(cx, cy);
-					if (chunk == null || lx < 0 || ly < 0 || lx > divX || ly > divY) continue;
-					if (chunk.colors.Length == 0)
-					{
-						chunk.colors = new Color32[(divX + 1) * (divY + 1)];
-						for (int i = 0; i < chunk.colors.Length; i++) chunk.colors[i] = clearColor;
-					}
-					chunk.colors[ly * (divX + 1) + lx] = color;
-					chunk.Dirty = true;
-				}
-		}
 	}
 
 	public static class BuilderUtil
