@@ -399,7 +399,7 @@ namespace UnityEngine
 						f.SetValue(target, nl);
 					}
 					// A serializable plain class (e.g. a motor's movement settings) is copied with its owner, as the engine's serialization does.
-					else if (v != null && depth < 7 && v.GetType().IsClass && v.GetType().IsSerializable && !(v is string) && !(v is Delegate) && !(v is IEnumerable))
+					else if (v != null && depth < 7 && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate) && !(v is IEnumerable))
 					{
 						object copy = memberwiseClone.Invoke(v, null);
 						Remap(copy, map, depth + 1);
