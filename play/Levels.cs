@@ -23,6 +23,17 @@ public static partial class Levels
 		return go;
 	}
 
+	// An orthographic camera tagged MainCamera, showing size units above and below its centre.
+	static GameObject MainCamera(string name, Transform parent, Vector3 position, float size)
+	{
+		GameObject go = Obj(name, parent, position);
+		go.tag = "MainCamera";
+		Camera cam = go.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = size;
+		return go;
+	}
+
 	// A clickable button: tagged Button with a collider, sending message(var) to the receiver.
 	static GameObject Button(string name, Transform parent, Vector3 position, GameObject receiver, string message, int var, Vector3 size)
 	{

@@ -7,13 +7,7 @@ public static partial class Levels
 	// that MousePointerMenu finds by name and RaycastButton casts the clicks through.
 	static void BootGuiCamera()
 	{
-		GameObject gui = new GameObject("GUI");
-		gui.tag = "MainCamera";
-		gui.transform.position = new Vector3(0f, 0f, -10f);
-		Camera cam = gui.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 5f;
-		gui.AddComponent<RaycastButton>();
+		MainCamera("GUI", null, new Vector3(0f, 0f, -10f), 5f).AddComponent<RaycastButton>();
 	}
 
 	static GameObject BootButton(string name, Transform parent, Vector3 position, GameObject receiver, string message, int var)

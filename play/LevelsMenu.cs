@@ -53,11 +53,7 @@ public static partial class Levels
 		// Cameras: the main camera (fades, its animation, the click raycast) and the GUI camera
 		// that the mouse pointer follows.
 		GameObject cameras = new GameObject("Cameras");
-		GameObject main = Obj("Main Camera", cameras.transform, new Vector3(0f, 0f, -5f));
-		main.tag = "MainCamera";
-		Camera cam = main.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 28f;
+		GameObject main = MainCamera("Main Camera", cameras.transform, new Vector3(0f, 0f, -5f), 28f);
 		main.AddComponent<Animation>();
 		main.AddComponent<RaycastButton>();
 		GameObject black = Obj("BlackFade", main.transform, new Vector3(0f, 0f, -4f));

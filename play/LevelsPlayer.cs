@@ -148,11 +148,7 @@ public static partial class Levels
 		{
 			// Cameras: the main camera follows the player; the GUI camera holds the fullscreen overlays.
 			GameObject cameras = Obj("Cameras", null, Vector3.zero);
-			GameObject main = Obj("Main Camera", cameras.transform, new Vector3(0f, 0f, -10f));
-			main.tag = "MainCamera";
-			Camera cam = main.AddComponent<Camera>();
-			cam.orthographic = true;
-			cam.orthographicSize = 11f;
+			GameObject main = MainCamera("Main Camera", cameras.transform, new Vector3(0f, 0f, -10f), 11f);
 			main.AddComponent<cameraScrolling>();
 			main.AddComponent<CameraFocus>();
 			GameObject gui = Obj("GUI", cameras.transform, new Vector3(1000f, 0f, -10f));
