@@ -301,9 +301,9 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
       this.forcedDownloading = false;
 }
     /// <summary>
-    /// Names starting with "hardcore" end in a one-digit page number. "hardcore3" maps to start
-    /// rank 30 on the single "hardcore" board. The plain name "hardcore" (the run's upload and its
-    /// refresh) has no page digit and reads as page 1.
+    /// Names starting with "hardcore" end in a page number. "hardcore3" maps to start rank 30 and
+    /// "hardcore_10" to 135 on the single "hardcore" board. The plain name "hardcore" (the run's
+    /// upload and its refresh) has no page number and reads as page 1.
     /// </summary>
     private void FindLeaderBoard (string name, LeaderboardDataRequest requestType)
    {
@@ -311,7 +311,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 	  dataRequestType = requestType;
       if (name.StartsWith("hardcore"))
       {
-         int visualOrder = char.IsDigit(name[name.Length - 1]) ? int.Parse(name[name.Length - 1].ToString()) : 1;
+         int visualOrder = int.TryParse(name.Substring(8).TrimStart('_'), out visualOrder) ? visualOrder : 1;
          this.hardcoreStartRank = 0 + 15 * (visualOrder - 1);
          name = "hardcore";
          this.hardcoreLeaderboard = true;

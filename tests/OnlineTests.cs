@@ -156,7 +156,7 @@ public class OnlineTests : EngineTest, IDisposable
 		// The menu reads a hardcore score as a yyyymmdd date, so the seeded scores have 8 digits.
 		GameInfo info = Boot(me =>
 		{
-			for (int i = 1; i <= 20; i++)
+			for (int i = 1; i <= 140; i++)
 			{
 				Steam.StandInAddUser((ulong)(2000 + i), "P" + i.ToString("00"), false);
 				Steam.StandInSetScore("hardcore", (ulong)(2000 + i), 20240000 + i);
@@ -184,10 +184,14 @@ public class OnlineTests : EngineTest, IDisposable
 		Assert.Equal(Enumerable.Range(1, 15).Select(i => "P" + i.ToString("00")), Names(menu));
 		menu.SendMessage("NextPage", 1);
 		Engine.RunSeconds(1.5f);
-		Assert.Equal(Enumerable.Range(16, 5).Select(i => "P" + i), Names(menu));
-		menu.SendMessage("NextPage", 1);
-		Engine.RunSeconds(1.5f);
-		Assert.Equal(5, Names(menu).Length);
+		Assert.Equal(Enumerable.Range(16, 15).Select(i => "P" + i), Names(menu));
+		// The tenth page ("hardcore_10") starts at rank 135; there is no eleventh.
+		for (int page = 3; page <= 11; page++)
+		{
+			menu.SendMessage("NextPage", 1);
+			Engine.RunSeconds(1.5f);
+		}
+		Assert.Equal(Enumerable.Range(136, 5).Select(i => "P" + i), Names(menu));
 		Assert.Empty(Debug.Errors);
 	}
 
