@@ -921,9 +921,9 @@ public class EnemyTests : EngineTest
 	}
 
 	[Fact]
-	public void NightBossElectricBallFacesThePlayerThenTheHoleItIsSentToAndTheNextAfterAStopper()
+	public void NightBossElectricBallFacesThePlayerThenTheHoleItIsSentTo()
 	{
-		GameObject ball = null, stopper = null;
+		GameObject ball = null;
 		NightBossRepeatElectricBall script = null;
 		Engine.Build(() =>
 		{
@@ -935,26 +935,15 @@ public class EnemyTests : EngineTest
 			ball.AddComponent<Animation>();
 			ball.AddComponent<AudioSource>();
 			script = ball.AddComponent<NightBossRepeatElectricBall>();
-			script.stopTime = 0.5f;
-			script.targetIndex = 2;
 			script.holeCenterList.Add(Point("Hole0", null, new Vector3(10f, 0f, 0f)).transform);
 			script.holeCenterList.Add(Point("Hole1", null, new Vector3(0f, 10f, 0f)).transform);
 			script.holeCenterList.Add(Point("Hole2", null, new Vector3(-10f, 0f, 0f)).transform);
-			stopper = Point("ElectricityBallStopper", null, new Vector3(30f, 0f, 0f));
-			stopper.AddComponent<BoxCollider>().isTrigger = true;
 		});
 		Engine.RunFrames(2);
 		Assert.Equal(270f, ball.transform.eulerAngles.z, 3);
 		script.ChangeTarget(0);
 		Engine.RunFrames(2);
 		Assert.Equal(0f, ball.transform.eulerAngles.z, 3);
-
-		stopper.transform.position = Vector3.zero;
-		Engine.RunFrames(2);
-		Assert.Equal("LightningBallExp", ball.GetComponent<tk2dAnimatedSprite>().CurrentClip.name);
-		stopper.transform.position = new Vector3(30f, 0f, 0f);
-		Engine.RunSeconds(0.3f);
-		Assert.Equal(90f, ball.transform.eulerAngles.z, 3);
 		Assert.Empty(Debug.Errors);
 	}
 

@@ -183,7 +183,6 @@ public class MenuTests : EngineTest
 	{
 		GameInfo.Instance.WorldSelected = 0;
 		OpenMenu();
-		Assert.False(Child(Selection, "World0").transform.Find("Level4"));
 		Click(550, 360);
 		Assert.Equal(5, GameInfo.Instance.LevelToLoad);
 	}

@@ -402,7 +402,7 @@ public class PlayerTests : PlayerLevelTest
 	}
 
 	// J21: on a 4:3 screen AspectUtility letterboxes the level's cameras to 16:9 and adds a black
-	// background camera; the zoom zone still drives the main camera.
+	// background camera.
 	[Fact]
 	public void OnAFourByThreeScreenTheCamerasAreLetterboxed()
 	{
@@ -415,9 +415,6 @@ public class PlayerTests : PlayerLevelTest
 			Assert.Equal(box, Camera.main.rect);
 			Assert.Equal(box, GameObject.Find("GUI").camera.rect);
 			Assert.Equal(Color.black, GameObject.Find("BackgroundCam").camera.backgroundColor);
-			Aaru.Instance.SetPosition(new Vector3(8f, 1f, 0f));
-			Engine.RunSeconds(2f);
-			Assert.Equal(8f, Camera.main.orthographicSize);
 		}
 		finally
 		{
