@@ -228,10 +228,7 @@ public class SystemsTests : EngineTest
 			fader.AddComponent<AudioSource>();
 			Set(fader.AddComponent<FadeSoundOutInSec>(), "fadeOutInSec", 0.5f);
 
-			walker = new GameObject("Walker");
-			walker.tag = "Player";
-			walker.transform.position = new Vector3(-10f, 0f, 0f);
-			walker.AddComponent<CharacterController>();
+			walker = Walker(new Vector3(-10f, 0f, 0f));
 		});
 		// Music: the world's playlist, kept going when asked again in the same world.
 		AudioController.StopMusic(0f);
