@@ -83,7 +83,9 @@ public class EnemyTests : EngineTest
 			orb.AddComponent<Rigidbody>().useGravity = false;
 			orb.AddComponent<BulletMod>();
 		});
-		Engine.RunFrames(1);
+		// Frame by frame until the physics step in which the orb touches the enemy.
+		OrbProbe probe = orb.AddComponent<OrbProbe>();
+		for (int i = 0; i < 3 && !probe.touched; i++) Engine.RunFrames(1);
 		orb.SendMessage("CanKill");
 	}
 
@@ -906,7 +908,7 @@ public class EnemyTests : EngineTest
 			tongue.tongueCollider = lick;
 		});
 		Assert.False(AudioController.IsPlaying("enemyTongueHit"));
-		Engine.RunFrames(1);
+		Engine.RunFrames(2);
 		Assert.True(AudioController.IsPlaying("enemyTongueHit"));
 		tongue.animSprite.Play("Lick");
 		Assert.True(AudioController.IsPlaying("enemyTongue"));
@@ -990,7 +992,7 @@ public class EnemyTests : EngineTest
 			orb.AddComponent<Rigidbody>().useGravity = false;
 			orb.AddComponent<OrbProbe>();
 		});
-		Engine.RunFrames(1);
+		Engine.RunFrames(2);
 		Assert.True(AudioController.IsPlaying("dawnEaterSymbolAttack"));
 		Assert.True(symbol.transform.position.x < 3f);
 		Assert.Equal(0, orb.GetComponent<OrbProbe>().destroyed);
@@ -1049,6 +1051,8 @@ public class EnemyTests : EngineTest
 	class OrbProbe : MonoBehaviour
 	{
 		public int destroyed;
+		public bool touched;
 		void DestroyBullet() { destroyed++; }
+		void OnTriggerEnter(Collider hit) { touched = true; }
 	}
 }

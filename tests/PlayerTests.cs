@@ -313,16 +313,16 @@ public class PlayerTests : PlayerLevelTest
 		StartLevel();
 		ZoneWith<NoJumpTrigger>(new Vector3(0f, 1f, 0f), new Vector3(2f, 4f, 2f));
 		ZoneWith<MaxYTriggerZone>(new Vector3(-5f, 5f, 0f), new Vector3(2f, 10f, 2f));
-		Engine.Step();
+		Engine.RunFrames(2);
 		Assert.False(Aaru.Instance.CanJump);
 		Assert.Equal(1f, JumpPeak(), 3);
 
 		Aaru.Instance.SetPosition(new Vector3(-5f, 1f, 0f));
-		Engine.Step();
+		Engine.RunFrames(2);
 		Assert.True(Aaru.Instance.CanJump);
 		float capped = JumpPeak();
 		Aaru.Instance.SetPosition(new Vector3(-2.5f, 1f, 0f));
-		Engine.Step();
+		Engine.RunFrames(2);
 		float free = JumpPeak();
 		Assert.InRange(capped, 2.5f, 3f);
 		Assert.True(free > 4f);
@@ -364,13 +364,13 @@ public class PlayerTests : PlayerLevelTest
 	{
 		StartLevel();
 		ParentPlayerTrigger ride = ZoneWith<ParentPlayerTrigger>(new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f));
-		Engine.Step();
+		Engine.RunFrames(2);
 		Assert.Same(ride.transform, Player.parent);
 		ride.transform.position += new Vector3(-3f, 0f, 0f);
-		Engine.Step();
+		Engine.RunFrames(2);
 		Assert.Equal(-3f, Player.position.x, 3);
 		Aaru.Instance.SetPosition(new Vector3(3f, 1f, 0f));
-		Engine.Step();
+		Engine.RunFrames(2);
 		Assert.Null(Player.parent);
 
 		ZoneWith<GroundTrigger>(new Vector3(3f, 4f, 0f), new Vector3(2f, 1f, 2f));

@@ -295,6 +295,7 @@ public class SystemsTests : EngineTest
 			monitor.animationStyle = SC_Monitor.AnimationStyle.Sprite;
 			monitor.spriteTileing = new Vector2(2f, 2f);
 			monitor.spriteFramerate = 10f;
+			monitor.gameObject.AddComponent<SpriteAnimTester>();
 			ShadowCutoutProximity near = new GameObject("Torch").AddComponent<ShadowCutoutProximity>();
 			near.transform.position = new Vector3(7f, 0f, 0f);
 			near.maxDistance = 10f;
@@ -331,7 +332,21 @@ public class SystemsTests : EngineTest
 		effect.enabled = true;
 		Assert.True(quad.gameObject.activeSelf);
 		Assert.True(monitor.spriteIsPlaying);
+
+		// SpriteAnimTester's Stop and Play buttons, at the right edge of the screen.
+		Click(Screen.width - 75, 165);
+		Assert.False(monitor.spriteIsPlaying);
+		Click(Screen.width - 75, 115);
+		Assert.True(monitor.spriteIsPlaying);
 		Assert.Empty(Debug.Errors);
+	}
+
+	// A left click at a GUI point (pixels from the top-left), as play/'s `mouse` and `click`.
+	static void Click(float x, float y)
+	{
+		Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
+		Input.PressKey(KeyCode.Mouse0);
+		Engine.RunFrames(2);
 	}
 
 	// Who rendered an object: the camera drawing it and that camera's target, per OnWillRenderObject.
@@ -526,6 +541,7 @@ public class SystemsTests : EngineTest
 		MeshRenderer body = null, ghostRenderer = null;
 		Listener[] phase1 = new Listener[6], phase2 = new Listener[6];
 		GUIText fps = null;
+		SC_ShadowCutoutIE cutout = null;
 		Shader standard = Shader.Find("Standard"), scanline = Shader.Find("Scanline");
 		Engine.Build(() =>
 		{
@@ -570,6 +586,11 @@ public class SystemsTests : EngineTest
 
 			fps = new GameObject("FPS").AddComponent<GUIText>();
 			fps.gameObject.AddComponent<HUDFPS>();
+			GameObject c = new GameObject("Main Camera");
+			c.tag = "MainCamera";
+			c.AddComponent<Camera>();
+			cutout = c.AddComponent<SC_ShadowCutoutIE>();
+			cutout.shader = Shader.Find("Custom/ShadowCutout");
 		});
 		Engine.RunFrames(2);
 		Assert.False(ghostRenderer.enabled);
@@ -604,6 +625,17 @@ public class SystemsTests : EngineTest
 
 		// The frame counter shows the loop's 60 frames a second.
 		Assert.StartsWith("60.00 FPS", fps.text);
+
+		// HUDFPS's quality grid (first cell) and darkness slider (held a quarter of the way, 1 to 0).
+		Assert.Equal(1, cutout.qualityLevel);
+		Click(50, 110);
+		Assert.Equal(0, cutout.qualityLevel);
+		Input.SetMousePosition(new Vector3(50f, Screen.height - 190f, 0f));
+		Input.SetKey(KeyCode.Mouse0, true);
+		Engine.RunFrames(1);
+		Input.SetKey(KeyCode.Mouse0, false);
+		Assert.Equal(0.75f, cutout.m_BackgroundDarkness, 4);
+		Assert.True(cutout.enabled);
 
 		// Teleport saves a screenshot at twice the screen size into the working folder.
 		string folder = System.IO.Directory.GetCurrentDirectory();

@@ -417,6 +417,8 @@ namespace UnityEngine
 			if (Time.timeScale > 0f)
 			{
 				fixedAccumulator += Time.deltaTime;
+				float frameDelta = Time.deltaTime;
+				Time.SetDeltaTime(Time.fixedDeltaTime);
 				while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
 				{
 					fixedAccumulator -= Time.fixedDeltaTime;
@@ -424,6 +426,7 @@ namespace UnityEngine
 					Physics.Step(Time.fixedDeltaTime);
 					RunCoroutines(0);
 				}
+				Time.SetDeltaTime(frameDelta);
 			}
 			foreach (Behaviour b in LiveBehaviours())
 			{
@@ -433,6 +436,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(1);
 			foreach (Behaviour b in LiveBehaviours()) if (b.started && LiveAndEnabled(b)) Call(b, "LateUpdate", null, false, false);
+			foreach (Behaviour b in LiveBehaviours()) if (b.started && LiveAndEnabled(b)) Call(b, "OnGUI", null, false, false);
 			foreach (GameObject go in Live()) if (go.activeInHierarchy) foreach (Component c in go.components.ToList()) if (!c.destroyed) c.EngineTick();
 			RunCoroutines(2);
 			foreach (var d in pendingDestroy.ToList())

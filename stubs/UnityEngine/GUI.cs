@@ -1,4 +1,4 @@
-// Stand-in for the engine's text and immediate-mode GUI (Font, TextMesh, GUIText, GUI): state only, nothing is drawn and no one clicks (a plain replacement, see README).
+// Stand-in for the engine's text and immediate-mode GUI (Font, TextMesh, GUIText, GUI): state only, nothing is drawn; GUI's controls answer the stand-in's mouse and typed input (a plain replacement, see README).
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft }
@@ -44,12 +44,48 @@ namespace UnityEngine
 		public Material material { get { return mat ?? (mat = new Material("GUIText Material")); } set { mat = value; } }
 	}
 
-	// Immediate-mode controls: no one clicks or types in the stand-in, so each returns the value it was given.
+	// Immediate-mode controls, called in the engine's OnGUI pass: each computes from the stand-in's mouse and
+	// typed input, rects in pixels from the top-left of the screen. Nothing is drawn.
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text) { return false; }
-		public static string TextField(Rect position, string text, int maxLength) { return text; }
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return selected; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		static Rect? focus;
+
+		// True for the frame in which a left click ends inside the rect.
+		public static bool Button(Rect position, string text) { return Input.GetMouseButtonUp(0) && Inside(position); }
+
+		// Once clicked, the field takes the typed characters up to maxLength.
+		public static string TextField(Rect position, string text, int maxLength)
+		{
+			if (Input.GetMouseButtonUp(0)) focus = Inside(position) ? position : focus.Equals(position) ? null : focus;
+			if (!focus.Equals(position)) return text;
+			text += Input.inputString;
+			return text.Length > maxLength ? text.Substring(0, maxLength) : text;
+		}
+
+		// The cell clicked inside the rect (xCount columns), else the one handed in.
+		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
+		{
+			if (!Button(position, null)) return selected;
+			int rows = (texts.Length + xCount - 1) / xCount;
+			Vector2 p = Pointer();
+			int column = System.Math.Min((int)((p.x - position.x) / position.width * xCount), xCount - 1);
+			int row = System.Math.Min((int)((p.y - position.y) / position.height * rows), rows - 1);
+			int cell = row * xCount + column;
+			return cell < texts.Length ? cell : selected;
+		}
+
+		// While the left button is held inside the rect, the value at the pointer's x.
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+		{
+			if (!Input.GetMouseButton(0) || !Inside(position)) return value;
+			return Mathf.Lerp(leftValue, rightValue, (Pointer().x - position.x) / position.width);
+		}
+
+		static Vector2 Pointer() { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); }
+		static bool Inside(Rect r)
+		{
+			Vector2 p = Pointer();
+			return p.x >= r.xMin && p.x < r.xMax && p.y >= r.yMin && p.y < r.yMax;
+		}
 	}
 }

@@ -11,15 +11,18 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float fixedDeltaTime = Engine.FrameTime;
+		public static float fixedDeltaTime = DefaultFixedDeltaTime;
+		const float DefaultFixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
 		public static int frameCount { get; private set; }
 		static float levelStart;
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelStart = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = Engine.FrameTime; }
+		internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelStart = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = DefaultFixedDeltaTime; }
 		internal static void BeginFrame(float step) { frameCount++; realtimeSinceStartup += step; deltaTime = step * timeScale; time += deltaTime; }
 		internal static void LevelLoaded() { levelStart = time; }
+		// Inside FixedUpdate deltaTime reads the fixed step, as in the engine.
+		internal static void SetDeltaTime(float step) { deltaTime = step; }
 	}
 
 	public enum KeyCode
