@@ -40,6 +40,11 @@ public class KnockBackBall : MonoBehaviour
 	{
 		if(!aaruImmune)
 		{
+			// dummyAimer is turned from the ball toward the player, who is pushed along it.
+			Vector3 toPlayer = Aaru.Instance.transform.position - transform.position;
+			dummyAimer.right = new Vector3(toPlayer.x, toPlayer.y, 0);
+			Aaru.Instance.xVelocity = dummyAimer.right.x * pushBackForce;
+			Aaru.Instance.yVelocity = dummyAimer.right.y * pushBackForce;
 		}
 	}
 	

@@ -122,6 +122,18 @@ public class EnemyTests : EngineTest
 		return go;
 	}
 
+	// The zone the player walks into: its SendMessageOnTrigger sends message with enterValue.
+	static SendMessageOnTrigger MessageZone(Vector3 at, GameObject receiver, string message, int enterValue)
+	{
+		GameObject zone = Point(message + "Zone", null, at);
+		zone.AddComponent<BoxCollider>().isTrigger = true;
+		SendMessageOnTrigger send = zone.AddComponent<SendMessageOnTrigger>();
+		send.message = message;
+		send.enterValue = enterValue;
+		send.receivers.Add(receiver);
+		return send;
+	}
+
 	static GameObject Waypoints(string name, params Vector3[] points)
 	{
 		GameObject parent = new GameObject(name);
@@ -372,9 +384,8 @@ public class EnemyTests : EngineTest
 			script.waitTimeError = 0f;
 			script.explodeInAir = false;
 			Point("HOJStopper", null, new Vector3(14f, 0f, 0f)).AddComponent<BoxCollider>().isTrigger = true;
+			MessageZone(new Vector3(5f, 0f, 0f), hoj, "PlayerInside", 1).exitMessage = "PlayerInside";
 		});
-		Engine.RunFrames(2);
-		hoj.SendMessage("PlayerInside", 1);
 		Assert.True(RunUntil(() => hits.deaths > 0, 1f));
 		Assert.True(beam.activeSelf);
 
@@ -530,9 +541,8 @@ public class EnemyTests : EngineTest
 			script.deathZone = kill;
 			script.zones = new Zones[5];
 			for (int i = 0; i < 5; i++) script.zones[i] = new Zones { leftAttack = "L" + i, rightAttack = "R" + i };
+			MessageZone(new Vector3(5f, 0f, 0f), plant, "Attack", 4);
 		});
-		Engine.RunFrames(1);
-		plant.SendMessage("Attack", 4);
 		Engine.RunSeconds(1.2f);
 		Assert.Equal(1, hits.deaths);
 		Assert.Equal(5f, plant.transform.position.x, 3);
@@ -1002,37 +1012,59 @@ public class EnemyTests : EngineTest
 		Assert.Empty(Debug.Errors);
 	}
 
+	// The ball ignores the player for a second, then throws it away from itself once and goes; while
+	// the player is immune (after a Dawn tangle), another ball hits without a throw.
 	[Fact]
-	public void KnockBackBallIgnoresThePlayerForASecondThenHitsOnceAndGoes()
+	public void KnockBackBallIgnoresThePlayerForASecondThenThrowsItBackOnceAndGoes()
 	{
-		GameObject ball = null, high = null;
+		GameObject ball = null, high = null, second = null;
 		Engine.Build(() =>
 		{
-			Stage(new Vector3(0f, -5f, 0f));
+			Stage(new Vector3(0f, -10f, 0f));
+			player.AddComponent<CharacterMotor>().movement.gravity = 0f;
 			ball = Point("KnockBackSphere", null, new Vector3(0f, -5f, 0f));
 			high = Point("RisenSphere", null, new Vector3(10f, 1f, 0f));
-			foreach (GameObject go in new[] { ball, high })
+			second = Point("SecondSphere", null, new Vector3(20f, -5f, 0f));
+			foreach (GameObject go in new[] { ball, high, second })
 			{
 				go.AddComponent<SphereCollider>().isTrigger = true;
 				go.AddComponent<tk2dAnimatedSprite>();
 				Animation anim = go.AddComponent<Animation>();
 				anim.clip = new AnimationClip { name = "hit", length = 1f };
 				anim.playAutomatically = false;
-				go.AddComponent<KnockBackBall>();
+				KnockBackBall knock = go.AddComponent<KnockBackBall>();
+				MechanicsTests.Set(knock, "pushBackForce", 20f);
+				MechanicsTests.Set(knock, "dummyAimer", Point("DummyAimer", go.transform, go.transform.position).transform);
 			}
 		});
+		player.transform.position = new Vector3(0.5f, -5.5f, 0f);
 		Engine.RunFrames(2);
 		Assert.True(high == null);
 		Assert.True(ball.collider.enabled);
 		Assert.False(ball.animation.IsPlaying("hit"));
+		Assert.Equal(0f, Aaru.Instance.xVelocity);
 		player.transform.position = new Vector3(0f, -10f, 0f);
 		Engine.RunSeconds(1f);
-		player.transform.position = new Vector3(0f, -5f, 0f);
-		Engine.RunFrames(1);
+		player.transform.position = new Vector3(0.5f, -5.5f, 0f);
+		Engine.RunFrames(2);
 		Assert.True(ball.animation.IsPlaying("hit"));
 		Assert.False(ball.collider.enabled);
+		// Thrown down and to the right, away from the ball, at its force (the motor slows x in the air).
+		Assert.InRange(Aaru.Instance.xVelocity, 13f, 20f / Mathf.Sqrt(2f));
+		Assert.Equal(-20f / Mathf.Sqrt(2f), Aaru.Instance.yVelocity, 3);
 		Engine.RunSeconds(2.05f);
 		Assert.True(ball == null);
+
+		Aaru.Instance.xVelocity = Aaru.Instance.yVelocity = 0f;
+		KnockBackBall.aaruImmune = true;
+		try
+		{
+			player.transform.position = new Vector3(20.5f, -5f, 0f);
+			Engine.RunFrames(2);
+			Assert.True(second.animation.IsPlaying("hit"));
+			Assert.Equal(0f, Aaru.Instance.xVelocity);
+		}
+		finally { KnockBackBall.aaruImmune = false; }
 		Assert.Empty(Debug.Errors);
 	}
 
