@@ -123,7 +123,8 @@ public static partial class Levels
 		extrasMenu.cutsceneButtons = new GameObject[12];
 		for (int i = 0; i < 12; i++)
 		{
-			extrasMenu.cutsceneButtons[i] = MenuButton("Cutscene" + i, extras.transform, new Vector3(-38.5f + 7f * i, 21f, 0f), extras, "Cutscene", i);
+			// Button 0 is the intro (flag 0), scene 27 = 26 + 1; flag 1 has no button.
+			extrasMenu.cutsceneButtons[i] = MenuButton("Cutscene" + i, extras.transform, new Vector3(-38.5f + 7f * i, 21f, 0f), extras, "Cutscene", i == 0 ? 1 : i);
 			extrasMenu.cutsceneButtons[i].SetActive(false);
 		}
 		GameObject extrasBack = MenuButton("ExtrasBack", extras.transform, new Vector3(-28f, -21f, 0f), extras, "GoBack", 0);

@@ -177,6 +177,9 @@ public class SettingsMenu : MonoBehaviour {
 			chargeDirText.renderer.material = arialFont.material;
 			chargeDirText.fontSize = 50;
 		} else {
+			languageText.font = selnoviaFont;
+			languageText.renderer.material = selnoviaFont.material;
+			languageText.fontSize = 70;
 			chargeDirText.font = selnoviaFont;
 			chargeDirText.renderer.material = selnoviaFont.material;
 			chargeDirText.fontSize = 70;

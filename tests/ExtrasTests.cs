@@ -11,54 +11,6 @@ public class ExtrasTests : EngineTest
 	// ---- J18: extras, cutscenes, credits, outro ----
 
 	[Fact]
-	public void ExtrasMenuPlaysAnUnlockedCutsceneThatEscReturnsThroughTheLoadingScene()
-	{
-		GameInfo info = GameInfo.Instance;
-		Engine.RunFrames(1);
-		info.CutsceneProgress[1] = 1;
-		info.CutsceneProgress[3] = 1;
-		GameObject[] buttons = new GameObject[12];
-		GameObject hardcore = null;
-		Engine.Build(() =>
-		{
-			GameObject menu = new GameObject("Menus");
-			ExtrasMenu extras = new GameObject("Extras").AddComponent<ExtrasMenu>();
-			extras.transform.parent = menu.transform;
-			hardcore = new GameObject("HardcoreButton");
-			hardcore.SetActive(false);
-			extras.hardcoreButton = hardcore;
-			for (int i = 0; i < 12; i++)
-			{
-				buttons[i] = new GameObject("Cutscene" + i);
-				ButtonMessage button = buttons[i].AddComponent<ButtonMessage>();
-				button.receiverObject = extras.gameObject;
-				button.buttonMessage = "Cutscene";
-				button.buttonVar = i;
-				buttons[i].SetActive(false);
-			}
-			extras.cutsceneButtons = buttons;
-		});
-		Assert.True(hardcore.activeSelf);
-		Assert.Equal(new[] { 3 }, Enumerable.Range(0, 12).Where(i => buttons[i].activeSelf));
-
-		buttons[3].SendMessage("ButtonPressed");
-		Engine.RunFrames(1);
-		Assert.Equal(29, Application.loadedLevel);
-		Engine.RunSeconds(0.5f);
-		Input.PressButton("Esc");
-		Engine.RunFrames(2);
-		Assert.Equal(29, Application.loadedLevel);
-		Engine.RunSeconds(0.6f);
-		Input.PressButton("Esc");
-		Engine.RunSeconds(0.7f);
-		Assert.Equal(29, Application.loadedLevel);
-		Assert.True(GameObject.Find("BlackFade").GetComponent<tk2dSprite>().color.a > 0.5f);
-		Engine.RunSeconds(0.2f);
-		Assert.Equal(3, Application.loadedLevel);
-		Assert.Equal(2, GameInfo.Instance.LevelToLoad);
-		Assert.Empty(Debug.Errors);
-	}
-	[Fact]
 	public void CutsceneMarksItselfSeenSavesAndSendsAFirstViewingOnToItsSecondPart()
 	{
 		Engine.LoadLevelNow(34);

@@ -113,6 +113,38 @@ public class MenuTests : EngineTest
 		Assert.Equal(7, GameInfo.Instance.LevelToLoad);
 	}
 
+	// ---- J18 extras ----
+
+	// Seen cutscenes get a button (flag 1 never does); the intro's button plays scene 27, which
+	// ends on Esc through the loading scene back to the menu.
+	[Fact]
+	public void ExtrasPlaysTheIntroFromItsButtonAndComesBackToTheMenu()
+	{
+		GameInfo info = GameInfo.Instance;
+		info.CutsceneProgress[0] = info.CutsceneProgress[1] = info.CutsceneProgress[3] = 1;
+		OpenMenu();
+		Click(640, 360);
+		Engine.RunSeconds(0.8f);
+		Assert.Equal(new[] { 0, 3 }, Enumerable.Range(0, 12).Where(i => Child(Start, "ExtrasPanel/Cutscene" + i).activeSelf));
+		Click(145, 630);
+		Engine.RunFrames(1);
+		Assert.Equal("Cutscene_Intro", Application.loadedLevelName);
+		Engine.RunSeconds(0.5f);
+		Input.PressButton("Esc");
+		Engine.RunFrames(2);
+		Assert.Equal(27, Application.loadedLevel);
+		Engine.RunSeconds(0.6f);
+		Input.PressButton("Esc");
+		Engine.RunSeconds(0.7f);
+		Assert.Equal(27, Application.loadedLevel);
+		Assert.True(GameObject.Find("BlackFade").GetComponent<tk2dSprite>().color.a > 0.5f);
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(3, Application.loadedLevel);
+		Engine.RunSeconds(5f);
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.Empty(Debug.Errors);
+	}
+
 	// ---- J4 settings ----
 
 	[Fact]
@@ -154,14 +186,20 @@ public class MenuTests : EngineTest
 		Engine.RunSeconds(0.8f);
 		Click(910, 540);             // effects volume -
 		Click(1000, 405);            // timer
+		for (int i = 0; i < 4; i++) Click(1000, 315);    // language + to language 4, in its own font
+		TextMesh language = Child(Start, "SettingsPanel/LanguageText").GetComponent<TextMesh>();
+		Assert.Equal(50, language.fontSize);
 		Click(1000, 180);            // cancel
 		Engine.RunSeconds(0.8f);
 		Assert.Equal(100, GameInfo.Instance.VolumeSettingFolies);
 		Assert.Equal(-1, GameInfo.Instance.DisplayTimer);
+		Assert.Equal(0, GameInfo.Instance.GameLanguage);
 		Assert.Equal(2, Application.loadedLevel);
 		Click(640, 450);
 		Engine.RunSeconds(0.1f);
 		Assert.Equal("100", Text(Start, "SettingsPanel/FoliesVolumeText"));
+		Assert.Equal(70, language.fontSize);
+		Assert.Equal("SelnoviaFont", language.font.name);
 	}
 
 	// ---- J5 level selection ----
