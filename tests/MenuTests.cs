@@ -10,7 +10,7 @@ public class MenuTests : EngineTest
 	public MenuTests() { Steam.StandInReset(); Screen.SetResolution(1280, 720, false); }
 
 	static void Mouse(float x, float y) { Input.SetMousePosition(new Vector3(x, y, 0f)); Engine.RunFrames(1); }
-	static void Click(float x, float y) { Mouse(x, y); Input.PressKey(KeyCode.Mouse0); Engine.RunFrames(2); }
+	internal static void Click(float x, float y) { Mouse(x, y); Input.PressKey(KeyCode.Mouse0); Engine.RunFrames(2); }
 	static void TypeCode(string code) { Input.PressKey(KeyCode.Alpha2); Engine.RunFrames(2); Input.Type(code); Engine.RunFrames(1); }
 	static WhatMenu Menu { get { return GameObject.Find("Menu").GetComponent<WhatMenu>(); } }
 	static GameObject Start { get { return Menu.startMenu; } }

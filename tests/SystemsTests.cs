@@ -333,20 +333,12 @@ public class SystemsTests : EngineTest
 		Assert.True(quad.gameObject.activeSelf);
 		Assert.True(monitor.spriteIsPlaying);
 
-		// SpriteAnimTester's Stop and Play buttons, at the right edge of the screen.
-		Click(Screen.width - 75, 165);
+		// SpriteAnimTester's Stop and Play buttons, at the right edge of the screen (GUI y 165 and 115 from the top).
+		MenuTests.Click(Screen.width - 75, Screen.height - 165);
 		Assert.False(monitor.spriteIsPlaying);
-		Click(Screen.width - 75, 115);
+		MenuTests.Click(Screen.width - 75, Screen.height - 115);
 		Assert.True(monitor.spriteIsPlaying);
 		Assert.Empty(Debug.Errors);
-	}
-
-	// A left click at a GUI point (pixels from the top-left), as play/'s `mouse` and `click`.
-	static void Click(float x, float y)
-	{
-		Input.SetMousePosition(new Vector3(x, Screen.height - y, 0f));
-		Input.PressKey(KeyCode.Mouse0);
-		Engine.RunFrames(2);
 	}
 
 	// Who rendered an object: the camera drawing it and that camera's target, per OnWillRenderObject.
@@ -628,7 +620,7 @@ public class SystemsTests : EngineTest
 
 		// HUDFPS's quality grid (first cell) and darkness slider (held a quarter of the way, 1 to 0).
 		Assert.Equal(1, cutout.qualityLevel);
-		Click(50, 110);
+		MenuTests.Click(50, Screen.height - 110);
 		Assert.Equal(0, cutout.qualityLevel);
 		Input.SetMousePosition(new Vector3(50f, Screen.height - 190f, 0f));
 		Input.SetKey(KeyCode.Mouse0, true);
