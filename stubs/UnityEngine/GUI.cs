@@ -56,7 +56,12 @@ namespace UnityEngine
 		// Once clicked, the field takes the typed characters up to maxLength.
 		public static string TextField(Rect position, string text, int maxLength)
 		{
-			if (Input.GetMouseButtonUp(0)) focus = Inside(position) ? position : focus.Equals(position) ? null : focus;
+			// A click inside takes the focus; a click outside drops it from this field.
+			if (Input.GetMouseButtonUp(0))
+			{
+				if (Inside(position)) focus = position;
+				else if (focus.Equals(position)) focus = null;
+			}
 			if (!focus.Equals(position)) return text;
 			text += Input.inputString;
 			return text.Length > maxLength ? text.Substring(0, maxLength) : text;
