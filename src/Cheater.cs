@@ -100,8 +100,9 @@ public class Cheater : MonoBehaviour
 			if(sco!=null)
 			{
 				score = sco.score;	
-				// Only a nonzero score opens the level and is copied into the offline table.
-				if(score != 0)
+				// Only a nonzero score opens the level and is copied into the offline table; the
+				// hardcore board holds the run's date and is not a level.
+				if(score != 0 && entry.Key != "hardcore")
 				{
 					GameInfo.Instance.OpenLevel(entry.Key);
 					GameInfo.Instance.offlineHighScores.AddHighScore(score,entry.Key);

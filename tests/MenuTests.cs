@@ -369,4 +369,23 @@ public class MenuTests : EngineTest
 		Assert.Equal(1, GameInfo.Instance.DomainDay[1]);
 		Assert.Equal(61000, GameInfo.Instance.offlineHighScores.GetHighScoreForMap("day_2"));
 	}
+
+	// The board around the user also holds "hardcore", whose score is the run's date, not a level time.
+	[Fact]
+	public void GetScoreAfterAHardcoreRunSavesTheLevelTimes()
+	{
+		GameInfo.Instance.CutsceneProgress[0] = 1;
+		Steam.StandInSetScore("day_2", 76561197960265729UL, 61000);
+		OpenMenu();
+		GameInfo.Instance.highScoreInterface.UploadScore(int.Parse(System.DateTime.Now.ToString("yyyyMMdd")), "hardcore");
+		Engine.RunSeconds(2f);
+		string save = System.IO.Path.Combine(Application.persistentDataPath, "savegame.xml");
+		System.IO.File.Delete(save);
+		TypeCode("GETSCORE");
+		Engine.RunSeconds(5f);
+		Assert.Empty(Debug.Errors);
+		AaruStatisticsOffline saved = new AaruStatisticsOffline();
+		Assert.Equal((61000, int.MaxValue), (saved.GetHighScoreForMap("day_2"), saved.GetHighScoreForMap("hardcore")));
+		Assert.True(System.IO.File.Exists(save));
+	}
 }
