@@ -54,7 +54,7 @@ namespace UnityEngine
 			foreach (GameObject go in all.ToList()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			all.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); levels.Clear();
 			deferDepth = 0; makingAssets = 0; pendingLevel = -1; fixedAccumulator = 0f; quitRequested = false; LevelLoaded = null;
-			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset(); Physics.Reset(); PlayerPrefs.Reset(); Debug.Errors.Clear(); Camera.Reset(); AudioListener.Reset(); AssetBundle.Reset();
+			Time.Reset(); Input.Reset(); Resources.Reset(); Application.Reset(); Physics.Reset(); PlayerPrefs.Reset(); Debug.Errors.Clear(); Camera.Reset(); AudioListener.Reset(); AssetBundle.Reset(); GUI.Reset();
 		}
 
 		public static void AddLevel(int index, string name, Action build) { levels[index] = new KeyValuePair<string, Action>(name, build); }

@@ -49,6 +49,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		static Rect? focus;
+		internal static void Reset() { focus = null; }
 
 		// True for the frame in which a left click ends inside the rect.
 		public static bool Button(Rect position, string text) { return Input.GetMouseButtonUp(0) && Inside(position); }
