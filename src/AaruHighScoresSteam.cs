@@ -41,8 +41,9 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
       }
 }
     /// <summary>
-    /// When Steam is not running, this adds the Steamworks component if it is missing and reruns
-    /// Start, but still reports offline on this call. The next call may succeed.
+    /// When Steam was never set up, this adds the Steamworks component if it is missing and reruns
+    /// Start, but still reports offline on this call. The next call may succeed. A Steam that is
+    /// set up but not running only reports offline, so the callbacks are not added again.
     /// </summary>
     public override bool OnlineStatus (bool ageCheck = (bool) (true))
    {
@@ -57,8 +58,8 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 		 {
 			this.gameObject.AddComponent<Steamworks>();
 		 }
+         this.Start();
       }
-      this.Start();
       return false;
 }
     /// <summary>

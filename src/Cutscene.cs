@@ -69,9 +69,9 @@ public class Cutscene : MonoBehaviour {
 	}
 
 	IEnumerator SyncSound() {
-		// Corrects audio only when it runs more than half a second ahead of the animation; lagging
-		// audio is left as is.
-		if(cutsceneAudio.audio.time - animation[animationName].time >   0.5f)
+		// Corrects audio only when it runs more than half a second ahead of the animation less the
+		// offset; lagging audio is left as is.
+		if(cutsceneAudio.audio.time - (animation[animationName].time - minusTime) >   0.5f)
 			cutsceneAudio.audio.time = animation[animationName].time - minusTime;
 		yield return new WaitForSeconds(0.05f);
 		// Checks every 0.05 seconds until the scene is ending.

@@ -81,6 +81,8 @@ public class SelnoviaTextParent : MonoBehaviour {
 			startPos = textAsset.text.IndexOf ("+" + i.ToString ());
 			endPos = textAsset.text.IndexOf ("-" + i.ToString ());
 			if (startPos != -1) {
+				if (i >= 10)
+					startPos++;
 				string tmpStr = textAsset.text.Substring (startPos + 3, (endPos - startPos) - 4);
 				SelnoviaTextScript [i - 1].theText = tmpStr;
 				// Needs one SelnoviaTextScript and one bookTextStarttime per entry.

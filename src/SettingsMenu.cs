@@ -385,6 +385,10 @@ public class SettingsMenu : MonoBehaviour {
 		}
 		GameInfo.Instance.VSync = currentVSync;
 		
+		//Gamepad
+		
+		GameInfo.Instance.GamePad = gamePad;
+		
 		//Volume
 		
 		GameInfo.Instance.VolumeSettingFolies = foliesVolume;

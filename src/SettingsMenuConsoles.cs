@@ -145,6 +145,10 @@ public class SettingsMenuConsoles : MonoBehaviour {
 			languageText.font = arialFont;
 			languageText.renderer.material = arialFont.material;
 			languageText.fontSize = 50;
+		} else {
+			languageText.font = selnoviaFont;
+			languageText.renderer.material = selnoviaFont.material;
+			languageText.fontSize = 70;
 		}
 		
 		languageText.text = languages[currentLanguage];
@@ -476,8 +480,8 @@ public class SettingsMenuConsoles : MonoBehaviour {
 			
 			transform.parent.SendMessage("GoBack");
 		} else {
-			// Cleared here, but the next CheckButtonValues sets it again while the clash remains.
-			sameButton = false;
+			// Checked again here, so the flag stays set while the clash remains.
+			CheckButtonValues();
 			StartCoroutine("ErrorMessage");
 		} // if !sameButton
 		

@@ -51,6 +51,10 @@ public class TranslationOneLine : MonoBehaviour {
 		// position from Awake is kept.
 		if( Application.loadedLevel != 2 ){
 			startPos = gameObject.transform.position;
+			// Takes off the offset put on at the last enable, so it is not added twice.
+			if( doTryChangePos && currLanguage != null ){
+				startPos -= currLanguage.positionOffset;
+			}
 		}
 
 		// Language index order: 0 English, 1 Spanish, 2 French, 3 Portuguese, 4 Russian, 5 Danish,

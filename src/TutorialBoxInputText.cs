@@ -41,6 +41,9 @@ public class TutorialBoxInputText : MonoBehaviour {
 				if (swapValueSpace[langNum] != string.Empty) {
 					textM.text = swapValueSpace[langNum];
 					if (langNum == 4) {
+						Font rusFont = (Font)Resources.Load("FreeSans", typeof(Font));
+						textM.font = rusFont;
+						textM.renderer.material = rusFont.material;
 						textM.fontSize = Mathf.RoundToInt(textM.fontSize * 0.7f);
 					}
 				}

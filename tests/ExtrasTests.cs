@@ -545,6 +545,20 @@ public class ExtrasTests : EngineTest
 		Assert.Equal(50, label.fontSize);
 		Assert.Equal("Play_Button_Idle_English", SpriteName());
 		Assert.Equal(label.renderer.bounds.size.x, box.size.x);
+
+		// In a level the offset goes on the label's place once, however often it is enabled.
+		Engine.AddLevel(7, "Level", null);
+		Engine.LoadLevelNow(7);
+		GameInfo.Instance.GameLanguage = 6;
+		Engine.Build(() =>
+		{
+			label = new GameObject("Sign").AddComponent<TextMesh>();
+			label.transform.position = new Vector3(2f, 3f, 0f);
+			label.gameObject.AddComponent<TranslationOneLine>().German = new Language { theText = "Schild", positionOffset = new Vector3(0f, 1f, 0f) };
+		});
+		label.gameObject.SetActive(false);
+		label.gameObject.SetActive(true);
+		Assert.Equal(new Vector3(2f, 4f, 0f), label.transform.position);
 		Assert.Empty(Debug.Errors);
 	}
 }

@@ -157,11 +157,13 @@ public class MenuTests : EngineTest
 		Engine.RunSeconds(0.8f);
 		Click(1000, 675);            // resolution +
 		Click(1000, 630);            // vsync
+		Click(1000, 585);            // gamepad
 		Click(910, 495);             // music -
 		Click(1000, 450);            // checkpoints off
 		Click(1000, 315);            // language +
 		Assert.Equal("90", Text(Start, "SettingsPanel/MusicVolumeText"));
 		Click(910, 180);             // apply
+		Assert.True(GameInfo.Instance.GamePad);    // until the menu it reloads sets it back
 		Engine.RunFrames(4);
 		Assert.Equal(1, GameInfo.Instance.VSync);
 		Assert.Equal(90, GameInfo.Instance.VolumeSettingMusic);
@@ -200,6 +202,35 @@ public class MenuTests : EngineTest
 		Assert.Equal("100", Text(Start, "SettingsPanel/FoliesVolumeText"));
 		Assert.Equal(70, language.fontSize);
 		Assert.Equal("SelnoviaFont", language.font.name);
+	}
+
+	// The controller settings screen under the start menu, its Apply button where the settings' is.
+	[Fact]
+	public void ControllerApplyWhileTwoActionsShareAButtonSavesNothingAlsoWhenPressedAgain()
+	{
+		OpenMenu();
+		GameObject pad = new GameObject("PadSettings");
+		pad.transform.parent = Start.transform;
+		pad.SetActive(false);
+		SettingsMenuConsoles screen = pad.AddComponent<SettingsMenuConsoles>();
+		foreach (var field in typeof(SettingsMenuConsoles).GetFields())
+			if (field.FieldType == typeof(TextMesh)) field.SetValue(screen, new GameObject(field.Name).AddComponent<TextMesh>());
+		screen.languageText.font = Resources.Load<Font>("SelnoviaFont");
+		screen.errorMessage = new GameObject("Error");
+		GameObject apply = new GameObject("PadApply");
+		apply.transform.position = Start.transform.position + new Vector3(21f, -14f, 0f);
+		apply.tag = "Button";
+		apply.AddComponent<BoxCollider>().size = new Vector3(5f, 3f, 1f);
+		apply.AddComponent<ButtonMessage>().receiverObject = pad;
+		apply.GetComponent<ButtonMessage>().buttonMessage = "ApplySettings";
+		pad.SetActive(true);
+		string[] mapping = (string[])GameInfo.Instance.GamePadInput.Clone();
+		Click(910, 180);
+		Assert.True(screen.errorMessage.activeSelf);
+		Click(910, 180);
+		Assert.Equal(mapping, GameInfo.Instance.GamePadInput);
+		Assert.True(pad.activeSelf);
+		Assert.Empty(Debug.Errors);
 	}
 
 	// ---- J5 level selection ----

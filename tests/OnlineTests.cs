@@ -129,6 +129,22 @@ public class OnlineTests : EngineTest, IDisposable
 		Assert.Equal(new[] { (Ann + "", 6000, 1), (me, 6500, 2), (Bob + "", 7000, 3), ("1003", 8000, 4), ("1004", 8500, 5) }, boards.mLeaderboardsGlobal["day_1"].Select(Entry));
 	}
 
+	// Steam stopping for a while: the status asked meanwhile is offline, and the boards are not set up again.
+	[Fact]
+	public void SteamStoppingForAWhileLeavesOneSetOfBoardCallbacks()
+	{
+		GameInfo info = Boot(me => Steam.StandInSetScore("day_1", Ann, 6000));
+		Assert.True(RunUntil(() => Idle(info), 30f));
+		Steam.StandInRunning = false;
+		Assert.False(info.OnlineScores());
+		Assert.False(info.OnlineScores());
+		Steam.StandInRunning = true;
+		info.highScoreInterface.UploadScore(7500, "day_1");
+		Assert.True(RunUntil(() => Idle(info), 30f));
+		Assert.Equal(new[] { (Ann + "", 6000, 1), (info.UserName, 7500, 2) }, info.highScoreInterface.mLeaderboardsGlobal["day_1"].Select(Entry));
+		Assert.Empty(Debug.Errors);
+	}
+
 	[Fact]
 	public void WithoutSteamTheGameStaysOfflineAndCarriesOn()
 	{
