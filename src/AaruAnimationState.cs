@@ -354,6 +354,7 @@ public class AaruAnimationState : MonoBehaviour {
 		}
 		
 		if (stateTime > 0f) {
+			CancelInvoke("CanAnim");
 			Invoke("CanAnim", stateTime);	
 		}
 	}

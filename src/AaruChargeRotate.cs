@@ -186,7 +186,7 @@ public class AaruChargeRotate : MonoBehaviour {
 		if (startRotation < -90f) {
 			xDir = -1;
 			startRotation = startRotation + 180f;
-			zDir = -1;
+			zDir = 1;
 		} else if (startRotation <= 90f && startRotation >= -90f) {
 			xDir = 1;
 			if (startRotation > 0f) {

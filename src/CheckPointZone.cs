@@ -57,8 +57,8 @@ public class CheckPointZone : MonoBehaviour {
 	{
 		// Delay before showing the activated object.
 		yield return new WaitForSeconds(0.73f);
-		// Needs more than one child here, while Awake needs only one.
-		if (animSprite.transform.childCount > 1) {
+		// Needs the one child, as in Awake.
+		if (animSprite.transform.childCount > 0) {
 			animSprite.Stop ();
 			animSprite.renderer.enabled = false;
 			activatedGameObject.SetActive (true);

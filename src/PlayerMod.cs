@@ -154,9 +154,11 @@ public class PlayerMod : MonoBehaviour {
 			StartCoroutine("BurnKill");
 		}
 		else if(burnCounter <= 0){
-			// The counter is clamped at 0 so extra -1 calls cannot leave it negative.
+			// The counter is clamped at 0, and extra -1 calls are given back to effectCounter, so
+			// neither is left negative.
 			StopCoroutine("BurnKill");
 			AudioController.Stop("sunburn");
+			effectCounter -= burnCounter;
 			burnCounter = 0;
 			DoTheFullscreen(false);
 			damageKill = false;
@@ -181,6 +183,7 @@ public class PlayerMod : MonoBehaviour {
 		else if(burnCounter <= 0){
 			StopCoroutine("BurnKillDayBossSunrayRotation");
 			AudioController.Stop("sunburn");
+			effectCounter -= burnCounter;
 			burnCounter = 0;
 			DoTheFullscreen(false);
 			damageKill = false;
@@ -192,12 +195,12 @@ public class PlayerMod : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		
 		if(damageKill){
-			// While unkillable, the burn ends instead of killing, by removing one count.
+			// While unkillable, the burn ends instead of killing, by removing every count.
 			if(canKill){ 
 				Death();
 			}
 			else{
-				Burn(-1);
+				Burn(-burnCounter);
 			}
 		}
 		else{
@@ -213,7 +216,7 @@ public class PlayerMod : MonoBehaviour {
 				Death();
 			}
 			else{
-				BurnDayBossSunrayRotation(-1);
+				BurnDayBossSunrayRotation(-burnCounter);
 			}
 		}
 		else{

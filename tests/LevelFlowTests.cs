@@ -65,6 +65,31 @@ public class LevelFlowTests : PlayerLevelTest
 		Assert.True(GameInfo.Instance.JustDied);
 	}
 
+	// J12: while unkillable, two overlapping burning zones end the burn after its timer; after
+	// leaving both, a new burn turns the fullscreen effect on again and kills.
+	[Fact]
+	public void AnUnkillableBurnFromTwoZonesEndsAndTheNextBurnShowsItsEffect()
+	{
+		StartLevel();
+		tk2dAnimatedSprite damage = Player.Find("DamageEffects").GetComponent<tk2dAnimatedSprite>();
+		Object.Instantiate(GameObject.Find("BurningZone"));
+		Player.SendMessage("UnKillable");
+		Aaru.Instance.SetPosition(new Vector3(27f, 1f, 0f));
+		Engine.RunSeconds(0.3f);
+		Assert.Equal("Burning", damage.CurrentClip.name);
+		Engine.RunSeconds(0.4f);
+		Assert.Equal("Transparant", damage.CurrentClip.name);
+
+		Aaru.Instance.SetPosition(new Vector3(23f, 1f, 0f));
+		Engine.RunSeconds(0.2f);
+		Player.SendMessage("Killable");
+		Aaru.Instance.SetPosition(new Vector3(27f, 1f, 0f));
+		Engine.RunSeconds(0.1f);
+		Assert.True(AudioController.IsPlaying("burningScreenLong2"));
+		Engine.RunSeconds(0.5f);
+		Assert.True(GameInfo.Instance.JustDied);
+	}
+
 	// J13: touching the checkpoint saves its number; after a death the player starts there and the
 	// objects tied to the checkpoint follow the number.
 	[Fact]
@@ -86,6 +111,19 @@ public class LevelFlowTests : PlayerLevelTest
 		Assert.Null(GameObject.Find("BeforeCheckPointOnly"));
 		Assert.NotNull(GameObject.Find("LiftStopAnimation"));
 		Assert.False(GameObject.Find("CheckPointZone").GetComponent<Collider>().enabled);
+	}
+
+	// J13: a newly touched checkpoint whose sprite has its one Activated child shows it after the
+	// sprite's animation, as a reload does.
+	[Fact]
+	public void ANewCheckpointShowsItsActivatedObject()
+	{
+		StartLevel();
+		RunRightInto(14f, 0.1f);
+		Assert.Equal(1, GameInfo.Instance.CheckPointNumber);
+		Engine.RunSeconds(0.8f);
+		Assert.NotNull(GameObject.Find("Activated"));
+		Assert.False(GameObject.Find("CheckPointSprite").renderer.enabled);
 	}
 
 	// J13: at difficulty 2 the checkpoints are ignored and the level starts from the spawn.
