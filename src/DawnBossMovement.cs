@@ -126,13 +126,14 @@ public class DawnBossMovement : MonoBehaviour
 
     /// <summary>
     /// Each state runs as a coroutine that loops while the state field still matches, so changing
-    /// state ends the previous loop.
+    /// state ends the previous loop; a running follow loop is stopped before a new one starts.
     /// </summary>
     public void ChangeState( State changeState )
     {
         if( changeState == State.FollowPlayer )
         {
             state = State.FollowPlayer;
+            StopCoroutine("FollowPlayerState");
             StartCoroutine("FollowPlayerState");        
         }
 
@@ -156,8 +157,8 @@ public class DawnBossMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// The braking loop runs entirely in one call with no yield, so the speed change is never seen
-    /// between frames.
+    /// Run as a coroutine: the braking loop lowers the speed by breakAcceleration each frame, then
+    /// the new state starts.
     /// </summary>
     public IEnumerator SlowDownChangeState( State changeState )
     {
@@ -167,13 +168,12 @@ public class DawnBossMovement : MonoBehaviour
         while( System.Math.Abs( speed ) > 0.08f )
         {
             speed -= breakAcceleration;
+            yield return 0;
         }
 
         speed = 0;
 
         ChangeState( changeState );
-
-        return null;
     }
 
     private IEnumerator FollowPlayerState()

@@ -236,9 +236,9 @@ public class DayBossSpellController : BossSpellController {
 		Aaru.Instance.FullscreenBlackFade (false);
 		for (int i = 0; i < 3; i++) {
 			
-			// Range excludes the last element, so the final geysir in the list is never picked;
-			// with a list of one, index 0 is still chosen.
-			int randInt = Random.Range(0, geysirList.Count -1);
+			// The int overload excludes the upper bound, so any geysir left in the list can be
+			// picked.
+			int randInt = Random.Range(0, geysirList.Count);
 			geysirList[randInt].SetActive(true);
 			if(i != 2){
 				// The shake starts 2.585 seconds in and lasts duration minus 3.8, e.g. 6.2 seconds

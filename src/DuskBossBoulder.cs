@@ -60,13 +60,13 @@ public class DuskBossBoulder : MonoBehaviour {
 			while(true){
 			if(dir)
 			{
-				// The z step of -2 per frame pushes the boulder further back every frame.
-				transform.position += new Vector3(1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f);
+				// The z step of -2 per second brings the boulder slowly towards the camera.
+				transform.position += new Vector3(1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f * Time.deltaTime);
 			}
 			
 			else
 			{
-				transform.position += new Vector3(-1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f);
+				transform.position += new Vector3(-1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f * Time.deltaTime);
 			
 			}
 				acceleration += 0.02f;

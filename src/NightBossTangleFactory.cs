@@ -80,9 +80,9 @@ public class NightBossTangleFactory : MonoBehaviour
             tangleList[i].parent = spawnLocations[i];
             tangleList[i].localPosition = new Vector3(0, 0, -2);
 
-            // The angle is in whole degrees, but Mathf.Cos and Mathf.Sin take radians, so the
-            // direction is still scattered but not spread evenly.
-            float angle = Random.Range(0, 360);
+            // The angle is drawn in whole degrees and turned into radians for Mathf.Cos and
+            // Mathf.Sin, so the directions spread evenly around the circle.
+            float angle = Random.Range(0, 360) * Mathf.Deg2Rad;
             float spawnRadius = Random.Range(0, maxTotalSpawnRadiusOffset);
             // The spawn point is moved outward by spawnRadius, then the tangle moves further along
             // the same direction by between half and all of the remainder, so the total stays

@@ -67,16 +67,15 @@ public class RainSystem : MonoBehaviour
 				yPos, zPos));
 		}
 		// Seeds the recent-zone history with randomNotXTimes distinct zones; this needs
-		// randomNotXTimes below 13 or the loop never ends.
+		// randomNotXTimes below 14 or the loop never ends.
 		for(int i = 0; i < randomNotXTimes; i++)
 		{
 			bool notLastRand = true;
 			int randInt = 0;
 			while(notLastRand)
 			{
-				// The int overload excludes the upper bound, so only zones 0 to 12 are ever
-				// chosen.
-				randInt = Random.Range(0, AREA_SPLITS - 1);
+				// The int overload excludes the upper bound, so zones 0 to 13 can be chosen.
+				randInt = Random.Range(0, AREA_SPLITS);
 				notLastRand = lastRandomPoses.Exists(element => element == randInt);
 			}
 			lastRandomPoses.Add(randInt);
@@ -90,8 +89,8 @@ public class RainSystem : MonoBehaviour
 			rainPool.Enqueue(rainBall);
 		}
 		
-		// spawnsPerSecond / 60 gives 5 / 60 ≈ 0.083 s between spawns with the defaults.
-		secondsBetweenSpawns = spawnsPerSecond / 60;
+		// 1 / spawnsPerSecond gives 1 / 5 = 0.2 s between spawns with the defaults.
+		secondsBetweenSpawns = 1 / spawnsPerSecond;
 	}
 	
 	public void Start()
@@ -129,8 +128,9 @@ public class RainSystem : MonoBehaviour
 	{
 		isSpawning = true;
 		AudioController.Play("dawnBossRainSpell");
-		// Calling this again while rain is still running starts a second spawner coroutine.
-		StartCoroutine(SpawnRainBalls(secondsBetweenSpawns));
+		// A spawner still running (or in its 3 s tail) is stopped, so only one spawns at a time.
+		StopCoroutine("SpawnRainBalls");
+		StartCoroutine("SpawnRainBalls", secondsBetweenSpawns);
 	}
 	
 	public void StopSpell()
@@ -150,7 +150,7 @@ public class RainSystem : MonoBehaviour
 			while(isLastRand)
 			{
 				//chooses a zone to instantiate the rain ball in
-				selZone = Random.Range(0, AREA_SPLITS - 1);
+				selZone = Random.Range(0, AREA_SPLITS);
 				isLastRand = lastRandomPoses.Exists(element => element == selZone);
 			}
 			// Sliding window: the oldest zone is dropped and the new one added, keeping the

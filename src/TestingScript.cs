@@ -31,9 +31,8 @@ public class TestingScript : MonoBehaviour {
 				}
 				
 			}else{
-				// This check uses whatever tangleId was left by an earlier key before it is reset
-				// to 0.
-				if(tanglesPhase1[tangleId] != null)
+				// T always targets tangle 0, whatever tangleId an earlier key left.
+				if(tanglesPhase1[0] != null)
 				{
 					tangleId = 0;
 					if(tanglesPhase1[tangleId] != null)
