@@ -54,4 +54,13 @@ public class DisappearPlatform : MonoBehaviour
 		StopAllCoroutines();
 	}
 
+	void OnEnable()
+	{
+		// A fade stopped by OnDisable runs again, so the collider returns and isFaded clears.
+		if( isFaded )
+		{
+			StartCoroutine( "DoRoutine" );
+		}
+	}
+
 }

@@ -42,9 +42,9 @@ public class PlayAnimRandom : MonoBehaviour
 	private void OnBecameVisible()
 	{
 		isVisible = true;
-		// Visibility starts the cycle only if the current clip is not already playing, to avoid
-		// stacking timers.
-		if(animCount != 0 && !animSprite.IsPlaying(animNames[animNum]))
+		// Visibility starts the cycle only if the current clip is not already playing and no
+		// next clip is already scheduled, to avoid stacking timers.
+		if(animCount != 0 && !animSprite.IsPlaying(animNames[animNum]) && !IsInvoking("DoAnim"))
 		{
 			Invoke("DoAnim", Random.value * maxRandomWaitTime);
 		}
@@ -60,9 +60,8 @@ public class PlayAnimRandom : MonoBehaviour
 		animNum = Random.Range(0, animCount);
 		if(notSameTwice)
 		{
-			// With a single clip and notSameTwice, this loop never ends once a clip has been
-			// played.
-			while(animNum == lastAnim)
+			// A single clip has no other to pick, so it may repeat.
+			while(animNum == lastAnim && animCount > 1)
 			{	
 				animNum = Random.Range(0, animCount);
 			}	

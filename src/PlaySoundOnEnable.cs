@@ -29,5 +29,10 @@ public class PlaySoundOnEnable : MonoBehaviour
 	private void OnDisable()
 	{
 		StopAllCoroutines();
+		// The timed stop is cancelled above, so the sound stops here instead of playing on.
+		if(disableAfter > 0)
+		{
+			AudioController.Stop(soundName);
+		}
 	}
 }

@@ -30,20 +30,20 @@ public class PlaySoundThroughScript : MonoBehaviour
 	
 	private IEnumerator mySoundCoroutine()
 	{
+		float wait = waitTime;
 		if(offMax > 0)
 		{
-			// The random offset is added to the stored waitTime, so repeated calls drift from the
-			// set value.
-			waitTime += Random.Range(-offMax, offMax);
+			// The random offset is added to a copy, so the set waitTime stays as it is.
+			wait += Random.Range(-offMax, offMax);
 		}
 
 		// Clamped so a large negative offset plays at once.
-		if(waitTime < 0)
+		if(wait < 0)
 		{
-			waitTime = 0;
+			wait = 0;
 		}
 		
-		yield return new WaitForSeconds(waitTime);
+		yield return new WaitForSeconds(wait);
 		if(soundName != string.Empty)
 		{
 			AudioController.Play(soundName);

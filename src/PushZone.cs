@@ -34,15 +34,15 @@ public class PushZone : MonoBehaviour
 					}
 					else
 					{
-						// When adding would reach the cap, the velocity is set to the positive
-						// cap, so the sign is lost, e.g. -45 plus -10 with cap 50 becomes +50.
+						// When adding would reach the cap, the sum is clamped to the cap on its
+						// own side, e.g. -45 plus -10 with cap 50 becomes -50.
 						if(Mathf.Abs(Aaru.Instance.xVelocity)+Mathf.Abs(xVelocity) < Mathf.Abs(maxXVelo))
 						{
 							Aaru.Instance.xVelocity+=xVelocity;
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = maxXVelo;
+							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -51,7 +51,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = maxYVelo;
+							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
 						}
 					}
 				}
@@ -103,7 +103,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = maxXVelo;
+							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -112,7 +112,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = maxYVelo;
+							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
 						}
 					}
 				}
@@ -162,7 +162,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = maxXVelo;
+							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -171,7 +171,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = maxYVelo;
+							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
 						}
 					}
 				}

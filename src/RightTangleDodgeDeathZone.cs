@@ -57,7 +57,7 @@ public class RightTangleDodgeDeathZone : MonoBehaviour
 		// Targets firstYPos minus finalDistance from any height: firstYPos 5, finalDistance 5, y 4
 		// gives endY -4.
 		float endY = -finalDistance + (firstYPos - transform.position.y);
-		// The step uses the frame delta at coroutine start and is reused every frame.
+		// The step follows each frame's delta.
 		float rate = moveSpeed * Time.deltaTime;
 		Transform thisTransformLocal = thisTransform;
 		
@@ -65,6 +65,7 @@ public class RightTangleDodgeDeathZone : MonoBehaviour
 		// Finishes within 0.3 units of the target, not exactly on it.
 		while (Mathf.Abs(thisTransformLocal.position.y - finalY) > 0.3f)
 		{
+			rate = moveSpeed * Time.deltaTime;
 			Vector3 tempPos = thisTransformLocal.position;
 			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + endY * Vector3.up, rate);
 			yield return null;
@@ -81,6 +82,7 @@ public class RightTangleDodgeDeathZone : MonoBehaviour
 		float finalY = thisTransformLocal.position.y + endY;
 		while (Mathf.Abs(thisTransformLocal.position.y - finalY) > 0.3f)
 		{
+			rate = moveSpeed * Time.deltaTime;
 			Vector3 tempPos = thisTransformLocal.position;
 			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + endY * Vector3.up, rate);
 			yield return null;

@@ -75,10 +75,10 @@ public class RotateObject : MonoBehaviour
 	
 	IEnumerator SmoothStart()
 	{
-		float acceleration = smoothAcceleration * 0.05f;
+		float acceleration = smoothAcceleration * 0.05f * Mathf.Sign(zRotateSpeed);
 		yield return new WaitForSeconds(waitTime);
-		// Speed rises by smoothAcceleration*0.05 each step until it reaches zRotateSpeed, then
-		// steady rotation takes over.
+		// Speed rises by smoothAcceleration*0.05 each step, in zRotateSpeed's direction, until it
+		// reaches zRotateSpeed, then steady rotation takes over.
 		while(Mathf.Abs(currSpeed) < Mathf.Abs(zRotateSpeed))
 		{	
 			currSpeed += acceleration;
@@ -91,9 +91,9 @@ public class RotateObject : MonoBehaviour
 	IEnumerator SmoothStop()
 	{
 		// Slowing is faster than speeding up: 0.195 times smoothAcceleration per step.
-		float acceleration = smoothAcceleration * 0.065f * 3f;
+		float acceleration = smoothAcceleration * 0.065f * 3f * Mathf.Sign(currSpeed);
 		startRotating = false;
-		// Stops once speed is at or below 3; a negative speed would keep falling without end.
+		// Stops once speed is at or below 3 either way; the step runs against the speed's sign.
 		while(Mathf.Abs(currSpeed) > 3f)
 		{	
 			currSpeed -= acceleration;

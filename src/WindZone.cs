@@ -116,7 +116,7 @@ public class WindZone : MonoBehaviour
 
     void OnTriggerExit(Collider hit)
     {
-        if (hit.gameObject.tag == "Player")
+        if (pushPlayer && hit.gameObject.tag == "Player")
         {
             if (multipleZones)
             {
@@ -125,12 +125,24 @@ public class WindZone : MonoBehaviour
 
             if (multipleZones == false || multipleZonesParent.EnterCount == 0)
             {
-                isInside = false;
-                StopCoroutine("ChangeVolumeEnter");
-                StartCoroutine("ChangeVolumeExit");
+                // The zone the group was entered by ran the enter effects, so it ends them.
+                WindZone entered = this;
+                if (multipleZones)
+                {
+                    foreach (WindZone zone in FindObjectsOfType(typeof(WindZone)))
+                    {
+                        if (zone.multipleZonesParent == multipleZonesParent && zone.isInside)
+                        {
+                            entered = zone;
+                        }
+                    }
+                }
+                entered.isInside = false;
+                entered.StopCoroutine("ChangeVolumeEnter");
+                entered.StartCoroutine("ChangeVolumeExit");
                 AudioController.Stop("dawnWindZone", 0.5f);
                 Aaru.Instance.HasLandedAfterCharge = true;
-                StopCoroutine("CanChargeAgain");
+                entered.StopCoroutine("CanChargeAgain");
             }
         }
     }
@@ -159,7 +171,7 @@ public class WindZone : MonoBehaviour
             {
                 // Bullets need a Rigidbody. With yVelocity 25, above 32.5 a bullet loses 2.5 per
                 // step, otherwise gains 7.5.
-                if (hit.rigidbody.velocity.y > yBVelo * 1.3f)
+                if (hit.rigidbody.velocity.y * Mathf.Sign(yBVelo) > Mathf.Abs(yBVelo) * 1.3f)
                 {
                     hit.rigidbody.velocity -= new Vector3(0, yBVelo * 0.1f, 0);
                 }else{
@@ -171,7 +183,7 @@ public class WindZone : MonoBehaviour
             {
                 // With xVelocity 10, a bullet above 10 loses 3 per step and otherwise gains 3, so
                 // it hovers around 10.
-                if (hit.rigidbody.velocity.x > xBVelo)
+                if (hit.rigidbody.velocity.x * Mathf.Sign(xBVelo) > Mathf.Abs(xBVelo))
                 {
                     hit.rigidbody.velocity -= new Vector3(xBVelo * 0.3f, 0.0f, 0.0f);
                 }else{
