@@ -161,6 +161,10 @@ public class CameraFullscreenEffects : MonoBehaviour
 		shakeCount -= 1;
 		if (shakeCount <= 0)
 		{
+			// A stop with none pending (a timed stop after an explicit one) must not go below zero,
+			// and the ended shake no longer blocks a shorter new one.
+			shakeCount = 0;
+			shakeTimeLeft = 0;
 			StopCoroutine("TheScreenShake");
 			screenShakeSize = defShakeSize;
 			

@@ -43,11 +43,10 @@ public class DoScreenShake : MonoBehaviour
 			}
 			else
 			{
-				// The scale depends only on maxRange, not on the actual distance; with maxRange
-				// 30, 0.7 / ln 30 ≈ 0.206. At maxRange 1 the log is zero and the result is
-				// infinite, which the clamp limits to 1.
-				float rangeMod = 1/(Mathf.Log( maxRange ))*0.7f;
-				if(rangeMod > 1) rangeMod = 1;
+				// The scale falls with the player's distance d: 0.7 / ln d, e.g. at 30 ≈ 0.206. Within
+				// 2 units the log is below 0.7, zero or negative, and the clamp limits the scale to 1.
+				float rangeMod = 1/(Mathf.Log( Vector3.Distance(Aaru.Instance.transform.position, transform.position) ))*0.7f;
+				if(rangeMod > 1 || rangeMod <= 0) rangeMod = 1;
 				
 				if(Vector3.Distance(Aaru.Instance.transform.position, transform.position) < maxRange)
 					Aaru.Instance.ScreenShake(screenShakeTime, screenShakeSize * rangeMod, screenShakeRep);

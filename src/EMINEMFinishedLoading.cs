@@ -52,11 +52,11 @@ public class EMINEMFinishedLoading : MonoBehaviour
 			Aaru.Instance.FullscreenBlackFade(false);
 		else
 		{
-			yield return new WaitForSeconds (0.1f);
+			yield return StartCoroutine(WaitRealtime(0.1f));
 			GameObject.Find("DeathScreen").SendMessage("PlayScreen");
 		}
 		
-		yield return new WaitForSeconds(0.1f);
+		yield return StartCoroutine(WaitRealtime(0.1f));
 		
 		if(messageObjects != null)
 		{
@@ -72,6 +72,14 @@ public class EMINEMFinishedLoading : MonoBehaviour
 			Aaru.Instance.TurnOnAllInput();
 			Aaru.Instance.HasLandedAfterCharge = true;
 		}
+	}
+	
+	// Waits in real time, as the loading screen does, so a zero timeScale cannot stall it.
+	private IEnumerator WaitRealtime(float seconds)
+	{
+		float endTime = Time.realtimeSinceStartup + seconds;
+		while(Time.realtimeSinceStartup < endTime)
+			yield return null;
 	}
 	
 	/// <summary>

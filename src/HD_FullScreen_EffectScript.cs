@@ -99,6 +99,12 @@ public class HD_FullScreen_EffectScript : MonoBehaviour
       mat.SetVector("_shaderParams", shaderParams);
     }
     
+    // The material made at Start goes with the effect.
+    void OnDestroy()
+    {
+      Destroy (mat);
+    }
+
     float wrapRange0max(float value , float max)
     {
       return value % max;

@@ -20,6 +20,7 @@ public class HUDFPS : MonoBehaviour
     private string[] selStrings = new string[] {"Effect", "Effect + Stencil"};
 
     private bool effectOn = true;
+    private bool started;
     private SC_ShadowCutoutIE temp;
 
     public void Start()
@@ -35,14 +36,22 @@ public class HUDFPS : MonoBehaviour
         timeleft = updateInterval;
 
         StartCoroutine("AverageFPS");
+        started = true;
 	}
+
+    // Start launches the averaging the first time; each later enable launches it again.
+    public void OnEnable()
+    {
+        if (started)
+            StartCoroutine("AverageFPS");
+    }
 
     public void Update()
     {
         timeleft -= Time.deltaTime;
         // Dividing timeScale by deltaTime gives the rate in unscaled frames; with timeScale 0 this
         // adds 0.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         // Interval ended - update GUI text and start new interval

@@ -13,7 +13,7 @@ public class SC_DrawDepthMap : MonoBehaviour {
     {
         tempCam = new GameObject();
         tempCam.AddComponent<Camera>();
-        depthTex = new RenderTexture(Screen.width, Screen.height, 0);
+        depthTex = new RenderTexture(Screen.width, Screen.height, 24);
     }
 
     void OnPreRender()
@@ -33,5 +33,5 @@ public class SC_DrawDepthMap : MonoBehaviour {
     }
 
     void OnDestroy()
-    { DestroyImmediate(tempCam); }
+    { DestroyImmediate(tempCam); Destroy(depthTex); }
 }

@@ -79,9 +79,9 @@ public class SC_Monitor : MonoBehaviour
 
 	public void Awake()
 	{
-		// FindGameObjectWithTag returns null with no tagged object, so the GetComponent call fails
-		// then.
-		master = GameObject.FindGameObjectWithTag (effectCameraTag).GetComponent<SC_ShadowCutoutIE> ();
+		// FindGameObjectWithTag returns null with no tagged object; master stays null then.
+		GameObject effectCamera = GameObject.FindGameObjectWithTag (effectCameraTag);
+		master = effectCamera ? effectCamera.GetComponent<SC_ShadowCutoutIE> () : null;
 		if (master == null)
         {
 			// Without the effect camera the monitor disables itself and builds no quad.
@@ -124,13 +124,13 @@ public class SC_Monitor : MonoBehaviour
 		quad = new GameObject ("EffectQuad");
 		quad.AddComponent <MeshFilter>();
 		Mesh quadMesh =  (Mesh)Instantiate (Resources.Load ("AA_Image_Effect_Resources/IE_Quad_1x1"));
-		quad.GetComponent <MeshFilter>().mesh = (Mesh)Instantiate(quadMesh);
+		quad.GetComponent <MeshFilter>().mesh = quadMesh;
 		quad.AddComponent <MeshRenderer>(); 
 		quad.transform.parent   = gameObject.transform;
 		quad.transform.rotation = gameObject.transform.rotation;
-		// Dividing by the parent's y scale keeps the quad 10 world units ahead whatever that scale
+		// Dividing by the parent's z scale keeps the quad 10 world units ahead whatever that scale
 		// is.
-		quad.transform.localPosition = new Vector3(0, 0, 10/ (quad.transform.parent).transform.localScale.y);
+		quad.transform.localPosition = new Vector3(0, 0, 10/ (quad.transform.parent).transform.localScale.z);
 		// Only this layer is rendered into the alpha map by SC_ShadowCutoutIE.
 		quad.layer = LayerMask.NameToLayer ("ShadowCutoutLayer");
 		
@@ -162,7 +162,7 @@ public class SC_Monitor : MonoBehaviour
     {
         quad.renderer.material.shader = Shader.Find(master.getShadername(_ignoreForegroundStencil));
 
-        if (animationStyle == AnimationStyle.Curve)
+        if (animated && animationStyle == AnimationStyle.Curve)
         {
             // For curve animation the scale starts at zero and is driven by the clip.
             quad.transform.localScale = new Vector3(0, 0, 0);
@@ -198,13 +198,14 @@ public class SC_Monitor : MonoBehaviour
 		{
 			// Remembers playback so re-enabling resumes a sprite only if it was playing.
 			spriteWasPlaying = spriteIsPlaying;
-			stopAnimation();
+			if (animated) stopAnimation();
 		} 
         else 
 		{
             updateMonitor();
-			// Curve animations always restart on enable; sprites only if they were playing.
-			if(animationStyle != AnimationStyle.Sprite || spriteWasPlaying)
+			// Curve animations always restart on enable; sprites only if they were playing. Without
+			// animated there is no clip or frame table to play.
+			if(animated && (animationStyle != AnimationStyle.Sprite || spriteWasPlaying))
 			{
 				startAnimation();
 			}

@@ -73,9 +73,14 @@ public class SC_ShadowCutoutIE : ImageEffectBase
         shadowCutoutCam.camera.clearFlags = CameraClearFlags.SolidColor;
         shadowCutoutCam.camera.cullingMask = 1 << LayerMask.NameToLayer("ShadowCutoutLayer");
 
-        // A new texture is made every frame; only its contents are released after the blit.
-        _alphaMapRenderTex = new RenderTexture((int)camera.pixelWidth, (int)camera.pixelHeight, 1);
-        _alphaMapRenderTex.depth = 0;
+        // The texture is made once and again only when the camera's size changes (the old one is
+        // destroyed); each frame only its contents are released after the blit.
+        if (!_alphaMapRenderTex || _alphaMapRenderTex.width != (int)camera.pixelWidth || _alphaMapRenderTex.height != (int)camera.pixelHeight)
+        {
+            Destroy(_alphaMapRenderTex);
+            _alphaMapRenderTex = new RenderTexture((int)camera.pixelWidth, (int)camera.pixelHeight, 1);
+            _alphaMapRenderTex.depth = 0;
+        }
         shadowCutoutCam.camera.targetTexture = _alphaMapRenderTex;
         shadowCutoutCam.camera.Render();
 	}
@@ -105,6 +110,8 @@ public class SC_ShadowCutoutIE : ImageEffectBase
     void OnDestroy()
     {
       DestroyObject (shadowCutoutCam);
+      Destroy (_foregroundStencilMap);
+      Destroy (_alphaMapRenderTex);
     }
 
     void OnEnable()

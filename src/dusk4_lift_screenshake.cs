@@ -6,16 +6,17 @@ public class dusk4_lift_screenshake : MonoBehaviour {
 	private bool doit = false;
 
 	void OnTriggerEnter(Collider hit) {
-		// Any collider entering or leaving sets doit, so a non-player exit also ends the shaking.
-		doit = true;
+		// Only the player entering or leaving sets doit, so other colliders do not end the shaking.
 		if(hit.tag=="Player"){
+			doit = true;
 			StopCoroutine("ShakeIt");
 			StartCoroutine("ShakeIt");
 		}
 	}
 
 	void OnTriggerExit(Collider hit){
-		doit = false;
+		if(hit.tag=="Player")
+			doit = false;
 	}
 
 	IEnumerator ShakeIt(){

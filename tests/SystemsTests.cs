@@ -341,6 +341,67 @@ public class SystemsTests : EngineTest
 		Assert.Empty(Debug.Errors);
 	}
 
+	// J27: the cutout keeps one alpha map across frames, the depth map has a depth buffer, and a
+	// still (not animated) curve monitor is toggled with the effect without a clip to play.
+	[Fact]
+	public void CutoutKeepsItsAlphaMapDepthMapHasDepthAndStillMonitorsToggle()
+	{
+		SC_ShadowCutoutIE effect = null;
+		SC_DrawDepthMap depth = null;
+		SC_Monitor still = null;
+		Resources.Register("AA_Image_Effect_Resources/IE_Quad_1x1", new Mesh());
+		Engine.Build(() =>
+		{
+			GameObject c = new GameObject("Main Camera");
+			c.tag = "MainCamera";
+			c.AddComponent<Camera>();
+			depth = c.AddComponent<SC_DrawDepthMap>();
+			effect = c.AddComponent<SC_ShadowCutoutIE>();
+			effect.shader = Shader.Find("Custom/ShadowCutout");
+			still = new GameObject("Lamp").AddComponent<SC_Monitor>();
+			still.animationStyle = SC_Monitor.AnimationStyle.Curve;
+		});
+		Engine.RunFrames(1);
+		RenderTexture alpha = effect._alphaMapRenderTex;
+		Engine.RunFrames(2);
+		Assert.Same(alpha, effect._alphaMapRenderTex);
+		Assert.NotEqual(0, depth.depthTex.depth);
+
+		GameObject quad = still.transform.Find("EffectQuad").gameObject;
+		effect.enabled = false;
+		Assert.False(quad.activeSelf);
+		effect.enabled = true;
+		Assert.True(quad.activeSelf);
+		Assert.Empty(Debug.Errors);
+	}
+
+	// J25: loading that ends while time stands still (timeScale 0) still fades in and tells the level.
+	[Fact]
+	public void LevelArtLoadingFinishesWhileTimeScaleIsZero()
+	{
+		Aaru player = null;
+		Listener listener = null;
+		Engine.AddLevel(9, "Day2", () =>
+		{
+			player = LevelPlayer(Vector3.zero, out _);
+			listener = new GameObject("Listener").AddComponent<Listener>();
+			GameObject root = new GameObject("EMINEMTexturesParent");
+			root.AddComponent<EMINEMFinishedLoading>().messageObjects = new[] { listener.gameObject };
+			EMINEMTextures tex = new GameObject("EMINEMTextures1").AddComponent<EMINEMTextures>();
+			tex.transform.parent = root.transform;
+			tex.worldName = "Day";
+			tex.levelName = "2";
+			tex.rendererFG = Quad("FG", tex.transform);
+		});
+		Engine.LoadLevelNow(9);
+		Engine.RunFrames(1);
+		player.TurnOffAllInput();
+		Time.timeScale = 0f;
+		Engine.RunSeconds(1.5f);
+		Assert.Equal(new[] { "FinishedLoading" }, listener.heard);
+		Assert.True(player.CanMove);
+	}
+
 	// Who rendered an object: the camera drawing it and that camera's target, per OnWillRenderObject.
 	class Seen : MonoBehaviour
 	{
