@@ -65,6 +65,8 @@ public class EnemyCentipede : MonoBehaviour {
 			else{
 				laserScript.StartShooting(theDir, 2);
 			}
+			// The waypoint counts for this shot only.
+			atWaypoint = false;
 		}
 	}
 	

@@ -118,8 +118,6 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 	
 	void AttackInZone()
 	{
-		attackInZone = true;
-		
 		// The first right-path node serves as the zone center.
 		float dis = zones[currentZone].rightPath[0].position.x - Aaru.Instance.transform.position.x;
         float playerZon = zones[currentZone].rightPath[0].position.x - transform.position.x;
@@ -141,10 +139,11 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 				float tempPlayerPosition = playerZon + zones[i].zoneSize*neighbourhood;
 				float tempDiss = Mathf.Abs(dis - tempPlayerPosition);
 				
-				// whatZone ends on the last fitting i, since minDis is never updated.
+				// whatZone ends on the fitting i that lands nearest the player.
 				if(Mathf.Abs(tempPlayerPosition) < zones[currentZone].zoneSize && tempDiss < minDis)
 				{
 					whatZone = i;		
+					minDis = tempDiss;
 				}
 			}
 			
@@ -163,6 +162,7 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 				
 				// The first node is unparented so it stays put while the plant moves.
 				attackPath[0].parent = null;
+				attackInZone = true;
 				isAttacking = true;
 				canAttack = false;
 			}

@@ -168,11 +168,16 @@ public class EnemyTenticleDay : MonoBehaviour
 		// Going back to tracking the player ends the random aiming.
 		StopCoroutine("ShootRandomChangeAngle");
 		shootRandom = false;
-		// Only starts a loop if none is running, unlike EnemyTenticle which restarts it.
-		if (!hasShot && !isInside)
+		// A loop still waiting after its shot carries on; else a loop left sleeping after PlayerExit
+		// is stopped, so only one runs.
+		if (!isInside)
 		{
 			isInside = true;
-			StartCoroutine(StartShoot());        
+			if (!hasShot)
+			{
+				StopCoroutine("StartShoot");
+				StartCoroutine("StartShoot");
+			}
 		}
 	}
 	
@@ -224,7 +229,7 @@ public class EnemyTenticleDay : MonoBehaviour
 			hasShot = false;
 			
 			// Recursion for next timer
-			StartCoroutine(StartShoot());
+			StartCoroutine("StartShoot");
 		}
 	}
 
@@ -243,8 +248,11 @@ public class EnemyTenticleDay : MonoBehaviour
 		
 		if (!hasShot)
 		{
-			StartCoroutine(ShootRandomChangeAngle());
-			StartCoroutine(StartShoot());
+			// Stopping first keeps a running loop from getting a twin.
+			StopCoroutine("ShootRandomChangeAngle");
+			StartCoroutine("ShootRandomChangeAngle");
+			StopCoroutine("StartShoot");
+			StartCoroutine("StartShoot");
 		}
 	}
 	
@@ -258,12 +266,24 @@ public class EnemyTenticleDay : MonoBehaviour
 		
 		yield return new WaitForSeconds(1f);
 		// Restarts itself each second; only StopCoroutine or OnDisable ends the chain.
-		StartCoroutine(ShootRandomChangeAngle());
+		StartCoroutine("ShootRandomChangeAngle");
+	}
+
+	// Restarts the loops after re-enable because OnDisable stopped every coroutine.
+	private void OnEnable()
+	{
+		if(isInside)
+			StartCoroutine("StartShoot");
+		if(shootRandom)
+			StartCoroutine("ShootRandomChangeAngle");
 	}
 
 	// If the object gets disabled we'll stop the coroutines (that simply can't be running when the object is disabled ;) )
 	private void OnDisable()
 	{
 		StopAllCoroutines();
+		// The stopped loop can no longer end its rotation pause or reset hasShot.
+		canRotate = true;
+		hasShot = false;
 	}
 }

@@ -364,6 +364,42 @@ public class EnemyTests : EngineTest
 	}
 
 	[Fact]
+	public void CentipedeShootsTwiceAgainAfterItsSingleShotAtAWaypoint()
+	{
+		GameObject centipede = null;
+		Engine.Build(() =>
+		{
+			centipede = new GameObject("Centipede");
+			centipede.AddComponent<tk2dAnimatedSprite>().anim = Looping("Walk", "Attack");
+			centipede.AddComponent<AudioSource>();
+			GameObject laser = Point("Laser", centipede.transform, Vector3.zero);
+			Animation shots = laser.AddComponent<Animation>();
+			foreach (string side in new[] { "Right", "Left" })
+				shots.AddClip(new AnimationClip { name = "EnemyCentipedeShoot" + side, length = 0.3f, events = new[] { new AnimationEvent { functionName = "StopShooting", time = 0.2f } } }, "EnemyCentipedeShoot" + side);
+			laser.AddComponent<EnemyCentipedeLaser>().laserBeam = Point("Beam", laser.transform, Vector3.zero).transform;
+			WaypointMovement walk = centipede.AddComponent<WaypointMovement>();
+			walk.startMoving = false;
+			walk.wayPointParent = Waypoints("CentipedePath", new Vector3(-20f, 0f, 0f), new Vector3(2f, 0f, 0f));
+			walk.movementSpeed = 3f;
+			walk.movement = WaypointMovement.Mode.SendMessage;
+			walk.sendMessageReceiver = centipede.transform;
+			EnemyCentipede script = centipede.AddComponent<EnemyCentipede>();
+			script.startMoving = true;
+			script.firstLaserWaitTime = 9f;
+			script.laserWaitTime = 1f;
+			script.shootTwiceProbability = 1f;
+			script.killPlayerCollider = Point("KillPlayer", centipede.transform, Vector3.zero).transform;
+			script.killBulletCollider = Point("KillBullet", centipede.transform, Vector3.zero).transform;
+			script.killCentipedeCollider = Point("KillCentipede", centipede.transform, Vector3.zero).transform;
+		});
+		// One shot and a turn at the waypoint; every later double shot keeps it walking back.
+		Engine.RunSeconds(4.5f);
+		Assert.True(centipede.transform.position.x < -4f);
+		Assert.Equal(-1f, centipede.GetComponent<tk2dAnimatedSprite>().scale.x);
+		Assert.Empty(Debug.Errors);
+	}
+
+	[Fact]
 	public void HojChargesAtThePlayerWhoEntersAndDiesToTheOrbMidCharge()
 	{
 		GameObject hoj = null, beam = null;
@@ -553,6 +589,40 @@ public class EnemyTests : EngineTest
 		Assert.Equal(1, plant.GetComponent<KillEffect>().shown);
 		Engine.RunSeconds(0.75f);
 		Assert.True(rig == null);
+		Assert.Empty(Debug.Errors);
+	}
+
+	[Fact]
+	public void PlantJumperTempLeavesItsZoneJumpPathInPlaceAfterAnInZoneAttackThatFoundNoPlayer()
+	{
+		GameObject plant = null;
+		Transform from = null;
+		Engine.Build(() =>
+		{
+			Stage(new Vector3(20f, 0f, 0f));
+			plant = Point("Plant", null, Vector3.zero);
+			EnemyPlantJumperTemp script = plant.AddComponent<EnemyPlantJumperTemp>();
+			script.zones = new Zones2[5];
+			for (int i = 0; i < 5; i++)
+			{
+				Transform path = Waypoints("Path" + i, new Vector3(5f * i - 15f, 0f, 0f), new Vector3(5f * i - 10f, 0f, 0f)).transform;
+				Transform[] nodes = { path.GetChild(0), path.GetChild(1) };
+				script.zones[i] = new Zones2 { zoneSize = 2f, rightPath = nodes, leftPath = nodes, rightSpeed = new[] { 20f, 20f }, leftSpeed = new[] { 20f, 20f } };
+			}
+			from = script.zones[3].leftPath[0];
+			MessageZone(new Vector3(3f, 0f, 0f), plant, "Attack", 3);
+			MessageZone(new Vector3(5f, 0f, 0f), plant, "Attack", 4);
+		});
+		Engine.RunFrames(1);
+		// In its own zone but three units from its center: no in-zone jump.
+		player.transform.position = new Vector3(3f, 0f, 0f);
+		Engine.RunSeconds(1f);
+		Assert.Equal(0f, plant.transform.position.x);
+		player.transform.position = new Vector3(5f, 0f, 0f);
+		Engine.RunSeconds(1.5f);
+		Assert.Equal(5f, plant.transform.position.x);
+		Assert.Equal(0f, from.position.x);
+		Assert.Equal("Path3", from.parent.name);
 		Assert.Empty(Debug.Errors);
 	}
 
@@ -821,6 +891,61 @@ public class EnemyTests : EngineTest
 		Engine.RunSeconds(0.2f);
 		Assert.Equal(10f, motor.movement.maxSidewaysSpeed);
 		Assert.Empty(Object.FindObjectsOfType<EnemyTenticleDayBullet>());
+		Assert.Empty(Debug.Errors);
+	}
+
+	[Fact]
+	public void DayTenticleKeepsOneShootingLoopThroughQuickReentryAndRandomModeAndResumesWhenReenabled()
+	{
+		GameObject[] tenticles = new GameObject[2];
+		Transform[] exits = new Transform[2];
+		Transform bullet = Engine.Asset(() => new GameObject("DayBullet").transform);
+		Engine.Build(() =>
+		{
+			Stage(new Vector3(20f, 0f, 0f));
+			for (int t = 0; t < 2; t++)
+			{
+				GameObject baseObject = Point("TenticleBase" + t, null, new Vector3(0f, 3f, 0f));
+				baseObject.AddComponent<Animation>();
+				tenticles[t] = Point("TenticleDay", baseObject.transform, baseObject.transform.position);
+				tenticles[t].AddComponent<BoxCollider>().isTrigger = true;
+				tenticles[t].GetComponent<BoxCollider>().size = new Vector3(10f, 10f, 2f);
+				EnemyTenticleDay script = tenticles[t].AddComponent<EnemyTenticleDay>();
+				script.bulletPrefab = bullet;
+				script.minAngle = new[] { -400, -400, -400 };
+				script.maxAngle = new[] { 400, 400, 400 };
+				GameObject pivot = Point("Pivot", tenticles[t].transform, baseObject.transform.position);
+				pivot.transform.eulerAngles = new Vector3(0f, 0f, 180f);
+				script.tenticlePieces = new Transform[3];
+				for (int i = 0; i < 3; i++) script.tenticlePieces[i] = Point("Piece" + i, pivot.transform, pivot.transform.position).transform;
+				exits[t] = script.bulletExit = Point("BulletExit" + t, null, Vector3.zero).transform;
+			}
+			// The first tracks the player in its zone; the same walk in puts the second in random mode.
+			MessageZone(Vector3.zero, tenticles[0], "PlayerEnter", 0).exitMessage = "PlayerExit";
+			MessageZone(Vector3.zero, tenticles[1], "ShootRandomly", 0);
+		});
+		Engine.RunFrames(1);
+		// In, out and back in before the first shot: one loop each, a shot about every three seconds.
+		player.transform.position = Vector3.zero;
+		Engine.RunFrames(2);
+		player.transform.position = new Vector3(20f, 0f, 0f);
+		Engine.RunFrames(2);
+		player.transform.position = Vector3.zero;
+		Engine.RunSeconds(5.5f);
+		Assert.Equal(2, exits[0].childCount);
+		Assert.Equal(2, exits[1].childCount);
+
+		// Switched off in the rotation pause after a shot: back on, it aims and fires again.
+		Assert.True(RunUntil(() => exits[0].childCount == 3, 1f));
+		Engine.RunSeconds(0.75f);
+		tenticles[0].SetActive(false);
+		Engine.RunFrames(1);
+		tenticles[0].SetActive(true);
+		Quaternion aim = tenticles[0].transform.Find("Pivot/Piece0").rotation;
+		player.transform.position = new Vector3(1f, 0f, 0f);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(4, exits[0].childCount);
+		Assert.NotEqual(aim, tenticles[0].transform.Find("Pivot/Piece0").rotation);
 		Assert.Empty(Debug.Errors);
 	}
 
