@@ -38,7 +38,7 @@ public class EnemyCentipedePlatform : MonoBehaviour {
 	IEnumerator FadeOut () {
 		AudioController.Play("dawnFadePlatformOut", transform);
 		animSprite.Play("PlatformFadeCentipede2");
-		yield return new WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(destroyTime);
 		// The parent object is destroyed, which removes the platform's sprite as well.
 		Destroy(transform.parent.gameObject);
 	}

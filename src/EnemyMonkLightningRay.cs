@@ -12,7 +12,7 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 	
 	private Transform connectingPoint;
 	private bool isEnabled = false;
-	private bool canKill = true;
+	private bool canKill = false;
 	
 	/// <summary>
 	/// Sprite length at scale 1; the y scale stretches the ray to reach connectingPoint.
@@ -123,7 +123,7 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 	IEnumerator CanKill()
 	{
 		// Renderer appears after 0.05 s and becomes lethal another 0.05 s later, rechecking
-		// isEnabled in case TurnOff came first.
+		// isEnabled after each wait in case TurnOff came first.
 		yield return new WaitForSeconds(0.05f);
 		if(isEnabled)
 		{
@@ -132,8 +132,11 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 				StartCoroutine(ExtraOn(true));
 			
 			yield return new WaitForSeconds(0.05f);
-			canKill = true;
-			TryToKill();
+			if(isEnabled)
+			{
+				canKill = true;
+				TryToKill();
+			}
 		}
 	}
 	
