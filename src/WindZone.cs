@@ -103,6 +103,10 @@ public class WindZone : MonoBehaviour
                 multipleZonesParent.EnterCount += 1;
             }
             if(multipleZones == false || multipleZonesParent.EnterCount == 1){
+                if (multipleZones)
+                {
+                    multipleZonesParent.EnteredZone = this;
+                }
                 isInside = true;
                 StopCoroutine("ChangeVolumeExit");
                 StartCoroutine("ChangeVolumeEnter");
@@ -126,17 +130,7 @@ public class WindZone : MonoBehaviour
             if (multipleZones == false || multipleZonesParent.EnterCount == 0)
             {
                 // The zone the group was entered by ran the enter effects, so it ends them.
-                WindZone entered = this;
-                if (multipleZones)
-                {
-                    foreach (WindZone zone in FindObjectsOfType(typeof(WindZone)))
-                    {
-                        if (zone.multipleZonesParent == multipleZonesParent && zone.isInside)
-                        {
-                            entered = zone;
-                        }
-                    }
-                }
+                WindZone entered = multipleZones ? multipleZonesParent.EnteredZone : this;
                 entered.isInside = false;
                 entered.StopCoroutine("ChangeVolumeEnter");
                 entered.StartCoroutine("ChangeVolumeExit");
