@@ -45,10 +45,11 @@ public class DoScreenShake : MonoBehaviour
 			{
 				// The scale falls with the player's distance d: 0.7 / ln d, e.g. at 30 ≈ 0.206. Within
 				// 2 units the log is below 0.7, zero or negative, and the clamp limits the scale to 1.
-				float rangeMod = 1/(Mathf.Log( Vector3.Distance(Aaru.Instance.transform.position, transform.position) ))*0.7f;
+				float distance = Vector3.Distance(Aaru.Instance.transform.position, transform.position);
+				float rangeMod = 1/(Mathf.Log( distance ))*0.7f;
 				if(rangeMod > 1 || rangeMod <= 0) rangeMod = 1;
 				
-				if(Vector3.Distance(Aaru.Instance.transform.position, transform.position) < maxRange)
+				if(distance < maxRange)
 					Aaru.Instance.ScreenShake(screenShakeTime, screenShakeSize * rangeMod, screenShakeRep);
 			}	
 		}
