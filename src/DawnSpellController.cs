@@ -162,10 +162,10 @@ public class DawnSpellController : BossSpellController
 				StopCoroutine("SpellSchedulerOne");
 			}
 			StartRain();
-			float myRand = Random.Range(minRainDuration, maxRainDuration);
+			float rainDuration = Random.Range(minRainDuration, maxRainDuration);
 			// Shake outlasts the rain: it starts 0.8 s in and lasts duration + 2.3 s.
-			StartCoroutine(DelayAbit(myRand));
-			yield return new WaitForSeconds(myRand);
+			StartCoroutine(DelayAbit(rainDuration));
+			yield return new WaitForSeconds(rainDuration);
 			if(!insideBossZone)
 			{
 				StopCoroutine("SpellSchedulerOne");
@@ -208,9 +208,9 @@ public class DawnSpellController : BossSpellController
 				StopCoroutine("SpellSchedulerTwo");
 			}
 			StartRain();
-			float myRand = Random.Range(minRainDuration, maxRainDuration);
-			StartCoroutine(DelayAbit(myRand));
-			yield return new WaitForSeconds(myRand);
+			float rainDuration = Random.Range(minRainDuration, maxRainDuration);
+			StartCoroutine(DelayAbit(rainDuration));
+			yield return new WaitForSeconds(rainDuration);
 			if(!insideBossZone)
 			{
 				StopCoroutine("SpellSchedulerTwo");

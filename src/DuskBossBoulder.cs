@@ -52,7 +52,7 @@ public class DuskBossBoulder : MonoBehaviour {
 	private IEnumerator MoveDown(){
 
 		// The fall speed grows by 0.02 each frame, so it depends on frame rate.
-		float acceleration = 0.02f;
+		float fallSpeed = 0.02f;
 
 		transform.position = new Vector3 (transform.position.x, transform.position.y, -2f);
 
@@ -61,15 +61,15 @@ public class DuskBossBoulder : MonoBehaviour {
 			if(dir)
 			{
 				// The z step of -2 per second brings the boulder slowly towards the camera.
-				transform.position += new Vector3(1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f * Time.deltaTime);
+				transform.position += new Vector3(1.5f * Time.deltaTime,-fallSpeed * Time.deltaTime,-2f * Time.deltaTime);
 			}
 			
 			else
 			{
-				transform.position += new Vector3(-1.5f * Time.deltaTime,-acceleration * Time.deltaTime,-2f * Time.deltaTime);
+				transform.position += new Vector3(-1.5f * Time.deltaTime,-fallSpeed * Time.deltaTime,-2f * Time.deltaTime);
 			
 			}
-				acceleration += 0.02f;
+				fallSpeed += 0.02f;
 				yield return null;
 			}
 		

@@ -24,7 +24,7 @@ public class DuskBossCheckPoint : BossCheckPoint {
 	[SerializeField]
 	private GameObject SlimyBridgeG;
 
-	private bool denyThis = false;
+	private bool phaseOneRestarted = false;
 	
 	protected override void TangleLeft(){
 		base.TangleLeft ();
@@ -55,7 +55,7 @@ public class DuskBossCheckPoint : BossCheckPoint {
 
 
 		}
-		else if(!denyThis)
+		else if(!phaseOneRestarted)
 			middleTang.numberOfChilds--;
 
 	}
@@ -74,7 +74,7 @@ public class DuskBossCheckPoint : BossCheckPoint {
 		middleTang.PhaseOne();
 		// The middle tangle is given three children again for the next round.
 		middleTang.numberOfChilds = 3;
-		denyThis = true;
+		phaseOneRestarted = true;
 	}
 
 	protected override void PerformForAllTangles(){
