@@ -24,7 +24,7 @@ public class EMINEMTester : MonoBehaviour
 					if(blackFade_.color.a <= 0 && !GameInfo.Instance.JustDied)//If the blackFade is off
 					{
 						timer_ = Time.time;
-						Debug.LogError("EMINEM Error - Parent name: " + base.transform.parent.name + "  -  World " + GameInfo.Instance.WorldSelected + "  Level " + GameInfo.Instance.LevelSelected);
+						Debug.LogError("EMINEM Error - Parent name: " + transform.parent.name + "  -  World " + GameInfo.Instance.WorldSelected + "  Level " + GameInfo.Instance.LevelSelected);
 					}
 				}
 			}

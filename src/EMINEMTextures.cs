@@ -132,16 +132,16 @@ public class EMINEMTextures : MonoBehaviour
 	/// </summary>
 	IEnumerator StartingTextureCheck()
 	{
-		int countert = 0;
-		while(countert < 4)
+		int checkCount = 0;
+		while(checkCount < 4)
 		{
 			float timer = Time.realtimeSinceStartup;
-			countert++;
+			checkCount++;
 			while(Time.realtimeSinceStartup - timer < 1.5f)
 			{
 				if(startingTexture == false)
 				{
-					countert = 4;
+					checkCount = 4;
 					break;
 				}
 				yield return null;

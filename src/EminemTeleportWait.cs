@@ -33,17 +33,17 @@ public class EminemTeleportWait : MonoBehaviour
 		int counter = 0;
 		while(true)
 		{
-			bool anyFalse = false;
+			bool anyNotLoaded = false;
 			counter++;
 			for(int i = 0; i < rendererFGList.Count; i++)
 			{
 				// Only the first material of each renderer is checked.
 				if(rendererFGList[i].materials[0].mainTexture.name == "Transparent_Frame_01")
 				{
-					anyFalse = true;
+					anyNotLoaded = true;
 				}
 			}
-			if(!anyFalse || counter > 67)
+			if(!anyNotLoaded || counter > 67)
 				break;
 			yield return new WaitForSeconds(0.03f);
 		}
