@@ -39,7 +39,7 @@ public class EnemyCentipedeLaser : MonoBehaviour {
 		
 		animCentipede.Play("TurnIn");
 		// Firing starts only after the turn-in clip completes.
-		animCentipede.animationCompleteDelegate = (tk2dAnimatedSprite.AnimationCompleteDelegate)IsCompleteTurning;
+		animCentipede.animationCompleteDelegate = IsCompleteTurning;
 		
 		AudioController.Play("dawnCentipedeTurnIn", transform);
 	}
@@ -80,7 +80,7 @@ public class EnemyCentipedeLaser : MonoBehaviour {
 			laserBeam.gameObject.SetActive(false);
 			AudioController.Play("dawnCentipedeTurnOut", transform);
 			animCentipede.Play("TurnOut");
-			animCentipede.animationCompleteDelegate = (tk2dAnimatedSprite.AnimationCompleteDelegate)IsCompleteTurningOut;
+			animCentipede.animationCompleteDelegate = IsCompleteTurningOut;
 		}
 	}
 	

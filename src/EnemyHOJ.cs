@@ -97,7 +97,7 @@ public class EnemyHOJ : MonoBehaviour {
 		
 		AudioController.Play("dawnHOJCharge", transform);
 		animHOJ.Play("Appear");
-		animHOJ.animationCompleteDelegate = (tk2dAnimatedSprite.AnimationCompleteDelegate)IsCompleteTeleporting;
+		animHOJ.animationCompleteDelegate = IsCompleteTeleporting;
 	}
 	
 	void IsCompleteTeleporting(tk2dAnimatedSprite sprite, int clipId){
@@ -153,7 +153,7 @@ public class EnemyHOJ : MonoBehaviour {
 		theBeam.gameObject.SetActive(false);
 		AudioController.Play("dawnHOJExplode", transform);
 		animHOJ.Play("Explode");
-		animHOJ.animationCompleteDelegate = (tk2dAnimatedSprite.AnimationCompleteDelegate)IsCompleteExploding;
+		animHOJ.animationCompleteDelegate = IsCompleteExploding;
 		// The screen shakes only when the player is within 25 units.
 		if(Vector3.Distance(Aaru.Instance.transform.position, transform.position) < 25f){
 			Aaru.Instance.ScreenShake(0.5f,0.245f,0.085f);

@@ -26,7 +26,7 @@ public class EnemyMonk : MonoBehaviour
 		
 		animHead.Play("Head" + randAnim);
 		AudioController.Play("enemyMonk" + randAnim, transform);
-		animHead.animationCompleteDelegate = new tk2dAnimatedSprite.AnimationCompleteDelegate(IsCompleteAnim);
+		animHead.animationCompleteDelegate = IsCompleteAnim;
 	
 		if(randAnim == 3)
 			animBody.Play();
