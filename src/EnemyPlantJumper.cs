@@ -65,7 +65,7 @@ public class EnemyPlantJumper : MonoBehaviour
 				animPlant.Play("Land");
 				// The landing clip's end starts the wait before the next jump, keeping the loop
 				// going.
-				animPlant.animationCompleteDelegate = new tk2dAnimatedSprite.AnimationCompleteDelegate(IsCompleteLanding);
+				animPlant.animationCompleteDelegate = IsCompleteLanding;
 				break;	
 			}
 		}
@@ -93,9 +93,9 @@ public class EnemyPlantJumper : MonoBehaviour
 	
 		// Negative means the target zone is lower, so the right clip is played and the index goes
 		// down.
-		int tempVal = attackZone - currentZone;
+		int zoneDelta = attackZone - currentZone;
 	
-		if(tempVal == 0)
+		if(zoneDelta == 0)
 		{
 			if(attackInZone)
 				AttackInZone();
@@ -104,7 +104,7 @@ public class EnemyPlantJumper : MonoBehaviour
 		}
 		else
 		{
-			if(tempVal < 0)
+			if(zoneDelta < 0)
 			{
 				// The parent is moved onto the plant before the clip plays from there.
 				transform.parent.position = transform.position;
@@ -134,19 +134,19 @@ public class EnemyPlantJumper : MonoBehaviour
 	void AttackInZone()
 	{
 	
-		// dis is the player and playerZon the plant, each as an offset from the zone center.
-		float dis = zones[currentZone].centerPoint.position.x - Aaru.Instance.transform.position.x;
-        float playerZon = zones[currentZone].centerPoint.position.x - transform.position.x;
+		// playerOffset is the player and plantOffset the plant, each as an offset from the zone center.
+		float playerOffset = zones[currentZone].centerPoint.position.x - Aaru.Instance.transform.position.x;
+        float plantOffset = zones[currentZone].centerPoint.position.x - transform.position.x;
 		
 		float minDis = 100.0f;
  		int whatZone = -1;
 		int neighbourhood = -1;
 		
-		if(Mathf.Abs(dis) < zones[currentZone].zone_attackLength)
+		if(Mathf.Abs(playerOffset) < zones[currentZone].zone_attackLength)
 		{
 			// neighbourhood is 1 when the player is on the other side of the plant from the
 			// center, otherwise -1.
-			if(playerZon - dis <= 0.0f)
+			if(plantOffset - playerOffset <= 0.0f)
 			{
 				neighbourhood = 1;
 			}
@@ -156,12 +156,12 @@ public class EnemyPlantJumper : MonoBehaviour
 			for(int i = 0; i < inZonePathCount; i++)
 			{
 				
-				float tempPlayerPosition = playerZon + zones[i].zone_attackLength*neighbourhood;
-				float tempDiss = Mathf.Abs(dis - tempPlayerPosition);
+				float landingOffset = plantOffset + zones[i].zone_attackLength*neighbourhood;
+				float distToPlayer = Mathf.Abs(playerOffset - landingOffset);
 				
-				if(Mathf.Abs(tempPlayerPosition) < zones[currentZone].zone_attackLength && tempDiss < minDis)
+				if(Mathf.Abs(landingOffset) < zones[currentZone].zone_attackLength && distToPlayer < minDis)
 				{
-					minDis = tempDiss;
+					minDis = distToPlayer;
 					whatZone = i;		
 				}
 			}

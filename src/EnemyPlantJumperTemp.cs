@@ -81,16 +81,16 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 	{
 		currentNode = 0;
 		
-		int tempVal = attackZone - currentZone;
+		int zoneDelta = attackZone - currentZone;
 		
-		if(tempVal == 0)
+		if(zoneDelta == 0)
 		{
 			AttackInZone();
 			return;
 		}
 		else
 		{
-			if(tempVal < 0)
+			if(zoneDelta < 0)
 			{
 				attackPath = zones[currentZone].rightPath;
 				movementSpeed = zones[currentZone].rightSpeed;
@@ -119,16 +119,16 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 	void AttackInZone()
 	{
 		// The first right-path node serves as the zone center.
-		float dis = zones[currentZone].rightPath[0].position.x - Aaru.Instance.transform.position.x;
-        float playerZon = zones[currentZone].rightPath[0].position.x - transform.position.x;
+		float playerOffset = zones[currentZone].rightPath[0].position.x - Aaru.Instance.transform.position.x;
+        float plantOffset = zones[currentZone].rightPath[0].position.x - transform.position.x;
 		
 		float minDis = 100.0f;
  		int whatZone = -1;
 		int neighbourhood = -1;
 		
-		if(Mathf.Abs(dis) < zones[currentZone].zoneSize)
+		if(Mathf.Abs(playerOffset) < zones[currentZone].zoneSize)
 		{
-			if(playerZon - dis <= 0.0f)
+			if(plantOffset - playerOffset <= 0.0f)
 			{
 				neighbourhood = 1;
 			}
@@ -136,14 +136,14 @@ public class EnemyPlantJumperTemp : MonoBehaviour {
 			for(int i = 0; i < inZonePathCount; i++)
 			{
 				
-				float tempPlayerPosition = playerZon + zones[i].zoneSize*neighbourhood;
-				float tempDiss = Mathf.Abs(dis - tempPlayerPosition);
+				float landingOffset = plantOffset + zones[i].zoneSize*neighbourhood;
+				float distToPlayer = Mathf.Abs(playerOffset - landingOffset);
 				
 				// whatZone ends on the fitting i that lands nearest the player.
-				if(Mathf.Abs(tempPlayerPosition) < zones[currentZone].zoneSize && tempDiss < minDis)
+				if(Mathf.Abs(landingOffset) < zones[currentZone].zoneSize && distToPlayer < minDis)
 				{
 					whatZone = i;		
-					minDis = tempDiss;
+					minDis = distToPlayer;
 				}
 			}
 			
