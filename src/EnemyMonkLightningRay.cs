@@ -21,7 +21,7 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 	
 	private bool isInside;
 	
-	private float angle, dis, xAngle, yAngle;
+	private float angle, dis, xDiff, yDiff;
 	
 	void Start()
 	{
@@ -35,15 +35,15 @@ public class EnemyMonkLightningRay : MonoBehaviour {
 	void Update()
 	{	
 		dis = (Vector3.Distance(transform.position, connectingPoint.position))/oneLen;
-	    xAngle = connectingPoint.position.x - transform.position.x;
-        yAngle = connectingPoint.position.y - transform.position.y;	
+	    xDiff = connectingPoint.position.x - transform.position.x;
+        yDiff = connectingPoint.position.y - transform.position.y;	
 		// Dividing both components by the same factor keeps their ratio, so the angle is
 		// unchanged.
-		xAngle /= dis;
-		yAngle /= dis;
+		xDiff /= dis;
+		yDiff /= dis;
       	// Atan loses the quadrant; the +180 below handles rays pointing right.
-      	angle = (Mathf.Atan(yAngle/xAngle) * Mathf.Rad2Deg) - 90;
-      	if (xAngle > 0.0f) 
+      	angle = (Mathf.Atan(yDiff/xDiff) * Mathf.Rad2Deg) - 90;
+      	if (xDiff > 0.0f) 
       	{
       	    angle = angle + 180.0f;
       	}      	

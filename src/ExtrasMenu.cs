@@ -19,14 +19,14 @@ public class ExtrasMenu : MonoBehaviour
         // The hardcore button follows OnlineScores each time the menu opens.
         hardcoreButton.SetActive(GameInfo.Instance.OnlineScores());
 
-        var stuff = GameInfo.Instance.CutsceneProgress;
+        var cutsceneProgress = GameInfo.Instance.CutsceneProgress;
 
         //Set active all extra cutscenes
         for (int i = 0; i < 12; i++)
         {
             // Index 1 never gets a button. Buttons are only switched on here, and both arrays need
             // 12 entries.
-            if (i != 1 && stuff[i] == 1)
+            if (i != 1 && cutsceneProgress[i] == 1)
             {
                 cutsceneButtons[i].SetActive(true);
             }
