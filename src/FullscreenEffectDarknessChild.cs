@@ -12,8 +12,8 @@ public class FullscreenEffectDarknessChild : MonoBehaviour {
 	void Start()
 	{
 		// Must be a child of an object with a tk2dSprite, whose alpha this sprite copies.
-		parentSprite = ((Transform)transform.parent).GetComponent<tk2dSprite>();
-		theSprite = ((GameObject)gameObject).GetComponent<tk2dSprite>();
+		parentSprite = transform.parent.GetComponent<tk2dSprite>();
+		theSprite = gameObject.GetComponent<tk2dSprite>();
 	}
 	
 	void Update () 

@@ -26,7 +26,7 @@ public class HUDFPS : MonoBehaviour
     public void Start()
 	{
 		// Without a GUIText the component disables itself and never starts averaging.
-		if (!(bool)guiText)
+		if (!guiText)
 		{
 			Debug.Log("UtilityFramesPerSecond needs a GUIText component!");
 			enabled = false;

@@ -29,8 +29,8 @@ public class HardcoreMenu : MonoBehaviour
 
     void Awake()
     {
-        statsAlphaFadeScript = ((Transform)playerNames.transform.parent).GetComponentsInChildren<AlphaFade>();
-        statsTextFadeScript = ((Transform)playerNames.transform.parent).GetComponentsInChildren<TextFade>();
+        statsAlphaFadeScript = playerNames.transform.parent.GetComponentsInChildren<AlphaFade>();
+        statsTextFadeScript = playerNames.transform.parent.GetComponentsInChildren<TextFade>();
 
         // Change the font.
         Font newFont = (Font)Resources.Load("FreeSerif", typeof(Font));

@@ -118,7 +118,7 @@ public class PlayerMod : MonoBehaviour {
 		AudioController.Play("playerDeath");
 		DeathScreen.transform.localScale = new Vector3(DeathScreen.transform.localScale.x,DeathScreen.transform.localScale.y,DeathScreen.transform.localScale.z);
 		animDeath.Resume();
-		animDeath.animationCompleteDelegate = (tk2dAnimatedSprite.AnimationCompleteDelegate)IsCompleteDeath;
+		animDeath.animationCompleteDelegate = IsCompleteDeath;
 		Aaru.Instance.ScreenShake(0.2f,0.5f,0.05f);
 	}
 	
