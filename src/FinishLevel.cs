@@ -218,7 +218,7 @@ public class FinishLevel : MonoBehaviour
 		return (int)((GameInfo.Instance.LevelTime + Time.time - GameInfo.Instance.LevelStartTime) * 1000);
 	}
 	
-	public void GoToLevel( int num )
+	public void GoToLevel( int level )
 	{
 		Aaru.Instance.CanPause = false;
 
@@ -228,7 +228,7 @@ public class FinishLevel : MonoBehaviour
         {
             ResumeGame();
         }
-        StartCoroutine( ChangeScene( num ) );
+        StartCoroutine( ChangeScene( level ) );
     }
 
 	private IEnumerator ChangeScene( int goToLevel )
@@ -357,12 +357,12 @@ public class FinishLevel : MonoBehaviour
         }
     }
 
-    private IEnumerator GoToCutscene(int num)
+    private IEnumerator GoToCutscene(int sceneIndex)
     {
         // Unused assets are unloaded before the cutscene loads, with a short wait after.
         Resources.UnloadUnusedAssets();
         yield return new WaitForSeconds(0.1f);
-        Application.LoadLevel(num);
+        Application.LoadLevel(sceneIndex);
     }
 
     void OnDisable()

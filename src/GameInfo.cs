@@ -670,13 +670,13 @@ public class GameInfo : MonoBehaviour
 		set{gameLanguage = value;}
 	}
 	
-	public string GameLanguageEnglishString(int num)
+	public string GameLanguageEnglishString(int language)
 	{
 		// Passing -1 returns the name of the current language.
-		if(num == -1)
-			num = gameLanguage;
+		if(language == -1)
+			language = gameLanguage;
 		
-		return languagesEnglish[num];
+		return languagesEnglish[language];
 	}
 	
 	// CONTROLS

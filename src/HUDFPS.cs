@@ -21,7 +21,7 @@ public class HUDFPS : MonoBehaviour
 
     private bool effectOn = true;
     private bool started;
-    private SC_ShadowCutoutIE temp;
+    private SC_ShadowCutoutIE shadowCutout;
 
     public void Start()
 	{
@@ -88,27 +88,27 @@ public class HUDFPS : MonoBehaviour
     public void OnGUI()
     {
       // Looked up lazily every GUI pass until a main camera with the effect exists.
-      if(null == temp)
+      if(null == shadowCutout)
       {
-        temp = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<SC_ShadowCutoutIE>();
+        shadowCutout = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<SC_ShadowCutoutIE>();
       }
-      if(null != temp)
+      if(null != shadowCutout)
       {
         // Only one of the two buttons is drawn, depending on effectOn.
         if(!effectOn && GUI.Button(new Rect(25,200, 100, 30), "Enable Effect"))
         {
           effectOn = !effectOn;
-          temp.enabled = true;
+          shadowCutout.enabled = true;
         }
         else if(effectOn && GUI.Button(new Rect(25,200, 100, 30), "Disable Effect"))
         {
           effectOn = !effectOn;
-          temp.enabled = false;
+          shadowCutout.enabled = false;
         }
 
-        temp.qualityLevel = selGridInt = GUI.SelectionGrid (new Rect (25,100, 120, 65), selGridInt, selStrings, 1);
+        shadowCutout.qualityLevel = selGridInt = GUI.SelectionGrid (new Rect (25,100, 120, 65), selGridInt, selStrings, 1);
         // Slider runs from 1 on the left to 0 on the right.
-        temp.m_BackgroundDarkness = selSlider = GUI.HorizontalSlider (new Rect (25, 180, 100, 70), selSlider, 1.0F, 0.0F);
+        shadowCutout.m_BackgroundDarkness = selSlider = GUI.HorizontalSlider (new Rect (25, 180, 100, 70), selSlider, 1.0F, 0.0F);
       }
     }
     

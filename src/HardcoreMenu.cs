@@ -130,13 +130,13 @@ public class HardcoreMenu : MonoBehaviour
             globalLeaderBoard.AddRange(GameInfo.Instance.highScoreInterface.mLeaderboardsGlobal["hardcore"]);
         }
 
-        int magicNumber = 15 * currentPage;
+        int pageStart = 15 * currentPage;
         int maxIterGlobal = 15;
 
         // The last page may hold fewer than 15 rows, e.g. 37 entries on page 2 gives 7 rows.
-        if (globalLeaderBoard.Count - magicNumber < maxIterGlobal)
+        if (globalLeaderBoard.Count - pageStart < maxIterGlobal)
         {
-            maxIterGlobal = globalLeaderBoard.Count - magicNumber;
+            maxIterGlobal = globalLeaderBoard.Count - pageStart;
         }
 
         // Nothing is drawn or faded in when the page has no entries.
@@ -147,7 +147,7 @@ public class HardcoreMenu : MonoBehaviour
 
             displayingStats = true;
 
-            for (int i = magicNumber; i < magicNumber + maxIterGlobal; i++)
+            for (int i = pageStart; i < pageStart + maxIterGlobal; i++)
             {
                 AaruHighScoresInterface.ScoreEntry tempStats = globalLeaderBoard[i];
 
@@ -157,7 +157,7 @@ public class HardcoreMenu : MonoBehaviour
                 playerNames.text += PlayerName(playerName) + "\n";
                 playerTimes.text += TimeToString(playerScore.ToString()) + "\n";
 
-                bgSprites[i - magicNumber].Play("PlayerStatsBG");
+                bgSprites[i - pageStart].Play("PlayerStatsBG");
             }
 
             // Spare rows get blank lines and a transparent background so the columns stay aligned.
