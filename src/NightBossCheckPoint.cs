@@ -52,9 +52,9 @@ public class NightBossCheckPoint : BossCheckPoint {
 
         // The checker is found by name, so the instantiated copy must keep exactly this name or
         // the next respawn creates a second one and loses the stored flags.
-        GameObject tempGo = GameObject.Find("NightBossSmallChecker");
-        if(tempGo != null) {
-            smallChecker = tempGo.GetComponent<NightBossSmallChecker>();
+        GameObject checkerObject = GameObject.Find("NightBossSmallChecker");
+        if(checkerObject != null) {
+            smallChecker = checkerObject.GetComponent<NightBossSmallChecker>();
 
             if(smallChecker.leftDestroyed) {
                 // Index 2 is switched on before the list is cleared from index 3 onward, so each
@@ -72,8 +72,8 @@ public class NightBossCheckPoint : BossCheckPoint {
             }
         } else {
             // First visit only: nothing is restored here because no flags exist yet.
-            tempGo = (GameObject)Instantiate(smallCheckerPrefab);
-            tempGo.name = "NightBossSmallChecker";
+            checkerObject = (GameObject)Instantiate(smallCheckerPrefab);
+            checkerObject.name = "NightBossSmallChecker";
         }
 
 

@@ -88,14 +88,14 @@ public class NightBossTangleFactory : MonoBehaviour
             // the same direction by between half and all of the remainder, so the total stays
             // within maxTotalSpawnRadiusOffset. Example: offset 3 and spawnRadius 1 give a tangle
             // shift of 1 to 2.
-            float minRadius = maxTotalSpawnRadiusOffset - spawnRadius;
+            float remainingRadius = maxTotalSpawnRadiusOffset - spawnRadius;
 
             Vector3 spawnPos = new Vector3(spawnRadius * Mathf.Cos(angle), spawnRadius * Mathf.Sin(angle), 0);
             // The tangle is a child of the spawn point, so moving the spawn point moves the tangle
             // with it.
             spawnLocations[i].position += spawnPos;
 
-            spawnRadius = Random.Range(minRadius / 2, minRadius);
+            spawnRadius = Random.Range(remainingRadius / 2, remainingRadius);
             spawnPos = new Vector3(spawnRadius * Mathf.Cos(angle), spawnRadius * Mathf.Sin(angle), 0);
 
             tangleList[i].position += spawnPos;

@@ -5,8 +5,8 @@ public class OutOfBoundsWheel : MonoBehaviour
 	public Transform[] wheelCenters;
 	private Transform closestCenter;
 	
-	private float xPos;
-	private float yPos;
+	private float xDirection;
+	private float yDirection;
 	private float length;
 	
 	private void OnTriggerEnter (Collider hit)
@@ -26,13 +26,13 @@ public class OutOfBoundsWheel : MonoBehaviour
 			
 			// Builds a unit vector from the player to the nearest centre, e.g. an offset of (3,4)
 			// has length 5 and becomes (0.6,0.8).
-			xPos = closestCenter.position.x - hit.transform.position.x;
-			yPos = closestCenter.position.y - hit.transform.position.y;
+			xDirection = closestCenter.position.x - hit.transform.position.x;
+			yDirection = closestCenter.position.y - hit.transform.position.y;
 			// If the player sits exactly on a centre the length is zero and the division gives
 			// NaN.
-			length = Mathf.Sqrt(xPos*xPos+yPos*yPos);
-			xPos/=length;
-			yPos/=length;
+			length = Mathf.Sqrt(xDirection*xDirection+yDirection*yDirection);
+			xDirection/=length;
+			yDirection/=length;
 		}
 	}
 	
@@ -42,8 +42,8 @@ public class OutOfBoundsWheel : MonoBehaviour
 		{
 			// While inside, velocity is overwritten each physics step with speed 10 toward the
 			// centre fixed at entry.
-			Aaru.Instance.xVelocity = xPos * 10f;
-			Aaru.Instance.yVelocity = yPos * 10f;
+			Aaru.Instance.xVelocity = xDirection * 10f;
+			Aaru.Instance.yVelocity = yDirection * 10f;
 		}
 	}
 }

@@ -7,7 +7,7 @@ public class PlayBridgeAnimSmokeSoon : MonoBehaviour {
 
 	private tk2dAnimatedSprite myAnim;
 
-	private float myRandomVar;
+	private float frameRate;
 
 	// Use this for initialization
 	void Awake () {
@@ -19,7 +19,7 @@ public class PlayBridgeAnimSmokeSoon : MonoBehaviour {
 		myAnim = GetComponent<tk2dAnimatedSprite> ();
 		// Passed as the clip frame rate, a random 19 to 24 fps so the smoke puffs do not play in
 		// sync.
-		myRandomVar = Random.Range (19f, 24f);
+		frameRate = Random.Range (19f, 24f);
 
 	}
 
@@ -38,7 +38,7 @@ public class PlayBridgeAnimSmokeSoon : MonoBehaviour {
 		
 		yield return new WaitForSeconds (randTime);
 		
-		myAnim.Play (myClip, 0, myRandomVar);
+		myAnim.Play (myClip, 0, frameRate);
 		
 		
 	}

@@ -70,13 +70,13 @@ public class RainSystem : MonoBehaviour
 		// randomNotXTimes below 14 or the loop never ends.
 		for(int i = 0; i < randomNotXTimes; i++)
 		{
-			bool notLastRand = true;
+			bool isLastRand = true;
 			int randInt = 0;
-			while(notLastRand)
+			while(isLastRand)
 			{
 				// The int overload excludes the upper bound, so zones 0 to 13 can be chosen.
 				randInt = Random.Range(0, AREA_SPLITS);
-				notLastRand = lastRandomPoses.Exists(element => element == randInt);
+				isLastRand = lastRandomPoses.Exists(element => element == randInt);
 			}
 			lastRandomPoses.Add(randInt);
 		}

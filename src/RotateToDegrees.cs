@@ -41,15 +41,15 @@ public class RotateToDegrees : MonoBehaviour
 		float z = transform.eulerAngles.z;
 		if (turning)
 		{
-			float left = turnDirection == 0 ? Mathf.Repeat(targetAngle - z + 180f, 360f) - 180f : Mathf.Repeat(turnDirection * (targetAngle - z), 360f) * turnDirection;
+			float remaining = turnDirection == 0 ? Mathf.Repeat(targetAngle - z + 180f, 360f) - 180f : Mathf.Repeat(turnDirection * (targetAngle - z), 360f) * turnDirection;
 			float step = turnSpeed * Time.deltaTime;
-			if (Mathf.Abs(left) <= step)
+			if (Mathf.Abs(remaining) <= step)
 			{
 				z = targetAngle;
 				turning = false;
 			}
 			else
-				z += Mathf.Sign(left) * step;
+				z += Mathf.Sign(remaining) * step;
 		}
 		else if (idleRotating)
 			z += idleSpeed * Time.deltaTime;
