@@ -10,7 +10,7 @@ public class TEMPsunpigTestTele : MonoBehaviour{
 	[SerializeField]
 	List<Material> afi = new List<Material>();
 	
-	private int i =2;
+	private int xStep =2;
 	
 	void Update () {
 		
@@ -22,8 +22,8 @@ public class TEMPsunpigTestTele : MonoBehaviour{
 		gameObject.SendMessage("DoTeleportEffectPre");
 		
 		// Flipping the sign each call makes the object alternate between two spots.
-		i = -i;
-		transform.position += new Vector3(i, 0, 0);
+		xStep = -xStep;
+		transform.position += new Vector3(xStep, 0, 0);
 		
 		gameObject.SendMessage("DoTeleportEffectPost");
     

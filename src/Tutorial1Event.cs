@@ -9,9 +9,9 @@ public class Tutorial1Event : MonoBehaviour {
 		animation.Play();
 	}
 	
-	public void Explosion( int num ){
-		// Called by index, so num must be within theExplosions.
-		theExplosions[num].SetActive( true );
+	public void Explosion( int index ){
+		// Called by index, so index must be within theExplosions.
+		theExplosions[index].SetActive( true );
 	}
 	
 	public void LongScreenShake(){

@@ -33,8 +33,8 @@ public class Tutorial2Event : MonoBehaviour {
 	}
 	
 	public GameObject[] smokeExp;
-	void Smoke( int num ){
-		smokeExp[ num ].SetActive( true );
+	void Smoke( int index ){
+		smokeExp[ index ].SetActive( true );
 		ScreenShakeNow();
 		
 		
