@@ -130,7 +130,7 @@ public class SC_Monitor : MonoBehaviour
 		quad.transform.rotation = gameObject.transform.rotation;
 		// Dividing by the parent's z scale keeps the quad 10 world units ahead whatever that scale
 		// is.
-		quad.transform.localPosition = new Vector3(0, 0, 10/ (quad.transform.parent).transform.localScale.z);
+		quad.transform.localPosition = new Vector3(0, 0, 10/ quad.transform.parent.localScale.z);
 		// Only this layer is rendered into the alpha map by SC_ShadowCutoutIE.
 		quad.layer = LayerMask.NameToLayer ("ShadowCutoutLayer");
 		

@@ -182,13 +182,13 @@ public class TeleportEffect : MonoBehaviour {
 	void DropParticleSystem(Effect index){
 		// Post bursts are parented to the character and follow it, while Pre bursts stay where
 		// they were dropped. Each is destroyed after its system's duration.
-		GameObject pefab = (GameObject)Instantiate(particleSystems[(int)index]);
+		GameObject instParticleSystem = (GameObject)Instantiate(particleSystems[(int)index]);
 		if(index == Effect.Post){	
-	 		pefab.transform.parent = transform;
+	 		instParticleSystem.transform.parent = transform;
 		}
-		pefab.transform.position = transform.position;
+		instParticleSystem.transform.position = transform.position;
 		
- 		pefab.GetComponent<ParticleSystem>().Play(true);
- 		Destroy(pefab, pefab.GetComponent<ParticleSystem>().duration);
+ 		instParticleSystem.GetComponent<ParticleSystem>().Play(true);
+ 		Destroy(instParticleSystem, instParticleSystem.GetComponent<ParticleSystem>().duration);
 	}
 }

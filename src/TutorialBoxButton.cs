@@ -156,8 +156,7 @@ public enum ActionType { Jump, Movement, Charge, Aim, Teleport, ShootPress, Shoo
 	}
 
 	private string Aim() {
-		string newText = string.Empty;
-		return newText;
+		return string.Empty;
 	}
 	
 	private string Charge() {
@@ -185,14 +184,10 @@ public enum ActionType { Jump, Movement, Charge, Aim, Teleport, ShootPress, Shoo
 	}
 	
 	private string ShootHold() {
-		string newText = string.Empty;
-		newText = shootTextHold[gameLang].Replace("{0}", "RT");
-		return newText;
+		return shootTextHold[gameLang].Replace("{0}", "RT");
 	}
 	
 	private string TeleportButton() {
-		string newText = string.Empty;
-		newText = teleportText[gameLang].Replace("{0}", "RB");
-		return newText;
+		return teleportText[gameLang].Replace("{0}", "RB");
 	}
 }

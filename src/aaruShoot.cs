@@ -35,7 +35,7 @@ public class AaruShoot : MonoBehaviour {
 	// Use this for initialization
 	private void Start() {
 		cursorObject = GameObject.Find("Cursor");
-		cursorScript = (mousePointer) cursorObject.GetComponent<mousePointer>();
+		cursorScript = cursorObject.GetComponent<mousePointer>();
 	}
 	
 	private void OnEnable() {
