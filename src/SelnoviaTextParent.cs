@@ -15,7 +15,7 @@ public class SelnoviaTextParent : MonoBehaviour {
     private List<string> subtitlesWords = new List<string>();
     public TextMesh subtitlesTextMesh;
     private int wordsToDisplay = 20;
-    private int lastEnnCnt = -1;
+    private int lastNewlineCount = -1;
 
 	public SelnoviaText[] SelnoviaTextScript;
 	public float[] bookTextStarttime,subtitlesStartTime;
@@ -168,16 +168,16 @@ public class SelnoviaTextParent : MonoBehaviour {
 
         bool behindSize = false;
 
-        int ennCnt = 0;
+        int newlineCount = 0;
         for (int i = 0; i < theText.Length; i++)
         {
             if (theText[i].Equals('\n'))
-                ennCnt++;
+                newlineCount++;
         }
 
         // Two newlines mean three lines. The box resizes only when switching between that and one
         // or two lines.
-        if ((ennCnt <= 1 && lastEnnCnt == 2) || (ennCnt == 2 && lastEnnCnt <= 1))
+        if ((newlineCount <= 1 && lastNewlineCount == 2) || (newlineCount == 2 && lastNewlineCount <= 1))
             behindSize = true;
 
         var tmpPos = subtitlesTextMesh.transform.position;
@@ -189,7 +189,7 @@ public class SelnoviaTextParent : MonoBehaviour {
             //if the line count changes, we need to make the textbox go larger or back smaller to make sure that it doesn't move too much
             if (behindSize)
             {
-                if (ennCnt > 1)
+                if (newlineCount > 1)
                 {
                     BehindText.transform.localScale += new Vector3(0f, 0.015f, 0f);
                 }
@@ -219,7 +219,7 @@ public class SelnoviaTextParent : MonoBehaviour {
         }
 
         // Updated only after the fade-in, so the next subtitle compares against this one.
-        lastEnnCnt = ennCnt;
+        lastNewlineCount = newlineCount;
 
     }
 
@@ -228,11 +228,10 @@ public class SelnoviaTextParent : MonoBehaviour {
 		SelnoviaTextScript[seat].FadeStart();
 		int newSeat = seat +1;
 		if (newSeat < bookTextStarttime.Length){
-            float sum = 0f;
 			//first figure out the length of the thing
-			sum = bookTextStarttime[newSeat]-bookTextStarttime[newSeat-1];
+			float waitTime = bookTextStarttime[newSeat]-bookTextStarttime[newSeat-1];
 			//now send it through
-			StartCoroutine(FadeText(newSeat,sum));
+			StartCoroutine(FadeText(newSeat,waitTime));
 		}
 	}
 

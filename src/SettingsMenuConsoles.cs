@@ -245,13 +245,13 @@ public class SettingsMenuConsoles : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Looks up the stored name for slot num, records its index and returns it; an unknown name
+	/// Looks up the stored name for the slot, records its index and returns it; an unknown name
 	/// returns "R1" and leaves the index unchanged.
 	/// </summary>
-	private string CheckName(int num) {
+	private string CheckName(int slot) {
 		for (int i = 0; i < 5; i++) {
-			if (inputNames[i] == GameInfo.Instance.GamePadInput[num]) {
-				switch (num) {
+			if (inputNames[i] == GameInfo.Instance.GamePadInput[slot]) {
+				switch (slot) {
 				case 0:
 					currentJump = i;
 					break;

@@ -46,22 +46,22 @@ public class Subtitles : MonoBehaviour {
 
         // Line n sits between the markers "+n" and "-n"; parsing stops at the first number without
         // a "+" marker.
-        int num = 1;
+        int lineNumber = 1;
         while (true)
         {
-            int posTop = textAsset.text.IndexOf("+" + num.ToString());
-            int posBot = textAsset.text.IndexOf("-" + num.ToString());
+            int posTop = textAsset.text.IndexOf("+" + lineNumber.ToString());
+            int posBot = textAsset.text.IndexOf("-" + lineNumber.ToString());
             if (posTop != -1)
             {
             	// Two-digit markers are one character longer, so the text start shifts by one
             	// more.
-            	if( num >= 10){ // shift over a bit if its 2 digits
+            	if( lineNumber >= 10){ // shift over a bit if its 2 digits
             		posTop++;
             	}
                 // Text starts three characters after "+n" and ends one before "-n", skipping the
                 // separators around the marker.
                 theText.Add(textAsset.text.Substring(posTop + 3, posBot - posTop - 4));
-                num++;
+                lineNumber++;
             }
             else
             {
