@@ -121,12 +121,12 @@ namespace tk2dRuntime.TileMap
 			{
 				// Odd map rows are shifted by tileOffsetX tiles. For example, with tileOffsetX
 				// 0.5, row 3 gives 0.5, so column 2 sits at tileSize.x * 2.5.
-				float yOffsetTiled = (baseY + y) % 2 * tileOffsetX;
+				float xOffsetTiled = (baseY + y) % 2 * tileOffsetX;
 				for (int x = 0; x < tileMap.partitionSizeX; ++x)
 				{
 					// spriteIds is row-major with partitionSizeX entries per row.
 					int spriteId = spriteIds[y * tileMap.partitionSizeX + x];
-					Vector3 tileOffset = new Vector3(tileSize.x * (x + yOffsetTiled),
+					Vector3 tileOffset = new Vector3(tileSize.x * (x + xOffsetTiled),
 													 tileSize.y * y,
 													 0.0f);
 
@@ -173,9 +173,8 @@ namespace tk2dRuntime.TileMap
 							6, 7, 3, 6, 3, 2, // left
 							1, 5, 4, 0, 1, 4, // right						
 						};
-						int[] o = chunkIndices;
-						for (int i = 0; i < o.Length; ++i)
-							iList.Add(offsetIndex + o[i]);
+						for (int i = 0; i < chunkIndices.Length; ++i)
+							iList.Add(offsetIndex + chunkIndices[i]);
 					}
 					else if (def.colliderType == tk2dSpriteDefinition.ColliderType.Mesh)
 					{

@@ -57,15 +57,15 @@ public static class RenderMeshBuilder
 
 		// Colours sit on tile corners, so a colour row has one more entry than there are tiles;
 		// for example, partitionSizeX 32 gives rows of 33.
-		int _tsx = tileMap.partitionSizeX + 1;
+		int colorRowLength = tileMap.partitionSizeX + 1;
 		
 		for (int y = loopY0; y != loopY1; y += dY)
 		{	
-			float yOffsetTiled = (baseY + y) % 2 * tileOffsetX;
+			float xOffsetTiled = (baseY + y) % 2 * tileOffsetX;
 			for (int x = loopX0; x != loopX1; x += dX)
 			{
 				int spriteId = spriteIds[y * tileMap.partitionSizeX + x];
-				Vector3 tileOffset = new Vector3(tileSize.x * (x + yOffsetTiled), 
+				Vector3 tileOffset = new Vector3(tileSize.x * (x + xOffsetTiled), 
 												 tileSize.y * y, 
 												 0.0f);
 				
@@ -84,10 +84,10 @@ public static class RenderMeshBuilder
 					// Look at the tile offset (in local corner space), divide it by tile size to get the normalized tile position
 					// Then place that in [(-0.5, 0.5), (-0.5, 0.5)] to be compatible for Lerping
 					if (useColor) {
-						Color color00 = (Color)colorChunk.colors[(y + 0) * _tsx + (x + 0)];
-						Color color10 = (Color)colorChunk.colors[(y + 0) * _tsx + (x + 1)];
-						Color color01 = (Color)colorChunk.colors[(y + 1) * _tsx + (x + 0)];
-						Color color11 = (Color)colorChunk.colors[(y + 1) * _tsx + (x + 1)];
+						Color color00 = (Color)colorChunk.colors[(y + 0) * colorRowLength + (x + 0)];
+						Color color10 = (Color)colorChunk.colors[(y + 0) * colorRowLength + (x + 1)];
+						Color color01 = (Color)colorChunk.colors[(y + 1) * colorRowLength + (x + 0)];
+						Color color11 = (Color)colorChunk.colors[(y + 1) * colorRowLength + (x + 1)];
 
 						// Bilinear blend of the four corner colours. With a tile 1 wide, a
 						// position 0.5 left of untrimmedBoundsData[0] gives lerpX 0 (left
