@@ -18,7 +18,7 @@ public class Intro : MonoBehaviour {
 	/// the one drawn with the serif font.
 	/// </summary>
 	private string[] languages = new string[] {"English","Espa$ol","Français","Português(BR)","ру́сский","Dansk","Deutsch"};
-	private Font selnoviaFont,serifFont;
+	private Font selnoviaFont,freeSansFont;
 
 	// Use this for initialization
 	void Start () {
@@ -27,10 +27,10 @@ public class Intro : MonoBehaviour {
 	}
 
 	IEnumerator RunIt(){
-		// The default font is captured before CheckLanguage may swap langText to serifFont, so
+		// The default font is captured before CheckLanguage may swap langText to freeSansFont, so
 		// ChangeLanguage can restore it later.
 		selnoviaFont = langText.font;
-		serifFont = (Font)Resources.Load("FreeSans",typeof(Font));
+		freeSansFont = (Font)Resources.Load("FreeSans",typeof(Font));
 		CheckLanguage();
 		yield return new WaitForSeconds(0.5f);
 		GameInfo.Instance.LoadGame();
@@ -91,8 +91,8 @@ public class Intro : MonoBehaviour {
 			currLang = 6; 
 		}
 		if (currLang == 4){
-			langText.font = serifFont;
-			langText.renderer.material = serifFont.material;
+			langText.font = freeSansFont;
+			langText.renderer.material = freeSansFont.material;
 			langText.fontSize = 50;
 		}
 		GameInfo.Instance.GameLanguage = currLang;
@@ -130,8 +130,8 @@ public class Intro : MonoBehaviour {
 		GameInfo.Instance.GameLanguage = currLang;
 		//Now lets set the game to that language
 		if (currLang == 4){
-			langText.font = serifFont;
-			langText.renderer.material = serifFont.material;
+			langText.font = freeSansFont;
+			langText.renderer.material = freeSansFont.material;
 			langText.fontSize = 50;
 		}
 		langText.text = languages[currLang];

@@ -71,7 +71,7 @@ public class SettingsMenu : MonoBehaviour {
 	//Fonts
 	
 	private Font selnoviaFont;
-	private Font arialFont;
+	private Font freeSansFont;
 	 
 	
 	/// <summary>
@@ -88,7 +88,7 @@ public class SettingsMenu : MonoBehaviour {
 		
 		selnoviaFont = languageText.font;
 		
-		arialFont = (Font) Resources.Load("FreeSans", typeof(Font));
+		freeSansFont = (Font) Resources.Load("FreeSans", typeof(Font));
 		
 		
 	} //Awake
@@ -170,11 +170,11 @@ public class SettingsMenu : MonoBehaviour {
 		// Language 4 is shown in the Resources font at size 50; every other language uses the
 		// default font at 70.
 		if (currentLanguage == 4) {
-			languageText.font = arialFont;
-			languageText.renderer.material = arialFont.material;
+			languageText.font = freeSansFont;
+			languageText.renderer.material = freeSansFont.material;
 			languageText.fontSize = 50;
-			chargeDirText.font = arialFont;
-			chargeDirText.renderer.material = arialFont.material;
+			chargeDirText.font = freeSansFont;
+			chargeDirText.renderer.material = freeSansFont.material;
 			chargeDirText.fontSize = 50;
 		} else {
 			languageText.font = selnoviaFont;
@@ -358,8 +358,8 @@ public class SettingsMenu : MonoBehaviour {
 		}
 		
 		if (currentLanguage == 4) {
-			languageText.font = arialFont;
-			languageText.renderer.material = arialFont.material;
+			languageText.font = freeSansFont;
+			languageText.renderer.material = freeSansFont.material;
 			languageText.fontSize = 50;
 		}
 		

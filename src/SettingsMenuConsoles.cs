@@ -64,7 +64,7 @@ public class SettingsMenuConsoles : MonoBehaviour {
 	//Fonts
 	
 	private Font selnoviaFont;
-	private Font arialFont;
+	private Font freeSansFont;
 	
 	// Error message
 	
@@ -90,7 +90,7 @@ public class SettingsMenuConsoles : MonoBehaviour {
 		
 		selnoviaFont = languageText.font;
 		
-		arialFont = (Font) Resources.Load("FreeSans", typeof(Font));
+		freeSansFont = (Font) Resources.Load("FreeSans", typeof(Font));
 		
 		// Set Back Button
 		
@@ -142,8 +142,8 @@ public class SettingsMenuConsoles : MonoBehaviour {
 		chargeToAim = GameInfo.Instance.ChargeToAim;
 
 		if (currentLanguage == 4) {
-			languageText.font = arialFont;
-			languageText.renderer.material = arialFont.material;
+			languageText.font = freeSansFont;
+			languageText.renderer.material = freeSansFont.material;
 			languageText.fontSize = 50;
 		} else {
 			languageText.font = selnoviaFont;
@@ -422,8 +422,8 @@ public class SettingsMenuConsoles : MonoBehaviour {
 		}
 		
 		if (currentLanguage == 4) {
-			languageText.font = arialFont;
-			languageText.renderer.material = arialFont.material;
+			languageText.font = freeSansFont;
+			languageText.renderer.material = freeSansFont.material;
 			languageText.fontSize = 50;
 		}
 		

@@ -26,7 +26,7 @@ public class TranslationOneLine : MonoBehaviour {
 	private Vector3 startPos;
 	private int fontSize;
 	private Font selnoviaFont;
-	private Font arialFont;
+	private Font freeSansFont;
 	public bool doTryChangePos = true;
 	
 	private bool isRussian;
@@ -39,7 +39,7 @@ public class TranslationOneLine : MonoBehaviour {
 		
 		// The font set in the scene is kept so non-Russian languages can switch back to it.
 		selnoviaFont = textM.font;
-		arialFont = (Font) Resources.Load("FreeSans", typeof (Font));
+		freeSansFont = (Font) Resources.Load("FreeSans", typeof (Font));
 	
 	}
 	
@@ -92,8 +92,8 @@ public class TranslationOneLine : MonoBehaviour {
 		// Russian uses FreeSans for Cyrillic glyphs; the material has to change along with the
 		// font.
 		if( isRussian ){
-			textM.font = arialFont;
-			textM.renderer.material = arialFont.material;
+			textM.font = freeSansFont;
+			textM.renderer.material = freeSansFont.material;
 		}else{
 			if( textM.font != selnoviaFont ){		
 				textM.font = selnoviaFont;
