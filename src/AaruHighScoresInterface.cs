@@ -115,11 +115,11 @@ public abstract class AaruHighScoresInterface : MonoBehaviour {
             if (obj == null)
                 return false;
 
-            ScoreEntry Otherniitem = obj as ScoreEntry;
-            if (Otherniitem == null)
+            ScoreEntry other = obj as ScoreEntry;
+            if (other == null)
                 return false;
 
-            return (this.userId == Otherniitem.userId) && (this.score == Otherniitem.score);
+            return (this.userId == other.userId) && (this.score == other.score);
         }
 
         public bool Equals(ScoreEntry p) {
@@ -212,19 +212,19 @@ public abstract class AaruHighScoresInterface : MonoBehaviour {
 
         // Matching is by userId against currentUserName. A player who is not on the board is
         // appended at the end and then ranked.
-        int i1 = leaderBoard.FindIndex(x => x.userId == currentUserName);
+        int userIndex = leaderBoard.FindIndex(x => x.userId == currentUserName);
         int rank = -1;
         int pastRank = -1;
 
         bool entryChanged = false;
-        if (i1 >= 0) {      //We're already on the board
+        if (userIndex >= 0) {      //We're already on the board
 
-            if (leaderBoard[i1].score > score) {    //Uploaded score is higher
+            if (leaderBoard[userIndex].score > score) {    //Uploaded score is higher
 
-                leaderBoard[i1].score = score;
+                leaderBoard[userIndex].score = score;
                 entryChanged = true;
 
-                rank = leaderBoard[i1].rank;
+                rank = leaderBoard[userIndex].rank;
             }
             else {     //Uploaded score is lower. Nothing needs to be done
 
@@ -288,9 +288,9 @@ public abstract class AaruHighScoresInterface : MonoBehaviour {
             }
 
             //Update index we changed if order has changed
-            if (i1 >= 0) {
+            if (userIndex >= 0) {
 
-                leaderBoard[i1].rank = rank;
+                leaderBoard[userIndex].rank = rank;
             }
             else {
 
@@ -589,9 +589,9 @@ public abstract class AaruHighScoresInterface : MonoBehaviour {
             return 0;
         }
 
-        public static string LeaderBoardIntToName(int name) {
+        public static string LeaderBoardIntToName(int id) {
 
-            switch (name) {
+            switch (id) {
 
                 case 1: return "tut_1";
                 case 2: return "tut_2";

@@ -45,7 +45,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
     /// Start, but still reports offline on this call. The next call may succeed. A Steam that is
     /// set up but not running only reports offline, so the callbacks are not added again.
     /// </summary>
-    public override bool OnlineStatus (bool ageCheck = (bool) (true))
+    public override bool OnlineStatus (bool ageCheck = true)
    {
       if (Steamworks.SteamInterface != null && Steamworks.SteamInterface.IsSteamRunning())
       {
@@ -138,7 +138,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
     /// </summary>
     private void LeaderboardScoresDownloaded (LeaderboardScoresDownloaded entries, bool ioFailure)
    {
-      string text = this.stats.GetLeaderboardName(entries.Leaderboard);
+      string boardName = this.stats.GetLeaderboardName(entries.Leaderboard);
       for (
       int i = 0; i < entries.EntryCount; i++)
       {
@@ -148,30 +148,30 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
             2
          });
          AaruHighScoresInterface.ScoreEntry newScore = new AaruHighScoresInterface.ScoreEntry(leaderboardEntry.User.AsUInt64.ToString(), leaderboardEntry.Score, leaderboardEntry.Rank);
-         this.AddScore(newScore, text);
+         this.AddScore(newScore, boardName);
       }
       // Hardcore pages are trimmed into the global dictionary under the shared name "hardcore".
       if (this.hardcoreLeaderboard)
       {
-         this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobal[text], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_HARDCORE);
+         this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobal[boardName], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_HARDCORE);
       }
       else
       {
          if (this.dataRequestType == LeaderboardDataRequest.Friends)
          {
-            this.SortAndTrimLeaderBoard(this.mLeaderboardsFriends[text], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_FRIENDS);
+            this.SortAndTrimLeaderBoard(this.mLeaderboardsFriends[boardName], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_FRIENDS);
          }
          else
          {
             if (this.dataRequestType == LeaderboardDataRequest.Global)
             {
-               this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobal[text], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBAL);
+               this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobal[boardName], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBAL);
             }
             else
             {
                if (this.dataRequestType == LeaderboardDataRequest.GlobalAroundUser)
                {
-                  this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobalAroundUser[text], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND);
+                  this.SortAndTrimLeaderBoard(this.mLeaderboardsGlobalAroundUser[boardName], AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND);
                }
             }
          }
@@ -255,7 +255,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
                {
                   // For example, with a maximum of 11, i is 5, so the request spans ranks from 5
                   // above the user to 5 below.
-                  int i = (int)Mathf.FloorToInt((float)((AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND - 1) / 2));
+                  int i = Mathf.FloorToInt((AaruHighScoresInterface.MAX_NUMBER_OF_LEADERBOARD_GLOBALAROUND - 1) / 2);
                   this.stats.DownloadLeaderboardEntries(foundLeaderBoardResult.Leaderboard, this.dataRequestType, -i, i);
                }
             }
@@ -267,7 +267,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
 {
       // The request type is taken from the last queue item, so the caller must have put this board
       // last before starting the coroutine.
-      enum_LeaderBoardRequest tempRequest = downloadQue [downloadQue.Count - 1].routineRequestType;
+      enum_LeaderBoardRequest requestType = downloadQue [downloadQue.Count - 1].routineRequestType;
        // The first wait gains exclusive ownership of forcedDownloading. The second waits for any
        // handle lookup, download or upload still in flight.
        while ( this.forcedDownloading || this.uploading )
@@ -280,8 +280,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
       {
          yield return null;
       }
-      LeaderboardDataRequest thisRequest = LeaderboardDataRequest.Global;
-      thisRequest = evaluateDataRequest(tempRequest);
+      LeaderboardDataRequest thisRequest = evaluateDataRequest(requestType);
       FindLeaderBoard(leaderBoardName, thisRequest);
        while ( this.requestingHandle || this.downloading || this.uploading )
       {
@@ -291,7 +290,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
       // newStatsDownloaded.
       if (downloadQue.Count > 1)
       {
-         downloadQue.RemoveAt (downloadQue.FindIndex( (AaruHighScoresInterface.DownloadItem x) => { return x.leaderBoardName == leaderBoardName && x.routineRequestType == tempRequest; } ));
+         downloadQue.RemoveAt (downloadQue.FindIndex( (AaruHighScoresInterface.DownloadItem x) => { return x.leaderBoardName == leaderBoardName && x.routineRequestType == requestType; } ));
          StartCoroutine(this.requestLeaderboard(this.downloadQue[this.downloadQue.Count - 1].leaderBoardName));
       }
       else
@@ -430,7 +429,7 @@ public class  AaruHighScoresSteam: AaruHighScoresInterface
    {
       return this.downloading;
 }
-    public override void TryReconnect (bool checkIsConnected = (bool) (false))
+    public override void TryReconnect (bool checkIsConnected = false)
 {
 }
 }
