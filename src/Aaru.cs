@@ -203,8 +203,8 @@ public class Aaru : MonoBehaviour {
 		get { return CharacterMotorScript.sliding.enabled; }
 		set { CharacterMotorScript.sliding.enabled = value; }
 	}
-	public Renderer GetAnimStateRenderer( string strstr){
-		return AaruAnimationStateScript.graphicsParent.FindChild (strstr).renderer;
+	public Renderer GetAnimStateRenderer( string childName){
+		return AaruAnimationStateScript.graphicsParent.FindChild (childName).renderer;
 	}
 	public void OnLand(){
 		AaruAnimationStateScript.PlayLanding();
@@ -298,8 +298,8 @@ public class Aaru : MonoBehaviour {
 	public void StopScreenShake(float stopTime = 0) {
 		CameraFullscreenEffectsScript.StopScreenShake (stopTime);
 	}
-	public void FullscreenEffect(int num){
-		CameraFullscreenEffectsScript.FullscreenEffect(num);
+	public void FullscreenEffect(int mode){
+		CameraFullscreenEffectsScript.FullscreenEffect(mode);
 	}
 	public void FullscreenBlackFade( bool fadeIn ){
 		// Only this effect tolerates a missing effects component. The other camera effect calls

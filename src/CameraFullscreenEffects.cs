@@ -55,11 +55,11 @@ public class CameraFullscreenEffects : MonoBehaviour
 	/// Mode 0 hides the overlay, 1 starts the burning loop with a 2 second shake, 2 ends the loop
 	/// and stops the shake, and 3 plays the night boss overlay.
 	/// </summary>
-	public void FullscreenEffect(int num)
+	public void FullscreenEffect(int mode)
 	{	
 		if (guiFullscreen)
 		{
-			switch (num)
+			switch (mode)
 			{
 				case 0:
 					guiFullscreen.renderer.enabled = false;
