@@ -55,11 +55,11 @@ public class BreakableWall : MonoBehaviour
         animExplosion.transform.parent = null;
 
         //Add some velocity to the player
-        float aaruVel = Aaru.Instance.xVelocity;
+        float xVelocity = Aaru.Instance.xVelocity;
         float yVelocity = Aaru.Instance.yVelocity;
         // A velocity is only set when it is stronger in its own direction. Example: xVel 10 with
         // the player at 4 gives 10; with the player at 12 it stays 12.
-        if (xVel > 0 && aaruVel < xVel || xVel < 0 && aaruVel > xVel) Aaru.Instance.xVelocity = xVel;
+        if (xVel > 0 && xVelocity < xVel || xVel < 0 && xVelocity > xVel) Aaru.Instance.xVelocity = xVel;
         if (yVel > 0 && yVelocity < yVel || yVel < 0 && yVelocity > yVel)
         {
             Aaru.Instance.Grounded = false;

@@ -16,7 +16,7 @@ public class BreakableWallTrigger : MonoBehaviour
 	void Start()
 	{
 		// ChargeToAim is stored as an int setting, and 1 selects mouse aiming.
-		mouseAim = (GameInfo.Instance.ChargeToAim == 1) ? true : false;
+		mouseAim = GameInfo.Instance.ChargeToAim == 1;
 	}
 	
 	void OnTriggerStay(Collider hit) 
@@ -25,7 +25,7 @@ public class BreakableWallTrigger : MonoBehaviour
 		// wall without charging does nothing.
 		if (hit.gameObject.tag == "Player" && Aaru.Instance.IsCharging)
 		{
-			bool inSession = false;
+			bool aimInRange = false;
 			// aimData[2] is the aim angle. It is shifted by 90 before being tested against the
 			// inspector ranges, so an aim of 0 is compared as 90.
 			float[] aimData = Aaru.Instance.Aim(mouseAim);
@@ -36,12 +36,12 @@ public class BreakableWallTrigger : MonoBehaviour
 			{
 				if ((aimData[2]+90) >= minValue[i] && (aimData[2]+90) <= maxValue[i])
 				{
-					inSession = true;
+					aimInRange = true;
 					break;
 				}
 			}
 			
-			if (inSession)
+			if (aimInRange)
 			{
 				if (sendMessageTo != null) sendMessageTo.SendMessage("WallBreak");
 			

@@ -199,8 +199,7 @@ public class DawnBossMovement : MonoBehaviour
             {
                 // Inside slowDownDistance the cap falls linearly to zero; with 3 and 5, at
                 // distance 2 it is 1.2.
-                float temp = startMaxSpeed / slowDownDistance;
-                maxSpeed = temp * distance;
+                maxSpeed = startMaxSpeed / slowDownDistance * distance;
             }
 
             if( speed > maxSpeed )
@@ -221,15 +220,15 @@ public class DawnBossMovement : MonoBehaviour
     private IEnumerator CastingExplosionState()
     {
         //Move boss to new position
-        float tempX = Aaru.Instance.GetTransform().position.x;
+        float teleportX = Aaru.Instance.GetTransform().position.x;
         // Clamps the teleport X to the movement bounds shrunk by TELEOFFSET on each side.
-        if( tempX > bossMaxXMovementV.x - TELEOFFSET )
+        if( teleportX > bossMaxXMovementV.x - TELEOFFSET )
         {
-            tempX = bossMaxXMovementV.x - TELEOFFSET;
+            teleportX = bossMaxXMovementV.x - TELEOFFSET;
         }
-        else if( tempX < bossMinXMovementV.x + TELEOFFSET )
+        else if( teleportX < bossMinXMovementV.x + TELEOFFSET )
         {
-            tempX = bossMinXMovementV.x + TELEOFFSET;
+            teleportX = bossMinXMovementV.x + TELEOFFSET;
         }
  
 
@@ -247,7 +246,7 @@ public class DawnBossMovement : MonoBehaviour
 
         StartCoroutine( FinishTeleport( bossAnim, waitTime ) );
 
-        bossGraphicsT.position = new Vector3( tempX, bossYPos, bossGraphicsT.position.z );
+        bossGraphicsT.position = new Vector3( teleportX, bossYPos, bossGraphicsT.position.z );
             
         standAloneGraphicsG.SendMessage("DoTeleportEffectPostCopy");
         // Runs in parallel, so explosionTime is counted from the teleport, not from the blast.
