@@ -13,11 +13,11 @@ public class BossButton : MonoBehaviour
     {
         animSprite = gameObject.GetComponent<tk2dAnimatedSprite>();
 
-        var test = GameInfo.Instance.DomainProgress(-1);
+        var domainProgress = GameInfo.Instance.DomainProgress(-1);
 
-        float renderValue = 0.5f + (0.125f * test);
+        float renderValue = 0.5f + (0.125f * domainProgress);
 
-        if (test >= 4)
+        if (domainProgress >= 4)
         {
             renderValue = 1f;
             transform.GetChild(0).gameObject.SetActive(true);
@@ -31,11 +31,11 @@ public class BossButton : MonoBehaviour
     {
         // Repeated here so the shade refreshes whenever the menu reappears. It relies on
         // animSprite set in Awake.
-        var test = GameInfo.Instance.DomainProgress(-1);
+        var domainProgress = GameInfo.Instance.DomainProgress(-1);
 
-        float renderValue = 0.5f + (0.125f * test);
+        float renderValue = 0.5f + (0.125f * domainProgress);
 
-        if (test >= 4)
+        if (domainProgress >= 4)
         {
             renderValue = 1f;
             transform.GetChild(0).gameObject.SetActive(true);

@@ -6,27 +6,27 @@ public class Bridge_Day1 : MonoBehaviour
 	// References to the game object and animations etc
 	public GameObject[] bridgePiece;
 	/// <summary>
-	/// Indexes come from animation events; an out-of-range num throws.
+	/// Indexes come from animation events; an out-of-range index throws.
 	/// </summary>
 	public GameObject[] bridgeExplosion;
 	public GameObject[] bridgeSmoke;
 	
 	// Plays one of the piece animations
-	public void BridgePiece (int num) 
+	public void BridgePiece (int index) 
 	{
-		bridgePiece[num].animation.Play();
+		bridgePiece[index].animation.Play();
 	}
 	
 	// Activates one of the explosions
-	public void Explosion (int num) 
+	public void Explosion (int index) 
 	{
-		bridgeExplosion[num].SetActive(true);
+		bridgeExplosion[index].SetActive(true);
 	}
 	
 	// Activates one of the smokes
-	public void Smoke (int num) 
+	public void Smoke (int index) 
 	{
-		bridgeSmoke[num].SetActive(true);
+		bridgeSmoke[index].SetActive(true);
 	}
 	
 	// This grabs the event sent if Aaru triggers it

@@ -44,13 +44,13 @@ public class CameraModifers : MonoBehaviour
 		cameraArray = FindObjectsOfType(typeof(Camera)) as Camera[];
 		otherCameras = new Camera[(cameraArray.Length - 1)];
 		
-		int temp = 0;
+		int otherCount = 0;
 		for (int i = 0; i < cameraArray.Length; i++)
 		{
 			if (cameraArray[i].name != "GUI")
 			{
-				otherCameras[temp] = cameraArray[i];
-				temp += 1;
+				otherCameras[otherCount] = cameraArray[i];
+				otherCount += 1;
 			}
 		}
 	}

@@ -14,12 +14,12 @@ public class CheatCode : MonoBehaviour
 	/// <summary>
 	/// Hovering a level button arms the code for that level.
 	/// </summary>
-	public void EnteredButton(int num)
+	public void EnteredButton(int level)
 	{
 		canCheat = true;
 		theCode = string.Empty;
 		
-		theLevel = num;
+		theLevel = level;
 	}
 	
 	public void ExitedButton(int num)
@@ -79,9 +79,9 @@ public class CheatCode : MonoBehaviour
 		gameObject.SendMessage("DeactivateButtons");
 
 		// A non-zero result is a scene index to load. 0 means no cutscene is due.
-		int temp = CutsceneCheck();
+		int cutsceneLevel = CutsceneCheck();
 		
-		if (temp == 0)
+		if (cutsceneLevel == 0)
 		{
 			AudioController.Play("checkpoint");
 			yield return new WaitForSeconds(1);
@@ -101,7 +101,7 @@ public class CheatCode : MonoBehaviour
 
 			AudioController.UnloadWorldAudio();
 			yield return new WaitForSeconds(0.1F);	
-			Application.LoadLevel(temp);
+			Application.LoadLevel(cutsceneLevel);
 		}
 	}
 	
