@@ -31,7 +31,7 @@ public class AaruAim : MonoBehaviour {
 	void Start () {
 		// Both settings are read once, so later changes in GameInfo apply only after a new Start.
 		gamePad = GameInfo.Instance.GamePad;
-		mouseAim = GameInfo.Instance.ChargeToAim == 1 ? true: false;
+		mouseAim = GameInfo.Instance.ChargeToAim == 1;
 	}
 
 	void Update () {

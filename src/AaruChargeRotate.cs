@@ -41,7 +41,7 @@ public class AaruChargeRotate : MonoBehaviour {
 		chargeInput = GameInfo.Instance.GamePadInput[1];
 		
 		//aim order to charge
-		mouseAim = (GameInfo.Instance.ChargeToAim == 1) ? true : false;
+		mouseAim = GameInfo.Instance.ChargeToAim == 1;
 		
 		//gameplay type
 		gamePad = GameInfo.Instance.GamePad;

@@ -11,7 +11,7 @@ public class AlphaFade : MonoBehaviour {
 	public bool startFade = false, fadeIn = true, setAlphaStartValue = true, setDisableAlpha = false, pingPing = false;
 	public float startFadeTime;
 	private float theStep;
-	private bool theFade = false;
+	private bool fadingIn = false;
 	private tk2dSprite theSprite;
 	private tk2dAnimatedSprite animSprite;
 	private bool isAnimSprite = false;
@@ -94,7 +94,7 @@ public class AlphaFade : MonoBehaviour {
 			theSprite.color = new Color (spriteColor.r, spriteColor.g, spriteColor.b, alphaValue);
 		}
 		
-		if (theFade) {
+		if (fadingIn) {
 			if (alphaValue >= alphaMax) {
 				alphaValue = alphaMax;
 				
@@ -103,7 +103,7 @@ public class AlphaFade : MonoBehaviour {
 				if (pingPing) {
 					theStep *= -1;
 					alphaValue = alphaMax + theStep;
-					theFade = false;
+					fadingIn = false;
 				} else {
 					StopCoroutine ("FadeThis");
 					yield break;
@@ -116,7 +116,7 @@ public class AlphaFade : MonoBehaviour {
 				if (pingPing) {
 					theStep *= -1;
 					alphaValue = alphaMin + theStep;
-					theFade = true;
+					fadingIn = true;
 				} else {
 					alphaValue = alphaMin;
 					StopCoroutine ("FadeThis");
@@ -141,7 +141,7 @@ public class AlphaFade : MonoBehaviour {
 			}
 			
 			theStep = step;
-			theFade = fadeAlphaIn;
+			fadingIn = fadeAlphaIn;
 			StopCoroutine ("FadeThis");
 			StartCoroutine ("FadeThis");
 		}
@@ -158,9 +158,9 @@ public class AlphaFade : MonoBehaviour {
 				alphaValue = theSprite.color.a;
 			}
 			if (step < 0) {
-				theFade = false;
+				fadingIn = false;
 			} else {
-				theFade = true;
+				fadingIn = true;
 			}
 			
 			if (alphaValue < halfStepValue && alphaValue >= 0 && halfStepValue != 0) {

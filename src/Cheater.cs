@@ -95,11 +95,11 @@ public class Cheater : MonoBehaviour
 		foreach(KeyValuePair<string, List<AaruHighScoresInterface.ScoreEntry>> entry in GameInfo.Instance.highScoreInterface.mLeaderboardsGlobalAroundUser)
 		{	
 
-			AaruHighScoresInterface.ScoreEntry sco = entry.Value.Find(x => x.userId == userName);
+			AaruHighScoresInterface.ScoreEntry userEntry = entry.Value.Find(x => x.userId == userName);
 			var score = 0;
-			if(sco!=null)
+			if(userEntry!=null)
 			{
-				score = sco.score;	
+				score = userEntry.score;	
 				// Only a nonzero score opens the level and is copied into the offline table; the
 				// hardcore board holds the run's date and is not a level.
 				if(score != 0 && entry.Key != "hardcore")
