@@ -95,15 +95,13 @@ public class AaruStatisticsOffline
     }
     Dictionary<string, int> LoadScores()
     {
-        List<KeyValuePair<string, int>> highscoreL = new List<KeyValuePair<string, int>>();
-        highscoreL = DecryptAndDeserialize(fileLocation, cipher);
+        List<KeyValuePair<string, int>> highscoreL = DecryptAndDeserialize(fileLocation, cipher);
         return ListToDictionary(highscoreL);
     }
 
     public void SaveScores()
     {
-        List<KeyValuePair<string, int>> highscoreL = new List<KeyValuePair<string, int>>();
-        highscoreL = DictionaryToList(highScoreData);
+        List<KeyValuePair<string, int>> highscoreL = DictionaryToList(highScoreData);
         EncryptAndSerialize(fileLocation, cipher, highscoreL.ConvertAll(kvp => new System.Collections.DictionaryEntry(kvp.Key, kvp.Value)));
     }
 
@@ -149,10 +147,10 @@ public class AaruStatisticsOffline
     public static List<KeyValuePair<string, int>> DecryptAndDeserialize(string filename, string encryptionKey)
     {
         DESCryptoServiceProvider cryptic = new DESCryptoServiceProvider();
-        ICryptoTransform encryptor = cryptic.CreateDecryptor(Encoding.ASCII.GetBytes("64bitPas"), Encoding.ASCII.GetBytes(encryptionKey));
+        ICryptoTransform decryptor = cryptic.CreateDecryptor(Encoding.ASCII.GetBytes("64bitPas"), Encoding.ASCII.GetBytes(encryptionKey));
 
         using (FileStream fs = File.Open(filename, FileMode.Open))
-        using (CryptoStream cs = new CryptoStream(fs, encryptor, CryptoStreamMode.Read))
+        using (CryptoStream cs = new CryptoStream(fs, decryptor, CryptoStreamMode.Read))
         {
             XmlSerializer xmlserializer = new XmlSerializer(typeof(List<System.Collections.DictionaryEntry>));
             return ((List<System.Collections.DictionaryEntry>)xmlserializer.Deserialize(cs)).ConvertAll(e => new KeyValuePair<string, int>((string)e.Key, (int)e.Value));

@@ -52,8 +52,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -67,8 +65,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -82,8 +78,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -96,8 +90,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -111,8 +103,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -128,8 +118,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
@@ -144,8 +132,6 @@ public class BlackHoleParticle : MonoBehaviour
 			{
 				int currentParticlesCount = particleSystem.GetParticles( particles ); 
 				int numParticle = 0;
-				Transform trans = transform;
-				float dTime = Time.deltaTime * 0.0025f;
 				
 				for( ; numParticle < currentParticlesCount; numParticle++ )
 				{
