@@ -28,7 +28,7 @@ public class EnemyHOJ : MonoBehaviour {
 	bool isCharging;
 	Vector3 startScale;
 	
-	private float dis;
+	private float beamScaleY;
 	private float xPos;
 	private float yPos;
 	private float length;
@@ -67,8 +67,8 @@ public class EnemyHOJ : MonoBehaviour {
 			hojTransform.Translate(-Time.deltaTime*chargeSpeed, 0, 0); //Makes the distance independent of the framerate
 			// The beam's y scale follows the distance back to the start point; 0.033 converts
 			// units to scale.
-			dis = Vector3.Distance(hojTransform.position, theBeamEndPoint.position)*0.033f;
-			theBeam.localScale = new Vector3(1, dis, 1);
+			beamScaleY = Vector3.Distance(hojTransform.position, theBeamEndPoint.position)*0.033f;
+			theBeam.localScale = new Vector3(1, beamScaleY, 1);
 		}
 	}
 	

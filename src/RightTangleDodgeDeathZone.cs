@@ -55,19 +55,19 @@ public class RightTangleDodgeDeathZone : MonoBehaviour
 	{
 		float moveSpeed = moveSpeedGlobal;
 		// Targets firstYPos minus finalDistance from any height: firstYPos 5, finalDistance 5, y 4
-		// gives endY -4.
-		float endY = -finalDistance + (firstYPos - transform.position.y);
+		// gives deltaY -4.
+		float deltaY = -finalDistance + (firstYPos - transform.position.y);
 		// The step follows each frame's delta.
 		float rate = moveSpeed * Time.deltaTime;
 		Transform thisTransformLocal = thisTransform;
 		
-		float finalY = thisTransformLocal.position.y + endY;
+		float finalY = thisTransformLocal.position.y + deltaY;
 		// Finishes within 0.3 units of the target, not exactly on it.
 		while (Mathf.Abs(thisTransformLocal.position.y - finalY) > 0.3f)
 		{
 			rate = moveSpeed * Time.deltaTime;
 			Vector3 tempPos = thisTransformLocal.position;
-			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + endY * Vector3.up, rate);
+			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + deltaY * Vector3.up, rate);
 			yield return null;
 		}
 	}
@@ -75,16 +75,16 @@ public class RightTangleDodgeDeathZone : MonoBehaviour
 	IEnumerator MoveUp()
 	{
 		float moveSpeed = moveSpeedGlobal;
-		float endY = firstYPos - transform.position.y;
+		float deltaY = firstYPos - transform.position.y;
 		float rate = moveSpeed * Time.deltaTime;
 		Transform thisTransformLocal = thisTransform;
 		
-		float finalY = thisTransformLocal.position.y + endY;
+		float finalY = thisTransformLocal.position.y + deltaY;
 		while (Mathf.Abs(thisTransformLocal.position.y - finalY) > 0.3f)
 		{
 			rate = moveSpeed * Time.deltaTime;
 			Vector3 tempPos = thisTransformLocal.position;
-			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + endY * Vector3.up, rate);
+			thisTransformLocal.position = Vector3.MoveTowards(tempPos, tempPos + deltaY * Vector3.up, rate);
 			yield return null;
 		}
 	}
