@@ -42,7 +42,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
+							Aaru.Instance.xVelocity = ClampToCap(Aaru.Instance.xVelocity + xVelocity, maxXVelo);
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -51,7 +51,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
+							Aaru.Instance.yVelocity = ClampToCap(Aaru.Instance.yVelocity + yVelocity, maxYVelo);
 						}
 					}
 				}
@@ -103,7 +103,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
+							Aaru.Instance.xVelocity = ClampToCap(Aaru.Instance.xVelocity + xVelocity, maxXVelo);
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -112,7 +112,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
+							Aaru.Instance.yVelocity = ClampToCap(Aaru.Instance.yVelocity + yVelocity, maxYVelo);
 						}
 					}
 				}
@@ -162,7 +162,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.xVelocity = Mathf.Clamp(Aaru.Instance.xVelocity + xVelocity, -Mathf.Abs(maxXVelo), Mathf.Abs(maxXVelo));
+							Aaru.Instance.xVelocity = ClampToCap(Aaru.Instance.xVelocity + xVelocity, maxXVelo);
 						}
 						
 						if(Mathf.Abs(Aaru.Instance.yVelocity)+Mathf.Abs(yVelocity) < Mathf.Abs(maxYVelo))
@@ -171,7 +171,7 @@ public class PushZone : MonoBehaviour
 						}
 						else
 						{
-							Aaru.Instance.yVelocity = Mathf.Clamp(Aaru.Instance.yVelocity + yVelocity, -Mathf.Abs(maxYVelo), Mathf.Abs(maxYVelo));
+							Aaru.Instance.yVelocity = ClampToCap(Aaru.Instance.yVelocity + yVelocity, maxYVelo);
 						}
 					}
 				}
@@ -198,5 +198,11 @@ public class PushZone : MonoBehaviour
 				}
 			}
 		}
+	}
+	
+	// Limits a velocity to the cap's size on either side, keeping its sign.
+	private static float ClampToCap(float velocity, float cap)
+	{
+		return Mathf.Clamp(velocity, -Mathf.Abs(cap), Mathf.Abs(cap));
 	}
 }
