@@ -141,6 +141,17 @@ public class EnemyTests : EngineTest
 		return parent;
 	}
 
+	// A centipede's walk between two waypoints, reporting each arrival to the centipede, started by its script.
+	static WaypointMovement CentipedePath(GameObject centipede, Vector3 from, Vector3 to)
+	{
+		WaypointMovement walk = centipede.AddComponent<WaypointMovement>();
+		walk.startMoving = false;
+		walk.wayPointParent = Waypoints("CentipedePath", from, to);
+		walk.movement = WaypointMovement.Mode.SendMessage;
+		walk.sendMessageReceiver = centipede.transform;
+		return walk;
+	}
+
 
 	// A shot: a holder whose child carries the bullet script, a sprite, a trigger that the script turns
 	// on, and a flight clip along the holder's x (events at its start).
@@ -261,12 +272,8 @@ public class EnemyTests : EngineTest
 			GameObject killBullet = Point("KillBullet", centipede.transform, Vector3.zero);
 			weakSpot = Enemy("KillCentipede", centipede.transform, Vector3.zero);
 			weakSpot.AddComponent<EnemyDeath>();
-			WaypointMovement walk = centipede.AddComponent<WaypointMovement>();
-			walk.startMoving = false;
-			walk.wayPointParent = Waypoints("CentipedePath", new Vector3(-10f, 0f, 0f), new Vector3(10f, 0f, 0f));
+			WaypointMovement walk = CentipedePath(centipede, new Vector3(-10f, 0f, 0f), new Vector3(10f, 0f, 0f));
 			walk.movementSpeed = 3f;
-			walk.movement = WaypointMovement.Mode.SendMessage;
-			walk.sendMessageReceiver = centipede.transform;
 			EnemyCentipede script = centipede.AddComponent<EnemyCentipede>();
 			script.startMoving = true;
 			script.firstLaserWaitTime = 1.5f;
@@ -332,11 +339,7 @@ public class EnemyTests : EngineTest
 			GameObject killBullet = Point("KillBullet", centipede.transform, Vector3.zero);
 			weakSpot = Enemy("KillCentipede", centipede.transform, Vector3.zero);
 			weakSpot.AddComponent<EnemyDeath>();
-			WaypointMovement walk = centipede.AddComponent<WaypointMovement>();
-			walk.startMoving = false;
-			walk.wayPointParent = Waypoints("CentipedePath", new Vector3(-10f, 0f, 0f), new Vector3(10f, 0f, 0f));
-			walk.movement = WaypointMovement.Mode.SendMessage;
-			walk.sendMessageReceiver = centipede.transform;
+			WaypointMovement walk = CentipedePath(centipede, new Vector3(-10f, 0f, 0f), new Vector3(10f, 0f, 0f));
 			EnemyCentipede script = centipede.AddComponent<EnemyCentipede>();
 			script.startMoving = true;
 			script.firstLaserWaitTime = 0.3f;
@@ -377,12 +380,8 @@ public class EnemyTests : EngineTest
 			foreach (string side in new[] { "Right", "Left" })
 				shots.AddClip(new AnimationClip { name = "EnemyCentipedeShoot" + side, length = 0.3f, events = new[] { new AnimationEvent { functionName = "StopShooting", time = 0.2f } } }, "EnemyCentipedeShoot" + side);
 			laser.AddComponent<EnemyCentipedeLaser>().laserBeam = Point("Beam", laser.transform, Vector3.zero).transform;
-			WaypointMovement walk = centipede.AddComponent<WaypointMovement>();
-			walk.startMoving = false;
-			walk.wayPointParent = Waypoints("CentipedePath", new Vector3(-20f, 0f, 0f), new Vector3(2f, 0f, 0f));
+			WaypointMovement walk = CentipedePath(centipede, new Vector3(-20f, 0f, 0f), new Vector3(2f, 0f, 0f));
 			walk.movementSpeed = 3f;
-			walk.movement = WaypointMovement.Mode.SendMessage;
-			walk.sendMessageReceiver = centipede.transform;
 			EnemyCentipede script = centipede.AddComponent<EnemyCentipede>();
 			script.startMoving = true;
 			script.firstLaserWaitTime = 9f;
